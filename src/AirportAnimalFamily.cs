@@ -1,0 +1,72 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+
+public class AirportAnimalFamily : MonoBehaviour
+{
+    private List<AirportAnimal> animals;
+    public AnimalType familyType;
+
+    private Transform bottompoint;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// Each call fetches the child animals again, so animals added or removed at runtime are
+    /// included.
+    /// </summary>
+    public void ShowHappyFamilyForPeriod(float period)
+    {
+        foreach (AirportAnimal animal in GetAnimals())
+        {
+            animal.ShowHappyAnimalForPeriod(period);
+        }
+    }
+
+    public void ShowCuriousFamilyForPeriod(float period)
+    {
+        foreach (AirportAnimal animal in GetAnimals())
+        {
+            animal.ShowCuriousAnimalForPeriod(period);
+        }
+    }
+
+    public void ShowNormalFamily()
+    {
+        foreach (AirportAnimal animal in GetAnimals())
+        {
+            animal.ShowNormalAnimal();
+        }
+    }
+
+
+    public void ShowWavingFamily(float period)
+    {
+        foreach (AirportAnimal animal in GetAnimals())
+        {
+            animal.ShowWavingAnimalForPeriod(period);
+        }
+    }
+
+
+    public Vector3 GetBottomPoint()
+    {
+        // Requires a child named "BottomPoint"; without it this throws.
+        Transform bottomPointTransform = transform.Find("BottomPoint");
+        return bottomPointTransform.localPosition;
+    }
+
+    public List<AirportAnimal> GetAnimals()
+    {
+        // Searches the whole hierarchy below the family, including nested children.
+        List<AirportAnimal> foundAnimals = new List<AirportAnimal>(GetComponentsInChildren<AirportAnimal>());
+
+        return foundAnimals;
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class AnimalDragLimit : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// The drag ceiling is this object's world y position.
+    /// </summary>
+    public float GetUplimitY()
+    {
+        float uplimit = this.transform.position.y;
+        return uplimit;
+    }
+}

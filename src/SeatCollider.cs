@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behaviour of its own.
+/// </summary>
+public class SeatCollider : MonoBehaviour {
+    
+    void Start() {
+
+    }
+
+    void Update() {
+    }
+}

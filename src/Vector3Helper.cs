@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class Vector3Helper 
+{
+    /// <summary>
+    /// Vector3 is a struct, so each Modify method changes a copy and returns it. The caller's
+    /// variable keeps its old value.
+    /// </summary>
+    public static Vector3 ModifyX(Vector3 v, float x)
+    {
+        v.x = x;
+        return v;
+    }
+    
+    public static Vector3 ModifyY(Vector3 v, float y)
+    {
+        v.y = y;
+        return v;
+    }
+    
+    public static Vector3 ModifyZ(Vector3 v, float z)
+    {
+        v.z = z;
+        return v;
+    }
+    
+    public static Vector3 ModifyXY(Vector3 v, float x, float y)
+    {
+        v.x = x;
+        v.y = y;
+        return v;
+    }
+    
+    public static Vector3 ModifyYZ(Vector3 v, float y, float z)
+    {
+        v.y = y;
+        v.z = z;
+        return v;
+    }
+    
+    /// <summary>
+    /// Depth is ignored: (0,0,5) to (3,4,-2) gives 5.
+    /// </summary>
+    public static float DistanceInXYPlane(Vector3 a, Vector3 b)
+    {
+        a.z = 0;
+        b.z = 0;
+        
+        return Vector3.Distance(a, b);
+    }
+}
