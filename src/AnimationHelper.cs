@@ -1,15 +1,11 @@
 using UnityEngine;
 
-public class AnimationHelper {
-	
-	public AnimationHelper() {
-		
-	}
+public static class AnimationHelper {
 	
 	/// <summary>
 	/// Sets the speed on every state of the Animation, not only the playing one.
 	/// </summary>
-	public static void SetPlaySpeed(Animation animation, float speed) {
+	public static void SetPlaySpeed(this Animation animation, float speed) {
 		
 		foreach (AnimationState animState in animation) {
 			animState.speed = speed;
@@ -72,7 +68,7 @@ public class AnimationHelper {
 	/// <summary>
 	/// percentage is normalized: 0 is the start, 0.5 halfway, 1 the end.
 	/// </summary>
-	public static void SetToPercentage(Animation animation, float percentage) {
+	public static void SetToPercentage(this Animation animation, float percentage) {
 		
 		if (!animation.isPlaying) {
 			animation.Play();
@@ -91,7 +87,7 @@ public class AnimationHelper {
 	/// <summary>
 	/// Like SetToPercentage, but keeps playing from that point at speed 1.
 	/// </summary>
-	public static void SetToPercentageAndPlay(Animation animation, float percentage) {
+	public static void SetToPercentageAndPlay(this Animation animation, float percentage) {
 		
 		animation.Play();
 		

@@ -22,7 +22,7 @@ public class DispatchingMonoBehaviour : MonoBehaviour
 		listeners.Remove (go);	
 	}
 	
-	public void DispatchMessage(string message, object parameter)
+	public void DispatchMessage(string message, object parameter = null)
 	{
 		// Iterates backwards so destroyed listeners are removed during the loop.
 		for (int i = listeners.Count - 1; i >= 0; i--)

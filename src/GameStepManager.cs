@@ -48,7 +48,7 @@ public class GameStepManager : DispatchingMonoBehaviour
 		}
 	}
 
-	public void Initialize(uint startStep)
+	public void Initialize(uint startStep = 0)
 	{
 		if (initialized) {
 			return;

@@ -1,37 +1,37 @@
 using UnityEngine;
 
-public class Vector3Helper 
+public static class Vector3Helper 
 {
     /// <summary>
     /// Vector3 is a struct, so each Modify method changes a copy and returns it. The caller's
     /// variable keeps its old value.
     /// </summary>
-    public static Vector3 ModifyX(Vector3 v, float x)
+    public static Vector3 ModifyX(this Vector3 v, float x)
     {
         v.x = x;
         return v;
     }
     
-    public static Vector3 ModifyY(Vector3 v, float y)
+    public static Vector3 ModifyY(this Vector3 v, float y)
     {
         v.y = y;
         return v;
     }
     
-    public static Vector3 ModifyZ(Vector3 v, float z)
+    public static Vector3 ModifyZ(this Vector3 v, float z)
     {
         v.z = z;
         return v;
     }
     
-    public static Vector3 ModifyXY(Vector3 v, float x, float y)
+    public static Vector3 ModifyXY(this Vector3 v, float x, float y)
     {
         v.x = x;
         v.y = y;
         return v;
     }
     
-    public static Vector3 ModifyYZ(Vector3 v, float y, float z)
+    public static Vector3 ModifyYZ(this Vector3 v, float y, float z)
     {
         v.y = y;
         v.z = z;
@@ -49,3 +49,8 @@ public class Vector3Helper
         return Vector3.Distance(a, b);
     }
 }
+
+// Four scripts import this namespace for the Modify extensions above, which live in the global
+// namespace so that scripts without the import can use them too; the declaration lets the import
+// resolve.
+namespace Common.Extensions { }

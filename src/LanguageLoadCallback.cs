@@ -1,0 +1,4 @@
+/// <summary>
+/// Called by LanguageManager after it has loaded a language.
+/// </summary>
+public delegate void LanguageLoadCallback();

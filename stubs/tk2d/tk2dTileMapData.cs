@@ -1,0 +1,36 @@
+// Stands in for 2D Toolkit's tk2dTileMapData: a tile map's settings (tile size, the order in
+// which tiles are laid into the mesh, prefab tiles, layer settings). In 2D Toolkit it is an
+// asset; here a plain object.
+using UnityEngine;
+using tk2dRuntime.TileMap;
+
+public class tk2dTileMapData
+{
+	/// <summary>The corner at which the mesh starts laying tiles.</summary>
+	public enum SortMethod
+	{
+		BottomLeft,
+		TopLeft,
+		BottomRight,
+		TopRight,
+	}
+
+	public Vector3 tileSize;
+	public SortMethod sortMethod = SortMethod.BottomLeft;
+
+	/// <summary>Per sprite id: the prefab placed instead of a tile with that sprite, or null.</summary>
+	public GameObject[] tilePrefabs = new GameObject[0];
+
+	private LayerInfo[] layers = new LayerInfo[0];
+
+	public int NumLayers
+	{
+		get { return layers.Length; }
+	}
+
+	public LayerInfo[] Layers
+	{
+		get { return layers; }
+		set { layers = value; }
+	}
+}
