@@ -1,10 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
 namespace Player
 {
+	/// <summary>
+	/// The start: plays Unity's part as host. It registers the game's scenes, loads the first one
+	/// (or the one given) and runs frames for the game seconds given, touching the screen where
+	/// the arguments say; the engine's log goes to the console.
+	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds).
+	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
-			return 0;
+			string scene = Scenes.First;
+			float seconds = 20f;
+			List<KeyValuePair<float, Action>> touches = new List<KeyValuePair<float, Action>>();
+			for (int i = 0; i < args.Length; i++)
+			{
+				switch (args[i])
+				{
+					case "--seconds":
+						seconds = Number(args[++i]);
+						break;
+					case "--tap":
+						touches.Add(Touch(args[++i], false));
+						break;
+					case "--drag":
+						touches.Add(Touch(args[++i], true));
+						break;
+					default:
+						scene = args[i];
+						break;
+				}
+			}
+			touches.Sort((a, b) => a.Key.CompareTo(b.Key));
+
+			Host.Reset();
+			Host.logWriter = Console.Out;
+			Scenes.Register();
+			Host.LoadScene(scene);
+			int next = 0;
+			while (Time.time < seconds)
+			{
+				if (next < touches.Count && Time.time >= touches[next].Key)
+				{
+					touches[next++].Value();
+					continue;
+				}
+				Host.Frame();
+			}
+			Console.WriteLine("Loaded scene: " + Host.loadedScene);
+			return Host.exceptions.Count == 0 ? 0 : 1;
+		}
+
+		static float Number(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		static Vector2 Point(string text)
+		{
+			string[] xy = text.Split(',');
+			return new Vector2(Number(xy[0]), Number(xy[1]));
+		}
+
+		/// <summary>
+		/// "X,Y@T" taps at T; "X1,Y1>X2,Y2@T" drags from T over half a second.
+		/// </summary>
+		static KeyValuePair<float, Action> Touch(string text, bool drag)
+		{
+			string[] at = text.Split('@');
+			float time = Number(at[1]);
+			if (drag)
+			{
+				string[] ends = at[0].Split('>');
+				Vector2 from = Point(ends[0]);
+				Vector2 to = Point(ends[1]);
+				return new KeyValuePair<float, Action>(time, () => Host.Drag(from, to, 0.5f));
+			}
+			Vector2 point = Point(at[0]);
+			return new KeyValuePair<float, Action>(time, () => Host.Tap(point));
 		}
 	}
 }

@@ -92,6 +92,7 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build)
 		{
 			World.s_Scenes[name] = build;
+			World.s_SceneNames[name] = name;
 		}
 
 		public static void RegisterResource(string path, Object asset)
@@ -240,7 +241,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A key pressed and released, as the GUI's key events of the next frame.
+		/// A key pressed in one frame and released in the next.
 		/// </summary>
 		public static void PressKey(KeyCode key)
 		{
@@ -252,6 +253,7 @@ namespace UnityEngine
 			up.keyCode = key;
 			Event.s_Pending.Add(down);
 			Event.s_Pending.Add(up);
+			Frame();
 			Frame();
 		}
 

@@ -38,6 +38,9 @@ namespace UnityEngine
 		Repaint = 7
 	}
 
+	/// <summary>
+	/// The frame's input event: a key pressed or released is current for the whole of its frame.
+	/// </summary>
 	public class Event
 	{
 		internal static List<Event> s_Pending = new List<Event>();

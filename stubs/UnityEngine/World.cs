@@ -20,6 +20,7 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo[]> s_Methods = new Dictionary<string, MethodInfo[]>();
 
 		internal static Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
+		internal static Dictionary<string, string> s_SceneNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		internal static List<SceneLoad> s_SceneLoads = new List<SceneLoad>();
 		internal static string s_LoadedLevelName = string.Empty;
 		internal static int s_FrameCount;
@@ -56,6 +57,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Coroutines.Clear();
 			s_Scenes.Clear();
+			s_SceneNames.Clear();
 			s_SceneLoads.Clear();
 			s_LoadedLevelName = string.Empty;
 			s_FrameCount = 0;
@@ -807,6 +809,12 @@ namespace UnityEngine
 			s_FrameCount++;
 			Time.Advance(deltaTime);
 			Input.NextFrame();
+			Event.current = null;
+			if (Event.s_Pending.Count > 0)
+			{
+				Event.current = Event.s_Pending[0];
+				Event.s_Pending.RemoveAt(0);
+			}
 
 			RunStarts();
 			while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
@@ -823,16 +831,14 @@ namespace UnityEngine
 			Animation.AdvanceAll(Time.deltaTime);
 			CallAll("LateUpdate");
 			AudioSource.AdvanceAll(Time.deltaTime);
-			Event repaint = new Event();
-			repaint.type = EventType.Repaint;
-			Event.s_Pending.Add(repaint);
-			foreach (Event e in Event.s_Pending.ToArray())
+			Event frameEvent = Event.current;
+			if (Event.current == null)
 			{
-				Event.current = e;
-				CallAll("OnGUI");
+				Event.current = new Event();
+				Event.current.type = EventType.Repaint;
 			}
-			Event.s_Pending.Clear();
-			Event.current = null;
+			CallAll("OnGUI");
+			Event.current = frameEvent;
 			RunCoroutines(true);
 			ProcessDestroys();
 			ProcessSceneLoads();
@@ -896,8 +902,9 @@ namespace UnityEngine
 						DestroyNow(go);
 					}
 				}
-				s_LoadedLevelName = name;
+				s_LoadedLevelName = s_SceneNames[name];
 			}
+			Host.WriteLog("Loading scene: " + s_SceneNames[name] + (additive ? " (additive)" : string.Empty));
 			Action build = s_Scenes[name];
 			BeginDeferAwake();
 			try
