@@ -461,7 +461,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Every live collider on a layer of the mask whose world bounds the ray meets within the
-		/// distance, nearest first.
+		/// distance, nearest first; as in the engine, none that the ray starts inside.
 		/// </summary>
 		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
 		{
@@ -472,8 +472,9 @@ namespace UnityEngine
 				{
 					continue;
 				}
+				Bounds bounds = c.bounds;
 				float distance;
-				if (c.bounds.IntersectRay(ray, out distance) && distance <= maxDistance)
+				if (!bounds.Contains(ray.origin) && bounds.IntersectRay(ray, out distance) && distance <= maxDistance)
 				{
 					RaycastHit hit = new RaycastHit();
 					hit.m_Collider = c;

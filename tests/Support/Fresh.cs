@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,19 @@ namespace Airport.Tests
 			ResetStatics();
 		}
 
+		/// <summary>
+		/// Runs a static constructor once more: invoked by reflection, the runtime skips one that has
+		/// already run.
+		/// </summary>
+		static void RunAgain(ConstructorInfo typeInitializer)
+		{
+			DynamicMethod method = new DynamicMethod("RunAgain", null, Type.EmptyTypes, typeInitializer.Module, true);
+			ILGenerator il = method.GetILGenerator();
+			il.Emit(OpCodes.Call, typeInitializer);
+			il.Emit(OpCodes.Ret);
+			method.Invoke(null, null);
+		}
+
 		static void ResetStatics()
 		{
 			foreach (Type type in typeof(AirportManager).Assembly.GetTypes())
@@ -49,7 +63,7 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					RunAgain(type.TypeInitializer);
 				}
 			}
 		}
