@@ -10,6 +10,8 @@ namespace Player
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
 	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds).
+	/// The engine's random numbers start from a fixed seed, so that the same arguments play the same
+	/// game.
 	/// </summary>
 	public static class Program
 	{
@@ -39,6 +41,7 @@ namespace Player
 			touches.Sort((a, b) => a.Key.CompareTo(b.Key));
 
 			Host.Reset();
+			Host.Seed(1);
 			Host.logWriter = Console.Out;
 			Scenes.Register();
 			Host.LoadScene(scene);
