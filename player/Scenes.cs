@@ -41,8 +41,14 @@ namespace Player
 			"Airport_MiniGamesMusic_Track3"
 		};
 
+		/// <summary>
+		/// The project's own layers, which the game finds by name.
+		/// </summary>
+		static readonly string[] Layers = { "Wall", "Obstacle", "Item", "Walls" };
+
 		public static void Register()
 		{
+			Host.layers.AddRange(Layers);
 			foreach (string clip in Music)
 			{
 				Host.RegisterResource(clip, Host.AudioClip(clip, 90f));
