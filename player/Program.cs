@@ -41,7 +41,7 @@ namespace Player
 			touches.Sort((a, b) => a.Key.CompareTo(b.Key));
 
 			Host.Reset();
-			Host.Seed(1);
+			Host.Seed(5);
 			Host.logWriter = Console.Out;
 			Scenes.Register();
 			Host.LoadScene(scene);

@@ -187,7 +187,7 @@ namespace Player
 		static void Trigger(GameObject body, string name, float y, AnimalTrigger.BodyPart part, MazeAnimal animal)
 		{
 			GameObject go = Build.Object(name, body, 0f, y, 0f);
-			Build.Trigger(go, 0.5f, 0.5f).size = new Vector3(0.5f, 0.5f, 10f);
+			Build.Trigger(go, 0.5f, 0.5f).size = new Vector3(0.5f, 0.5f, 0.5f);
 			AnimalTrigger trigger = go.AddComponent<AnimalTrigger>();
 			trigger.part = part;
 			trigger.mazeAnimalRef = animal;
