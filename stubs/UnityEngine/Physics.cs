@@ -461,14 +461,14 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Every live collider on a layer of the mask whose world bounds the ray meets within the
-		/// distance, nearest first.
+		/// distance, nearest first; as in Unity, not those that the ray starts inside.
 		/// </summary>
 		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in World.Components<Collider>())
 			{
-				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains(ray.origin))
 				{
 					continue;
 				}
