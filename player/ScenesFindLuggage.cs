@@ -57,13 +57,13 @@ namespace Player
 			for (int i = 0; i < 4; i++)
 			{
 				GameObject balloon = Build.Object("LuggageBalloon" + i, balloons);
-				Build.Sprite(balloon, "LuggageBalloon", 0.4f, 0.35f);
+				Build.Sprite(balloon, "LuggageBalloon", 0.9f, 0.8f);
 				List<object> clips = new List<object>();
 				foreach (string type in Enum.GetNames(typeof(LuggageType)))
 				{
 					clips.AddRange(new object[] { type, 1, 1f, false });
 				}
-				Build.AnimatedSprite(Build.Object("iconsprite", balloon, 0f, 0.03f, -0.05f), 0.25f, 0.2f, clips.ToArray());
+				Build.AnimatedSprite(Build.Object("iconsprite", balloon, 0f, 0.05f, -0.05f), 0.6f, 0.5f, clips.ToArray());
 				balloon.AddComponent<LuggageAnimalBalloon>();
 			}
 
