@@ -1086,9 +1086,12 @@ namespace UnityEngine
 				copy = list;
 				return true;
 			}
-			if (type.IsDefined(typeof(SerializableAttribute), false) && !type.Namespace.StartsWith("System"))
+			if (type.IsDefined(typeof(SerializableAttribute), false) && (type.Namespace == null || !type.Namespace.StartsWith("System")))
 			{
-				object instance = Activator.CreateInstance(type, true);
+				// The serializer makes objects without running a constructor when there is no plain one.
+				object instance = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(value, instance, map, false);
 				copy = instance;
 				return true;

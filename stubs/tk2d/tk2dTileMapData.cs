@@ -1,10 +1,10 @@
 // Stands in for 2D Toolkit's tk2dTileMapData: a tile map's settings (tile size, the order in
-// which tiles are laid into the mesh, prefab tiles, layer settings). In 2D Toolkit it is an
-// asset; here a plain object.
+// which tiles are laid into the mesh, prefab tiles, layer settings). In 2D Toolkit it is a
+// ScriptableObject asset; here an engine object, shared by reference as an asset is.
 using UnityEngine;
 using tk2dRuntime.TileMap;
 
-public class tk2dTileMapData
+public class tk2dTileMapData : Object
 {
 	/// <summary>The corner at which the mesh starts laying tiles.</summary>
 	public enum SortMethod
