@@ -83,6 +83,13 @@ namespace Player
 			button.hidePosition = Build.Point("PlayHidePosition", intro, 8f, -0.5f, -2f);
 
 			intro.AddComponent<IntroScript>().crossPromoId = 1;
+
+			GameObject obb = Build.Object("OBBDownloader", null, 0f, -2.5f, -1f);
+			Build.Sprite("OBBBackground", obb, 0f, 0f, 0f, 8f, 1f);
+			Build.Text("OBBText", obb, string.Empty);
+			Build.Text("OBBTextFont", Build.Object("OBBMultiFontText", obb).AddComponent<tk2dMultiFontTextMesh>().gameObject, string.Empty);
+			OBBDownloader downloader = obb.AddComponent<OBBDownloader>();
+			downloader.packageName = "com.example.airport";
 		}
 
 		/// <summary>

@@ -95,6 +95,10 @@ namespace UnityEngine
 			World.s_SceneNames[name] = name;
 		}
 
+		/// <summary>
+		/// An asset of the build under its resource path; a null asset leaves the path out of the
+		/// build, whatever file ships under it.
+		/// </summary>
 		public static void RegisterResource(string path, Object asset)
 		{
 			Resources.s_Registered[path] = asset;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +50,12 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					// Reflection runs a type initializer only once; a call from IL runs it again.
+					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					rerun.Invoke(null, null);
 				}
 			}
 		}
