@@ -11,7 +11,7 @@ namespace Player
 	/// </summary>
 	public static class ScenesFindItem
 	{
-		public const int ItemKinds = 6;
+		const int ItemKinds = 6;
 
 		[Scene("minigame11finditem")]
 		static void FindItem()
@@ -19,7 +19,6 @@ namespace Player
 			GameObject step = Build.Object("Minigame11Step1", null);
 			GameStepInfo info = step.AddComponent<GameStepInfo>();
 			info.camera = Build.Camera("StepCamera", step, 0f, 0f, 1f, 0f, true);
-			Build.Sprite("Background", step, 0f, 0f, 5f, 2.7f, 2f);
 
 			GameObject walker = Build.Object("AnimalWalker", step, -1.9f, -0.7f, -0.2f);
 			Build.Object("AnimalWalkPoint", walker);

@@ -24,7 +24,6 @@ namespace Player
 			GameObject step = Build.Object("Minigame2Step1", null);
 			GameStepInfo info = step.AddComponent<GameStepInfo>();
 			info.camera = Build.Camera("StepCamera", step, 0f, 0f, 1f, 0f, true);
-			Build.Sprite("Background", step, 0f, 0f, 5f, 2.7f, 2f);
 
 			GameObject points = Build.Object("SpawnPoints", step);
 			for (int i = 0; i < 4; i++)
