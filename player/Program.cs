@@ -9,7 +9,8 @@ namespace Player
 	/// The start: plays Unity's part as host. It registers the game's scenes, loads the first one
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
-	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds).
+	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds),
+	/// [--seed N] for the game's random numbers, [--promotion-server] to run the promotion stand-in.
 	/// </summary>
 	public static class Program
 	{
@@ -18,6 +19,8 @@ namespace Player
 			string scene = Scenes.First;
 			float seconds = 20f;
 			List<KeyValuePair<float, Action>> touches = new List<KeyValuePair<float, Action>>();
+			int? seed = null;
+			bool promotionServer = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
@@ -31,6 +34,12 @@ namespace Player
 					case "--drag":
 						touches.Add(Touch(args[++i], true));
 						break;
+					case "--seed":
+						seed = (int)Number(args[++i]);
+						break;
+					case "--promotion-server":
+						promotionServer = true;
+						break;
 					default:
 						scene = args[i];
 						break;
@@ -40,6 +49,11 @@ namespace Player
 
 			Host.Reset();
 			Host.logWriter = Console.Out;
+			if (seed.HasValue)
+			{
+				Host.Seed(seed.Value);
+			}
+			PromotionServer server = promotionServer ? PromotionServer.Start(Scenes.promotionPort) : null;
 			Scenes.Register();
 			Host.LoadScene(scene);
 			int next = 0;
@@ -51,6 +65,10 @@ namespace Player
 					continue;
 				}
 				Host.Frame();
+			}
+			if (server != null)
+			{
+				server.Stop();
 			}
 			Console.WriteLine("Loaded scene: " + Host.loadedScene);
 			return Host.exceptions.Count == 0 ? 0 : 1;

@@ -41,8 +41,26 @@ namespace Player
 			"Airport_MiniGamesMusic_Track3"
 		};
 
+		/// <summary>
+		/// The promotion server addresses that the code names, for the maker's server and its test
+		/// servers; they always lead to the promotion stand-in's port on this machine.
+		/// </summary>
+		static readonly string[] PromotionServers =
+		{
+			"http://gt.obbetor.com:8080/",
+			"http://192.168.0.173:8080/",
+			"http://192.168.0.88:8080/",
+			"http://gt.promo-server.example:8080/"
+		};
+
+		public static int promotionPort = PromotionServer.DefaultPort;
+
 		public static void Register()
 		{
+			foreach (string server in PromotionServers)
+			{
+				Host.redirects[server] = "http://127.0.0.1:" + promotionPort + "/";
+			}
 			foreach (string clip in Music)
 			{
 				Host.RegisterResource(clip, Host.AudioClip(clip, 90f));

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation: named clips with a length and events, states
 // with time, speed and wrap mode that advance with game time, events sent as messages to the
-// object's scripts when play passes their time. Clips have no curves here, so nothing moves.
+// object's scripts when play passes their time. A clip moves only what the curves given to it
+// (SetCurve) animate: the local position and scale of the object or of a child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,6 +35,53 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 
 		public float length { get { return m_Length; } }
+
+		internal List<KeyValuePair<string, AnimationCurve>> m_Curves = new List<KeyValuePair<string, AnimationCurve>>();
+
+		/// <summary>
+		/// A Transform's "localPosition.x" (y, z) or "localScale.x" (y, z) of the object or the
+		/// child at relativePath; a null curve removes the property's curve.
+		/// </summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			string key = relativePath + "|" + type.Name + "|" + propertyName;
+			m_Curves.RemoveAll(c => c.Key == key);
+			if (curve != null)
+			{
+				m_Curves.Add(new KeyValuePair<string, AnimationCurve>(key, curve));
+			}
+		}
+
+		/// <summary>
+		/// Puts what the curves animate where they are at the given time.
+		/// </summary>
+		internal void Pose(GameObject go, float time)
+		{
+			foreach (KeyValuePair<string, AnimationCurve> curve in m_Curves)
+			{
+				string[] key = curve.Key.Split('|');
+				Transform target = key[0].Length == 0 ? go.transform : go.transform.Find(key[0]);
+				if (target == null || key[1] != "Transform")
+				{
+					continue;
+				}
+				string[] property = key[2].Split('.');
+				bool scale = property[0] == "localScale";
+				Vector3 v = scale ? target.localScale : target.localPosition;
+				float value = curve.Value.Evaluate(time);
+				if (property[1] == "x") v.x = value;
+				else if (property[1] == "y") v.y = value;
+				else v.z = value;
+				if (scale)
+				{
+					target.localScale = v;
+				}
+				else
+				{
+					target.localPosition = v;
+				}
+			}
+		}
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -117,6 +165,7 @@ namespace UnityEngine
 				}
 				Fire(from, to, forward);
 				m_Time = to;
+				Pose();
 				return;
 			}
 			bool ended = forward ? to >= len : to <= 0f;
@@ -126,11 +175,20 @@ namespace UnityEngine
 			}
 			Fire(from, to, forward);
 			m_Time = to;
+			Pose();
 			if (ended && wrap != WrapMode.ClampForever && m_Enabled)
 			{
 				m_Enabled = false;
 				m_Time = 0f;
 				m_FromInclusive = true;
+			}
+		}
+
+		internal void Pose()
+		{
+			if (m_Enabled && m_Clip.m_Curves.Count > 0)
+			{
+				m_Clip.Pose(m_Animation.gameObject, m_Time);
 			}
 		}
 
@@ -297,10 +355,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Would pose the object at the states' times; clips have no curves here.
+		/// Poses what the playing states animate at their times.
 		/// </summary>
 		public void Sample()
 		{
+			foreach (AnimationState state in States)
+			{
+				state.Pose();
+			}
 		}
 
 		internal override void EngineAwake()

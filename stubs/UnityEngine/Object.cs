@@ -447,7 +447,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Active objects only; a name with slashes is a path from a root object.
+		/// Active objects only; a name with slashes is a path, from a root object when it starts with "/".
 		/// </summary>
 		public static GameObject Find(string name)
 		{
@@ -458,7 +458,8 @@ namespace UnityEngine
 				string rootName = slash < 0 ? path : path.Substring(0, slash);
 				foreach (GameObject go in World.Objects())
 				{
-					if (go.m_Transform.parent != null || go.name != rootName)
+					// A path from "/" starts at a root; one without may start at any object.
+					if ((name.StartsWith("/") && go.m_Transform.parent != null) || go.name != rootName)
 					{
 						continue;
 					}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +50,13 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					// Invoking the type initializer does not run it again once it has run; a call from
+					// IL does.
+					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					rerun.Invoke(null, null);
 				}
 			}
 		}

@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Airport.Tests
+{
+	public class CrossPromotionTests : IDisposable
+	{
+		static readonly string[] Games = { "Farm Friends", "Zoo Keeper", "Train Station", "Fire Station", "Bakery", "Dentist", "Boat Harbour", "Space Station", "Bus Depot" };
+
+		public void Dispose()
+		{
+			Scenes.promotionPort = PromotionServer.DefaultPort;
+		}
+
+		/// <summary>
+		/// The promotion stand-in on a free port, where the game's server addresses lead.
+		/// </summary>
+		internal static PromotionServer Serve()
+		{
+			PromotionServer server = PromotionServer.Start(0);
+			Scenes.promotionPort = server.port;
+			return server;
+		}
+
+		/// <summary>
+		/// A tap on the promotion screen and the lock's count slide the panel in.
+		/// </summary>
+		internal static Transform OpenPanel()
+		{
+			ParentsPageTests.TapLock(ParentsPageTests.OpenLock("Screen"));
+			Transform panel = Play.Find<PromotionScene>().transform;
+			Play.Until(() => panel.position.x == 0f, 3f, "the promotion panel sliding in");
+			return panel;
+		}
+
+		static Transform Game(string name)
+		{
+			return UnityEngine.Object.FindObjectsOfType(typeof(PromothionButton)).Cast<PromothionButton>()
+				.Select(b => b.transform).First(b => b.Find("name").GetComponent<tk2dTextMesh>().text == name);
+		}
+
+		static Texture Picture(Transform item)
+		{
+			return item.Find("Image").renderer.material.mainTexture;
+		}
+
+		[Fact]
+		public void TheServedGamesFillThePanelAndATapOpensTheirStoreLink()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Transform panel = OpenPanel();
+				Assert.Equal("More games", GameObject.Find("Screen/Text").GetComponent<tk2dTextMesh>().text);
+				Assert.Equal(SystemInfo.deviceUniqueIdentifier, PlayerPrefs.GetString("uuid"));
+				Assert.Equal("market://details?id=example.studio.airport", PlayerPrefs.GetString("reviewUsLink"));
+				Assert.Equal("http://news.studio.example/subscribe", PlayerPrefs.GetString("subscribeLink"));
+				Assert.Equal("fb://page/1000", PlayerPrefs.GetString("facebooklikeapp"));
+
+				Transform headline = Play.Find<HeadlinePromothion>().transform;
+				Assert.Equal("Animal Hospital", headline.Find("name").GetComponent<tk2dTextMesh>().text);
+				Assert.Equal("Our newest game", headline.Find("headline").GetComponent<tk2dTextMesh>().text);
+				Assert.Equal(Games, UnityEngine.Object.FindObjectsOfType(typeof(PromothionButton)).Cast<PromothionButton>()
+					.Select(b => b.transform.Find("name").GetComponent<tk2dTextMesh>().text));
+				Play.Until(() => Picture(Game("Bus Depot")) != null, 5f, "the last game's picture");
+				Assert.Equal(32, Picture(headline).width);
+				foreach (string image in new[] { "hospital", "farm", "busdepot" })
+				{
+					Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, image + ".bytes")), image + " is not cached");
+				}
+
+				Play.Tap(Game("Zoo Keeper"));
+				Play.Tap(headline);
+				Assert.Equal(new[] { "market://details?id=example.studio.zoo", "market://details?id=example.studio.hospital" }, Host.openedUrls);
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void SwipingBringsTheLastGamesIntoViewAndTheCrossOrBackClosesThePanel()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Transform panel = OpenPanel();
+				Transform last = Game("Bus Depot");
+				Play.Until(() => last.localScale.x == 1f, 1f, "the games popping up");
+				Assert.True(last.collider.bounds.max.x > 6f);
+
+				Host.Drag(Play.ScreenOf(new Vector3(2f, -3.6f, 0f)), Play.ScreenOf(new Vector3(-1f, -3.6f, 0f)), 0.5f);
+				Host.Run(3f);
+				Assert.InRange(last.collider.bounds.max.x, 5.07f, 5.17f);
+				Assert.Empty(Host.openedUrls);
+
+				Play.Tap(GameObject.Find("Banner/Cross").transform);
+				Play.Until(() => panel.position.x == 12f, 2f, "the panel sliding out");
+
+				OpenPanel();
+				Host.PressKey(KeyCode.Escape);
+				Play.Until(() => panel.position.x == 12f, 2f, "the panel sliding out");
+				Assert.False(Host.quit);
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void WithTheServerUnreachableTheScreenKeepsLoadingAndNeverShows()
+		{
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			Scenes.promotionPort = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+
+			Play.Start("intro");
+			Play.Until(() => Host.log.Any(line => line.StartsWith("WWW Error: ")), 5f, "the failed request");
+			Host.Run(3f);
+			Assert.Equal(0f, GameObject.Find("Screen").transform.localScale.x);
+			Assert.True(GameObject.Find("Screen/LoadingImage").renderer.enabled);
+			Assert.False(GameObject.Find("Screen/PromotionalImage").renderer.enabled);
+			Assert.False(PlayerPrefs.HasKey("uuid"));
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(PromothionButton)));
+			Play.NoExceptions();
+		}
+
+		[Fact]
+		public void WithPromotionsTurnedOffOnTheParentsPageTheScreenStaysHidden()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				ParentsPageTests.OpenParentsPage();
+				Play.Tap(GameObject.Find("promotiontoggle").transform);
+				Assert.Equal(0, PlayerPrefs.GetInt("showpromotion", 1));
+
+				Play.Tap(GameObject.Find("HomeButton").transform);
+				Play.Until(() => Host.loadedScene == "intro" && !Loader.IsLoading(), 8f, "the intro");
+				Play.Until(() => GameObject.Find("Screen/PromotionalImage").renderer.enabled, 5f, "the promotion picture");
+				Host.Run(2f);
+				Assert.Equal(0f, GameObject.Find("Screen").transform.localScale.x);
+				Play.NoExceptions();
+			}
+		}
+	}
+}
