@@ -50,8 +50,7 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					// Invoking the type initializer does not run it again once it has run; a call from
-					// IL does.
+					// Reflection runs a type initializer only once; a call from IL runs it again.
 					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
 					ILGenerator il = rerun.GetILGenerator();
 					il.Emit(OpCodes.Call, type.TypeInitializer);
