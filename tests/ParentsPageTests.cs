@@ -77,12 +77,12 @@ namespace Airport.Tests
 		{
 			Play.Start("intro");
 			OpenParentsPage();
-			Assert.Equal("on", SwitchText("musictoggle"));
-			Assert.Equal("on", SwitchText("soundtoggle"));
+			Assert.Equal("On", SwitchText("musictoggle"));
+			Assert.Equal("On", SwitchText("soundtoggle"));
 
 			Play.Tap(GameObject.Find("musictoggle").transform);
 			Host.Run(1f);
-			Assert.Equal("off", SwitchText("musictoggle"));
+			Assert.Equal("Off", SwitchText("musictoggle"));
 			Assert.Equal(0, PlayerPrefs.GetInt("musicenabled", 1));
 			Assert.Equal(0f, Music().volume);
 			Assert.True(Music().isPlaying);

@@ -78,7 +78,7 @@ namespace Airport.Tests
 			Tap("ReviewUsButton");
 			Assert.Empty(Host.androidCalls);
 			Assert.Equal("http://facebook.studio.example", Host.openedUrls[0]);
-			Assert.StartsWith("http://review.studio.example/airport?pid=other_", Host.openedUrls[1]);
+			Assert.StartsWith("http://review.studio.example/airport?pid=googleplay_", Host.openedUrls[1]);
 			Assert.EndsWith("&gid=1", Host.openedUrls[1]);
 		}
 
