@@ -82,7 +82,7 @@ namespace Player
 			game.animalWalkerPrefab = Walker();
 
 			EndAnimals();
-			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>().startAtStep = info;
+			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
 		}
 
 		static Luggage Suitcase(LuggageType type)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -45,7 +46,6 @@ namespace Airport.Tests
 		{
 			Play.Start("minigame11finditem");
 			Host.Seed(11);
-			StepsCompleted steps = StepsCompleted.Listen();
 
 			int given = -1;
 			for (int animal = 0; animal < 3; animal++)
@@ -58,7 +58,7 @@ namespace Airport.Tests
 				Assert.True(Sound("CorrectItemSound").isPlaying);
 			}
 
-			Play.Until(() => steps.heard, 20f, "OnStepsCompleted");
+			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 20f, "the end of the steps");
 			Assert.Equal(3, Object.FindObjectsOfType(typeof(AirportAnimalEnd)).Cast<AirportAnimalEnd>()
 				.Count(animal => animal.transform.parent.GetComponent<EndAnimalSpawnPos>() != null));
 			Play.NoExceptions();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +34,11 @@ namespace Airport.Tests
 				.Where(luggage => shown(SpriteName(luggage))).ToList();
 		}
 
+		static bool Ended()
+		{
+			return Host.log.Contains(ScenesWashPlane.StepsListener.Completed);
+		}
+
 		static string SpriteName(Luggage luggage)
 		{
 			tk2dSprite sprite = luggage.GetComponent<tk2dSprite>();
@@ -44,12 +50,11 @@ namespace Airport.Tests
 		{
 			Play.Start("minigame2findluggage");
 			Host.Seed(2);
-			StepsCompleted steps = StepsCompleted.Listen();
 
 			HashSet<LuggageAnimal> came = new HashSet<LuggageAnimal>();
 			int firstBatch = 0;
 			int given = 0;
-			while (!steps.heard && Time.time < 300f)
+			while (!Ended() && Time.time < 300f)
 			{
 				came.UnionWith(Object.FindObjectsOfType(typeof(LuggageAnimal)).Cast<LuggageAnimal>());
 				foreach (KeyValuePair<AirportAnimal, string> animal in Waiting())
@@ -67,7 +72,7 @@ namespace Airport.Tests
 				Host.Frame();
 			}
 
-			Assert.True(steps.heard, "OnStepsCompleted");
+			Assert.True(Ended(), "the end of the steps");
 			Assert.Equal(3, firstBatch);
 			Assert.Equal(3 + 4 + 4, given);
 			Assert.Equal(given, came.Count);
