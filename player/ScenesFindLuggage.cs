@@ -161,7 +161,7 @@ namespace Player
 		/// The end of a minigame: the screen darkens, the animals that played line up in the spawn
 		/// group of their number, and lights turn behind them.
 		/// </summary>
-		internal static EndCustomAnimalsScript EndAnimals()
+		internal static void EndAnimals()
 		{
 			GameObject end = Build.Object("EndAnimals", null, 0f, 0f, -5f);
 			Build.Animation(end, "EndAnimalsShow", 2f, 1f, "OnAnimalsShowed", 2f, "OnAnimalsHidden").playAutomatically = false;
@@ -203,9 +203,7 @@ namespace Player
 			Build.Sound("EndSound", particles, 2f);
 			particles.AddComponent<EndParticles>();
 
-			EndCustomAnimalsScript script = end.AddComponent<EndCustomAnimalsScript>();
-			script.available_airportAnimals = animals;
-			return script;
+			end.AddComponent<EndCustomAnimalsScript>().available_airportAnimals = animals;
 		}
 	}
 }
