@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// What the minigame scenes share: animals at minigame size (the step manager's camera shows two
-	/// units of height), sparks, and the end scene that shows the animals that played.
+	/// What the passport queue and security check scenes share: animals at minigame size (the step
+	/// manager's camera shows two units of height) and sparks.
 	/// </summary>
 	public static class MinigameParts
 	{
@@ -64,47 +64,6 @@ namespace Player
 			Build.Sound(name + "Sound", go, 1f);
 			Build.Object(name + "Particles", go).AddComponent<ParticleSystem>().playOnAwake = false;
 			return go.AddComponent<AreaSparks>();
-		}
-
-		/// <summary>
-		/// The end scene: a dark mask fades in, the animals of the types added stand on the spawn
-		/// group of their number, lights turn, and three seconds later it is done.
-		/// </summary>
-		public static EndCustomAnimalsScript EndScene(GameObject parent, float x, float y)
-		{
-			GameObject end = Build.Object("EndAnimals", parent, x, y, -2f);
-			Build.Animation(end, "EndAnimalsShow", 1f, 0.9f, "OnAnimalsShowed").playAutomatically = false;
-			GameObject objects = Build.Object("Objects", end);
-			GameObject groups = Build.Object("SpawnGroups", objects);
-			for (int count = 1; count <= AllAnimals.Length; count++)
-			{
-				GameObject group = Build.Object("SpawnGroup" + count, groups);
-				group.AddComponent<EndAnimalSpawnGroup>().amountAnimalsRequired = count;
-				for (int i = 0; i < count; i++)
-				{
-					Build.Object("SpawnPos" + i, group, (i - (count - 1) * 0.5f) * 0.4f, -0.6f, 0f).AddComponent<EndAnimalSpawnPos>();
-				}
-			}
-			Build.Sprite("Lights", objects, 0f, 0.2f, 0.5f, 2f, 2f);
-
-			GameObject mask = Build.Object("DarkMask", end, 0f, 0f, 1f);
-			Build.Sprite(mask, "DarkMask", 2.7f, 2f);
-			Build.Animation(mask, "DarkMaskFadeIn", 0.5f, 0.45f, "OnFadedIn").playAutomatically = false;
-			mask.AddComponent<EndDarkMask>();
-
-			GameObject particles = Build.Object("EndParticles", end);
-			Build.Object("Particles", particles).AddComponent<ParticleSystem>();
-			Build.Sound("EndSound", particles, 2f);
-			particles.AddComponent<EndParticles>();
-
-			EndCustomAnimalsScript script = end.AddComponent<EndCustomAnimalsScript>();
-			script.available_airportAnimals = new List<AirportAnimalEnd>();
-			GameObject waiting = Build.Object("Animals", end, 0f, 20f, 0f);
-			foreach (AnimalType type in AllAnimals)
-			{
-				script.available_airportAnimals.Add(Animal<AirportAnimalEnd>(type, waiting, 0f, 0f, 0f));
-			}
-			return script;
 		}
 	}
 }

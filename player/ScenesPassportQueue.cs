@@ -24,15 +24,15 @@ namespace Player
 		[Scene("minigame3passportqueue")]
 		static void PassportQueue()
 		{
-			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>();
+			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
 			StepOne();
 			StepTwo();
-			MinigameParts.EndScene(null, 5f, 0f);
+			ScenesFindLuggage.EndAnimals();
 		}
 
 		static void StepOne()
 		{
-			GameObject step = Build.Object("Step1", null);
+			GameObject step = Build.Object("Step1", null, -5f, 0f, 0f);
 			GameStepInfo info = step.AddComponent<GameStepInfo>();
 			info.id = 0;
 			info.camera = Build.Camera("step1camera", step, 0f, 0f, 1f, 0f, false);
@@ -82,7 +82,7 @@ namespace Player
 
 		static void StepTwo()
 		{
-			GameObject step = Build.Object("Step2", null, 5f, 0f, 0f);
+			GameObject step = Build.Object("Step2", null);
 			GameStepInfo info = step.AddComponent<GameStepInfo>();
 			info.id = 1;
 			info.camera = Build.Camera("step2camera", step, 0f, 0f, 1f, 0f, false);

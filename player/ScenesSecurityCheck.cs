@@ -28,11 +28,11 @@ namespace Player
 		static void SecurityCheck()
 		{
 			GameObject tester = Build.Object("MiniGameTester", null);
-			tester.AddComponent<MiniGameTester>();
+			tester.AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
 			BigAnimal(tester);
 			StepOne();
 			StepTwo();
-			MinigameParts.EndScene(null, 0f, 0f);
+			ScenesFindLuggage.EndAnimals();
 		}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Player
 
 		static void StepTwo()
 		{
-			GameObject step = Build.Object("Step2", null, 0f, -5f, 0f);
+			GameObject step = Build.Object("Step2", null, 0f, 5f, 0f);
 			Build.Camera("step2camera", step, 0f, 0f, 1f, 0f, false).enabled = false;
 			Build.Sprite("ScanRoom", step, 0f, 0f, 2f, 2.7f, 2f);
 			Ground(step);

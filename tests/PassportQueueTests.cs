@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -59,7 +60,6 @@ namespace Airport.Tests
 		public void AnimalsQueueUpAndEachPassportIsStampedToTheEnd()
 		{
 			List<AnimalType> queued = QueueUp();
-			StepsCompleted steps = StepsCompleted.Listen();
 
 			foreach (AnimalType type in queued)
 			{
@@ -69,7 +69,7 @@ namespace Airport.Tests
 				Play.Until(() => Stamped(passport), 2f, type + "'s passport stamped");
 			}
 
-			Play.Until(() => steps.done, 15f, "the end of the steps");
+			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 15f, "the end of the steps");
 			Assert.Equal(queued.Count, All<AirportAnimalEnd>().Count(a => a.isPlaced));
 			Assert.Contains("NOW!", Host.log);
 			Play.NoExceptions();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -66,7 +67,6 @@ namespace Airport.Tests
 		public void TheQueuePassesTheCheckAndTheBigAnimalsForbiddenItemsGoIntoTheTrolley()
 		{
 			BagsOnTheBeltUntilTheScan();
-			StepsCompleted steps = StepsCompleted.Listen();
 			Minigame7Step2 scan = Play.Find<Minigame7Step2>();
 			tk2dSprite body = BigAnimal().transform.Find("Animal/Body/BodySprite").GetComponent<tk2dSprite>();
 
@@ -82,16 +82,16 @@ namespace Airport.Tests
 			}
 			Play.Until(() => body.color == Color.white, 1f, "the big animal lit again");
 
-			while (!steps.done)
+			while (!Host.log.Contains(ScenesWashPlane.StepsListener.Completed))
 			{
-				Play.Until(() => steps.done || BagAtTheStart() != null, 20f, "the next animal or the end");
-				if (!steps.done)
+				Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed) || BagAtTheStart() != null, 20f, "the next animal or the end");
+				if (BagAtTheStart() != null)
 				{
 					BagOnTheBelt();
 				}
 			}
 			Assert.Contains("NOW!", Host.log);
-			Assert.Equal(Player.ScenesSecurityCheck.Animals, Object.FindObjectsOfType(typeof(AirportAnimalEnd)).Cast<AirportAnimalEnd>().Count(a => a.isPlaced));
+			Assert.Equal(ScenesSecurityCheck.Animals, Object.FindObjectsOfType(typeof(AirportAnimalEnd)).Cast<AirportAnimalEnd>().Count(a => a.isPlaced));
 			Play.NoExceptions();
 		}
 
