@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation: named clips with a length and events, states
 // with time, speed and wrap mode that advance with game time, events sent as messages to the
-// object's scripts when play passes their time. Clips have no curves here, so nothing moves.
+// object's scripts when play passes their time. A clip's curves (SetCurve) pose the local
+// positions of the object and its children at the states' times; clips without curves move nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,10 +27,68 @@ namespace UnityEngine
 		public Object objectReferenceParameter;
 	}
 
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public float inTangent;
+		public float outTangent;
+
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+			inTangent = 0f;
+			outTangent = 0f;
+		}
+	}
+
+	/// <summary>
+	/// Keys joined by cubic Hermite segments with the keys' tangents; flat before the first key
+	/// and after the last.
+	/// </summary>
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = keys;
+		}
+
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0)
+			{
+				return 0f;
+			}
+			if (time <= keys[0].time)
+			{
+				return keys[0].value;
+			}
+			for (int i = 1; i < keys.Length; i++)
+			{
+				Keyframe a = keys[i - 1];
+				Keyframe b = keys[i];
+				if (time <= b.time)
+				{
+					float dt = b.time - a.time;
+					float t = dt > 0f ? (time - a.time) / dt : 1f;
+					float t2 = t * t;
+					float t3 = t2 * t;
+					return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * dt * a.outTangent
+						+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+				}
+			}
+			return keys[keys.Length - 1].value;
+		}
+	}
+
 	public sealed class AnimationClip : Object
 	{
 		internal float m_Length;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		internal List<KeyValuePair<string, KeyValuePair<int, AnimationCurve>>> m_Curves = new List<KeyValuePair<string, KeyValuePair<int, AnimationCurve>>>();
 
 		public WrapMode wrapMode;
 
@@ -39,6 +98,21 @@ namespace UnityEngine
 		{
 			m_Events.Add(evt);
 			m_Events.Sort((a, b) => a.time.CompareTo(b.time));
+		}
+
+		/// <summary>
+		/// Animates one axis of the local position ("localPosition.x", ".y" or ".z") of the
+		/// Transform at relativePath ("" for the animated object itself).
+		/// </summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			int axis = Array.IndexOf(new string[] { "localPosition.x", "localPosition.y", "localPosition.z" }, propertyName);
+			if (type != typeof(Transform) || axis < 0)
+			{
+				throw new ArgumentException("Only a Transform's localPosition axes are animated here: " + propertyName);
+			}
+			m_Curves.RemoveAll(c => c.Key == relativePath && c.Value.Key == axis);
+			m_Curves.Add(new KeyValuePair<string, KeyValuePair<int, AnimationCurve>>(relativePath, new KeyValuePair<int, AnimationCurve>(axis, curve)));
 		}
 	}
 
@@ -117,6 +191,7 @@ namespace UnityEngine
 				}
 				Fire(from, to, forward);
 				m_Time = to;
+				Pose();
 				return;
 			}
 			bool ended = forward ? to >= len : to <= 0f;
@@ -126,11 +201,33 @@ namespace UnityEngine
 			}
 			Fire(from, to, forward);
 			m_Time = to;
+			Pose();
 			if (ended && wrap != WrapMode.ClampForever && m_Enabled)
 			{
 				m_Enabled = false;
 				m_Time = 0f;
 				m_FromInclusive = true;
+			}
+		}
+
+		/// <summary>
+		/// Puts the clip's curves at the play head, unless an event stopped the state.
+		/// </summary>
+		internal void Pose()
+		{
+			if (!m_Enabled)
+			{
+				return;
+			}
+			foreach (KeyValuePair<string, KeyValuePair<int, AnimationCurve>> curve in m_Clip.m_Curves)
+			{
+				Transform target = curve.Key.Length == 0 ? m_Animation.transform : m_Animation.transform.Find(curve.Key);
+				if (target != null)
+				{
+					Vector3 position = target.localPosition;
+					position[curve.Value.Key] = curve.Value.Value.Evaluate(m_Time);
+					target.localPosition = position;
+				}
 			}
 		}
 
@@ -297,10 +394,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Would pose the object at the states' times; clips have no curves here.
+		/// Poses the object at the playing states' times.
 		/// </summary>
 		public void Sample()
 		{
+			foreach (AnimationState state in States)
+			{
+				state.Pose();
+			}
 		}
 
 		internal override void EngineAwake()

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +50,12 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					// Reflection does not run a type initializer twice; a direct call does.
+					DynamicMethod initialize = new DynamicMethod("Initialize", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = initialize.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					initialize.Invoke(null, null);
 				}
 			}
 		}
