@@ -88,6 +88,22 @@ namespace Airport.Tests
 		}
 
 		/// <summary>
+		/// A long swipe rolls the content to its far end, where the wash plane stands.
+		/// </summary>
+		[Fact]
+		public void AStandaloneStationLaunchesItsOwnMinigame()
+		{
+			HubWithTwoStations();
+			AirportAnimalMinigame station = Station(MinigameType.MiniGame7SecurityCheck);
+			Play.Drag(station, station.transform.position + new Vector3(-5f, 0f, 0f));
+			Host.Run(3f);
+
+			Play.Tap(Object.FindObjectsOfType(typeof(AirportStandaloneMinigame)).Cast<AirportStandaloneMinigame>().First(m => m.minigameType == MinigameType.MiniGame6WashPlane));
+			Assert.Contains("LoadScene() minigame6washplane", Host.log);
+			Play.NoExceptions();
+		}
+
+		/// <summary>
 		/// Back from the minigame (the loader brings the hub again), its station is free and no
 		/// animals are put there; the other stations keep theirs.
 		/// </summary>
