@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation: named clips with a length and events, states
 // with time, speed and wrap mode that advance with game time, events sent as messages to the
-// object's scripts when play passes their time. A clip's curves (SetCurve) pose the local
-// positions of the object and its children at the states' times; clips without curves move nothing.
+// object's scripts when play passes their time. A clip moves only what the curves given to it
+// (SetCurve) animate: the local position and scale of the object or of a child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,92 +27,66 @@ namespace UnityEngine
 		public Object objectReferenceParameter;
 	}
 
-	public struct Keyframe
-	{
-		public float time;
-		public float value;
-		public float inTangent;
-		public float outTangent;
-
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
-		}
-	}
-
-	/// <summary>
-	/// Keys joined by cubic Hermite segments with the keys' tangents; flat before the first key
-	/// and after the last.
-	/// </summary>
-	public sealed class AnimationCurve
-	{
-		public Keyframe[] keys;
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys;
-		}
-
-		public float Evaluate(float time)
-		{
-			if (keys.Length == 0)
-			{
-				return 0f;
-			}
-			if (time <= keys[0].time)
-			{
-				return keys[0].value;
-			}
-			for (int i = 1; i < keys.Length; i++)
-			{
-				Keyframe a = keys[i - 1];
-				Keyframe b = keys[i];
-				if (time <= b.time)
-				{
-					float dt = b.time - a.time;
-					float t = dt > 0f ? (time - a.time) / dt : 1f;
-					float t2 = t * t;
-					float t3 = t2 * t;
-					return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * dt * a.outTangent
-						+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
-				}
-			}
-			return keys[keys.Length - 1].value;
-		}
-	}
-
 	public sealed class AnimationClip : Object
 	{
 		internal float m_Length;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
-		internal List<KeyValuePair<string, KeyValuePair<int, AnimationCurve>>> m_Curves = new List<KeyValuePair<string, KeyValuePair<int, AnimationCurve>>>();
 
 		public WrapMode wrapMode;
 
 		public float length { get { return m_Length; } }
 
+		internal List<KeyValuePair<string, AnimationCurve>> m_Curves = new List<KeyValuePair<string, AnimationCurve>>();
+
+		/// <summary>
+		/// A Transform's "localPosition.x" (y, z) or "localScale.x" (y, z) of the object or the
+		/// child at relativePath; a null curve removes the property's curve.
+		/// </summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			string key = relativePath + "|" + type.Name + "|" + propertyName;
+			m_Curves.RemoveAll(c => c.Key == key);
+			if (curve != null)
+			{
+				m_Curves.Add(new KeyValuePair<string, AnimationCurve>(key, curve));
+			}
+		}
+
+		/// <summary>
+		/// Puts what the curves animate where they are at the given time.
+		/// </summary>
+		internal void Pose(GameObject go, float time)
+		{
+			foreach (KeyValuePair<string, AnimationCurve> curve in m_Curves)
+			{
+				string[] key = curve.Key.Split('|');
+				Transform target = key[0].Length == 0 ? go.transform : go.transform.Find(key[0]);
+				if (target == null || key[1] != "Transform")
+				{
+					continue;
+				}
+				string[] property = key[2].Split('.');
+				bool scale = property[0] == "localScale";
+				Vector3 v = scale ? target.localScale : target.localPosition;
+				float value = curve.Value.Evaluate(time);
+				if (property[1] == "x") v.x = value;
+				else if (property[1] == "y") v.y = value;
+				else v.z = value;
+				if (scale)
+				{
+					target.localScale = v;
+				}
+				else
+				{
+					target.localPosition = v;
+				}
+			}
+		}
+
 		public void AddEvent(AnimationEvent evt)
 		{
 			m_Events.Add(evt);
 			m_Events.Sort((a, b) => a.time.CompareTo(b.time));
-		}
-
-		/// <summary>
-		/// Animates one axis of the local position ("localPosition.x", ".y" or ".z") of the
-		/// Transform at relativePath ("" for the animated object itself).
-		/// </summary>
-		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-		{
-			int axis = Array.IndexOf(new string[] { "localPosition.x", "localPosition.y", "localPosition.z" }, propertyName);
-			if (type != typeof(Transform) || axis < 0)
-			{
-				throw new ArgumentException("Only a Transform's localPosition axes are animated here: " + propertyName);
-			}
-			m_Curves.RemoveAll(c => c.Key == relativePath && c.Value.Key == axis);
-			m_Curves.Add(new KeyValuePair<string, KeyValuePair<int, AnimationCurve>>(relativePath, new KeyValuePair<int, AnimationCurve>(axis, curve)));
 		}
 	}
 
@@ -210,24 +184,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Puts the clip's curves at the play head, unless an event stopped the state.
-		/// </summary>
 		internal void Pose()
 		{
-			if (!m_Enabled)
+			if (m_Enabled && m_Clip.m_Curves.Count > 0)
 			{
-				return;
-			}
-			foreach (KeyValuePair<string, KeyValuePair<int, AnimationCurve>> curve in m_Clip.m_Curves)
-			{
-				Transform target = curve.Key.Length == 0 ? m_Animation.transform : m_Animation.transform.Find(curve.Key);
-				if (target != null)
-				{
-					Vector3 position = target.localPosition;
-					position[curve.Value.Key] = curve.Value.Value.Evaluate(m_Time);
-					target.localPosition = position;
-				}
+				m_Clip.Pose(m_Animation.gameObject, m_Time);
 			}
 		}
 
@@ -394,7 +355,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Poses the object at the playing states' times.
+		/// Poses what the playing states animate at their times.
 		/// </summary>
 		public void Sample()
 		{

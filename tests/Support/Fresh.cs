@@ -50,12 +50,12 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					// Reflection does not run a type initializer twice; a direct call does.
-					DynamicMethod initialize = new DynamicMethod("Initialize", null, Type.EmptyTypes, type.Module, true);
-					ILGenerator il = initialize.GetILGenerator();
+					// Reflection runs a type initializer only once; a call from IL runs it again.
+					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
 					il.Emit(OpCodes.Call, type.TypeInitializer);
 					il.Emit(OpCodes.Ret);
-					initialize.Invoke(null, null);
+					rerun.Invoke(null, null);
 				}
 			}
 		}
