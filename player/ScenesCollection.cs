@@ -11,7 +11,7 @@ namespace Player
 	/// </summary>
 	public static class ScenesCollection
 	{
-		public const int ItemCount = 30;
+		const int ItemCount = 30;
 
 		[Scene("collection")]
 		static void Collection()
