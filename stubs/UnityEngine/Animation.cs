@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation: named clips with a length and events, states
 // with time, speed and wrap mode that advance with game time, events sent as messages to the
-// object's scripts when play passes their time. Clips have no curves here, so nothing moves.
+// object's scripts when play passes their time. Curves set on a clip pose the local position of
+// the object or its children at the state's time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,10 +31,25 @@ namespace UnityEngine
 	{
 		internal float m_Length;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		internal List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>> m_Curves = new List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>>();
 
 		public WrapMode wrapMode;
 
 		public float length { get { return m_Length; } }
+
+		/// <summary>
+		/// Animates "localPosition.x", ".y" or ".z" of the Transform at the path below the animated
+		/// object ("" for the object itself).
+		/// </summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (type != typeof(Transform) || !propertyName.StartsWith("localPosition.", StringComparison.Ordinal))
+			{
+				Debug.LogWarning("SetCurve: only Transform localPosition curves are animated here, not " + propertyName);
+				return;
+			}
+			m_Curves.Add(new KeyValuePair<string, KeyValuePair<string, AnimationCurve>>(relativePath, new KeyValuePair<string, AnimationCurve>(propertyName, curve)));
+		}
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -115,6 +131,7 @@ namespace UnityEngine
 						return;
 					}
 				}
+				Pose(to);
 				Fire(from, to, forward);
 				m_Time = to;
 				return;
@@ -124,6 +141,7 @@ namespace UnityEngine
 			{
 				to = forward ? len : 0f;
 			}
+			Pose(to);
 			Fire(from, to, forward);
 			m_Time = to;
 			if (ended && wrap != WrapMode.ClampForever && m_Enabled)
@@ -131,6 +149,24 @@ namespace UnityEngine
 				m_Enabled = false;
 				m_Time = 0f;
 				m_FromInclusive = true;
+			}
+		}
+
+		/// <summary>
+		/// Sets what the clip's curves animate to their values at the time given.
+		/// </summary>
+		internal void Pose(float at)
+		{
+			foreach (KeyValuePair<string, KeyValuePair<string, AnimationCurve>> binding in m_Clip.m_Curves)
+			{
+				Transform target = binding.Key.Length == 0 ? m_Animation.transform : m_Animation.transform.Find(binding.Key);
+				if (target == null)
+				{
+					continue;
+				}
+				Vector3 position = target.localPosition;
+				position["xyz".IndexOf(binding.Value.Key[binding.Value.Key.Length - 1])] = binding.Value.Value.Evaluate(at);
+				target.localPosition = position;
 			}
 		}
 
@@ -297,10 +333,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Would pose the object at the states' times; clips have no curves here.
+		/// Poses the object at the times of the playing states.
 		/// </summary>
 		public void Sample()
 		{
+			foreach (AnimationState state in States)
+			{
+				if (state.m_Enabled)
+				{
+					state.Pose(state.m_Time);
+				}
+			}
 		}
 
 		internal override void EngineAwake()

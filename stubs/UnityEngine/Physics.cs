@@ -226,6 +226,7 @@ namespace UnityEngine
 		bool m_UseGravity = true;
 		bool m_IsKinematic;
 		float m_Mass = 1f;
+		float m_Drag;
 		RigidbodyConstraints m_Constraints;
 
 		public Vector3 velocity
@@ -250,6 +251,15 @@ namespace UnityEngine
 		{
 			get { return m_Mass; }
 			set { m_Mass = value; }
+		}
+
+		/// <summary>
+		/// Linear damping: each physics step keeps 1 - drag * dt of the velocity.
+		/// </summary>
+		public float drag
+		{
+			get { return m_Drag; }
+			set { m_Drag = value; }
 		}
 
 		public RigidbodyConstraints constraints
@@ -298,6 +308,7 @@ namespace UnityEngine
 			{
 				m_Velocity += Physics.gravity * dt;
 			}
+			m_Velocity *= Mathf.Clamp01(1f - m_Drag * dt);
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) m_Velocity.x = 0f;
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionY) != 0) m_Velocity.y = 0f;
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionZ) != 0) m_Velocity.z = 0f;

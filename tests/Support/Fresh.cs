@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -49,9 +50,21 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					RunAgain(type.TypeInitializer);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Runs a type initializer again: invoking it by reflection runs it only once per process.
+		/// </summary>
+		static void RunAgain(ConstructorInfo initializer)
+		{
+			DynamicMethod rerun = new DynamicMethod("RunAgain", null, Type.EmptyTypes, typeof(Fresh).Module, true);
+			ILGenerator il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, initializer);
+			il.Emit(OpCodes.Ret);
+			rerun.Invoke(null, null);
 		}
 	}
 }

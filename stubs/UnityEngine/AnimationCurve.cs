@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine's animation curves: keys with a time, a value and tangents,
+// evaluated as Unity does (cubic Hermite between keys, clamped before the first and after the
+// last), for clips that move objects.
+using System;
+
+namespace UnityEngine
+{
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public float inTangent;
+		public float outTangent;
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time;
+			this.value = value;
+			this.inTangent = inTangent;
+			this.outTangent = outTangent;
+		}
+	}
+
+	public sealed class AnimationCurve
+	{
+		Keyframe[] m_Keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			m_Keys = (Keyframe[])keys.Clone();
+			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+		}
+
+		/// <summary>
+		/// A straight line from one value to another.
+		/// </summary>
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+		}
+
+		public float Evaluate(float time)
+		{
+			if (m_Keys.Length == 0)
+			{
+				return 0f;
+			}
+			if (time <= m_Keys[0].time)
+			{
+				return m_Keys[0].value;
+			}
+			for (int i = 1; i < m_Keys.Length; i++)
+			{
+				if (time <= m_Keys[i].time)
+				{
+					Keyframe a = m_Keys[i - 1];
+					Keyframe b = m_Keys[i];
+					float span = b.time - a.time;
+					float t = (time - a.time) / span;
+					float t2 = t * t;
+					float t3 = t2 * t;
+					return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * span * a.outTangent
+						+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * span * b.inTangent;
+				}
+			}
+			return m_Keys[m_Keys.Length - 1].value;
+		}
+	}
+}
