@@ -12,12 +12,15 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
-		public Keyframe(float time, float value, float inTangent, float outTangent)
+		/// <summary>
+		/// A key with flat tangents: the curve eases in and out of it.
+		/// </summary>
+		public Keyframe(float time, float value)
 		{
 			this.time = time;
 			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
+			inTangent = 0f;
+			outTangent = 0f;
 		}
 	}
 
@@ -29,15 +32,6 @@ namespace UnityEngine
 		{
 			m_Keys = (Keyframe[])keys.Clone();
 			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-		}
-
-		/// <summary>
-		/// A straight line from one value to another.
-		/// </summary>
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
 		}
 
 		public float Evaluate(float time)
