@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation: named clips with a length and events, states
 // with time, speed and wrap mode that advance with game time, events sent as messages to the
-// object's scripts when play passes their time. Curves set on a clip pose the local position of
-// the object or its children at the state's time.
+// object's scripts when play passes their time. A clip moves only what the curves given to it
+// (SetCurve) animate: the local position and scale of the object or of a child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,24 +31,56 @@ namespace UnityEngine
 	{
 		internal float m_Length;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
-		internal List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>> m_Curves = new List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>>();
 
 		public WrapMode wrapMode;
 
 		public float length { get { return m_Length; } }
 
+		internal List<KeyValuePair<string, AnimationCurve>> m_Curves = new List<KeyValuePair<string, AnimationCurve>>();
+
 		/// <summary>
-		/// Animates "localPosition.x", ".y" or ".z" of the Transform at the path below the animated
-		/// object ("" for the object itself).
+		/// A Transform's "localPosition.x" (y, z) or "localScale.x" (y, z) of the object or the
+		/// child at relativePath; a null curve removes the property's curve.
 		/// </summary>
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
-			if (type != typeof(Transform) || !propertyName.StartsWith("localPosition.", StringComparison.Ordinal))
+			string key = relativePath + "|" + type.Name + "|" + propertyName;
+			m_Curves.RemoveAll(c => c.Key == key);
+			if (curve != null)
 			{
-				Debug.LogWarning("SetCurve: only Transform localPosition curves are animated here, not " + propertyName);
-				return;
+				m_Curves.Add(new KeyValuePair<string, AnimationCurve>(key, curve));
 			}
-			m_Curves.Add(new KeyValuePair<string, KeyValuePair<string, AnimationCurve>>(relativePath, new KeyValuePair<string, AnimationCurve>(propertyName, curve)));
+		}
+
+		/// <summary>
+		/// Puts what the curves animate where they are at the given time.
+		/// </summary>
+		internal void Pose(GameObject go, float time)
+		{
+			foreach (KeyValuePair<string, AnimationCurve> curve in m_Curves)
+			{
+				string[] key = curve.Key.Split('|');
+				Transform target = key[0].Length == 0 ? go.transform : go.transform.Find(key[0]);
+				if (target == null || key[1] != "Transform")
+				{
+					continue;
+				}
+				string[] property = key[2].Split('.');
+				bool scale = property[0] == "localScale";
+				Vector3 v = scale ? target.localScale : target.localPosition;
+				float value = curve.Value.Evaluate(time);
+				if (property[1] == "x") v.x = value;
+				else if (property[1] == "y") v.y = value;
+				else v.z = value;
+				if (scale)
+				{
+					target.localScale = v;
+				}
+				else
+				{
+					target.localPosition = v;
+				}
+			}
 		}
 
 		public void AddEvent(AnimationEvent evt)
@@ -131,9 +163,9 @@ namespace UnityEngine
 						return;
 					}
 				}
-				Pose(to);
 				Fire(from, to, forward);
 				m_Time = to;
+				Pose();
 				return;
 			}
 			bool ended = forward ? to >= len : to <= 0f;
@@ -141,9 +173,9 @@ namespace UnityEngine
 			{
 				to = forward ? len : 0f;
 			}
-			Pose(to);
 			Fire(from, to, forward);
 			m_Time = to;
+			Pose();
 			if (ended && wrap != WrapMode.ClampForever && m_Enabled)
 			{
 				m_Enabled = false;
@@ -152,21 +184,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Sets what the clip's curves animate to their values at the time given.
-		/// </summary>
-		internal void Pose(float at)
+		internal void Pose()
 		{
-			foreach (KeyValuePair<string, KeyValuePair<string, AnimationCurve>> binding in m_Clip.m_Curves)
+			if (m_Enabled && m_Clip.m_Curves.Count > 0)
 			{
-				Transform target = binding.Key.Length == 0 ? m_Animation.transform : m_Animation.transform.Find(binding.Key);
-				if (target == null)
-				{
-					continue;
-				}
-				Vector3 position = target.localPosition;
-				position["xyz".IndexOf(binding.Value.Key[binding.Value.Key.Length - 1])] = binding.Value.Value.Evaluate(at);
-				target.localPosition = position;
+				m_Clip.Pose(m_Animation.gameObject, m_Time);
 			}
 		}
 
@@ -333,16 +355,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Poses the object at the times of the playing states.
+		/// Poses what the playing states animate at their times.
 		/// </summary>
 		public void Sample()
 		{
 			foreach (AnimationState state in States)
 			{
-				if (state.m_Enabled)
-				{
-					state.Pose(state.m_Time);
-				}
+				state.Pose();
 			}
 		}
 

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's animation curves: keys with a time, a value and tangents,
-// evaluated as Unity does (cubic Hermite between keys, clamped before the first and after the
-// last), for clips that move objects.
+// Stand-in for the Unity engine's AnimationCurve and Keyframe: keys of time and value with
+// tangents, evaluated between keys as the engine does (cubic Hermite), held at the end keys
+// outside them. Animation clips use them to move the objects that they animate.
 using System;
 
 namespace UnityEngine
@@ -12,9 +12,6 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
-		/// <summary>
-		/// A key with flat tangents: the curve eases in and out of it.
-		/// </summary>
 		public Keyframe(float time, float value)
 		{
 			this.time = time;
@@ -22,9 +19,17 @@ namespace UnityEngine
 			inTangent = 0f;
 			outTangent = 0f;
 		}
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time;
+			this.value = value;
+			this.inTangent = inTangent;
+			this.outTangent = outTangent;
+		}
 	}
 
-	public sealed class AnimationCurve
+	public class AnimationCurve
 	{
 		Keyframe[] m_Keys;
 
@@ -33,6 +38,10 @@ namespace UnityEngine
 			m_Keys = (Keyframe[])keys.Clone();
 			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
 		}
+
+		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
+
+		public int length { get { return m_Keys.Length; } }
 
 		public float Evaluate(float time)
 		{
@@ -50,12 +59,16 @@ namespace UnityEngine
 				{
 					Keyframe a = m_Keys[i - 1];
 					Keyframe b = m_Keys[i];
-					float span = b.time - a.time;
-					float t = (time - a.time) / span;
+					float dt = b.time - a.time;
+					if (dt <= 0f)
+					{
+						return b.value;
+					}
+					float t = (time - a.time) / dt;
 					float t2 = t * t;
 					float t3 = t2 * t;
-					return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * span * a.outTangent
-						+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * span * b.inTangent;
+					return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * a.outTangent * dt
+						+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * b.inTangent * dt;
 				}
 			}
 			return m_Keys[m_Keys.Length - 1].value;

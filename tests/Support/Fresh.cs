@@ -50,21 +50,14 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					RunAgain(type.TypeInitializer);
+					// Reflection runs a type initializer only once; a call from IL runs it again.
+					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					rerun.Invoke(null, null);
 				}
 			}
-		}
-
-		/// <summary>
-		/// Runs a type initializer again: invoking it by reflection runs it only once per process.
-		/// </summary>
-		static void RunAgain(ConstructorInfo initializer)
-		{
-			DynamicMethod rerun = new DynamicMethod("RunAgain", null, Type.EmptyTypes, typeof(Fresh).Module, true);
-			ILGenerator il = rerun.GetILGenerator();
-			il.Emit(OpCodes.Call, initializer);
-			il.Emit(OpCodes.Ret);
-			rerun.Invoke(null, null);
 		}
 	}
 }
