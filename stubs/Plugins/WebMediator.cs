@@ -1,26 +1,11 @@
 // Stands in for the WebMediator plug-in: a native web view shown over the game. Install makes
-// its keeper object; the stand-in records the page asked for and whether the view is shown.
-// The native view itself (pixels, margins) is the device's and left out.
+// its keeper object; the pages asked for and whether the view is shown go to Host (webViewUrls,
+// webViewShown). The native view itself (pixels, margins) is the device's and left out.
 using UnityEngine;
 
 public class WebMediator : MonoBehaviour
 {
 	private static WebMediator instance;
-
-	private string lastRequestedUrl;
-	private bool visibility;
-
-	/// <summary>The page last asked for, or null before Install.</summary>
-	public static string LastRequestedUrl
-	{
-		get { return (instance != null) ? instance.lastRequestedUrl : null; }
-	}
-
-	/// <summary>Whether the web view is shown.</summary>
-	public static bool IsVisible()
-	{
-		return instance != null && instance.visibility;
-	}
 
 	/// <summary>Makes the keeper object, which lasts across scene loads; once.</summary>
 	public static void Install()
@@ -40,16 +25,16 @@ public class WebMediator : MonoBehaviour
 
 	public static void LoadUrl(string url)
 	{
-		instance.lastRequestedUrl = url;
+		Host.webViewUrls.Add(url);
 	}
 
 	public static void Show()
 	{
-		instance.visibility = true;
+		Host.webViewShown = true;
 	}
 
 	public static void Hide()
 	{
-		instance.visibility = false;
+		Host.webViewShown = false;
 	}
 }

@@ -1,15 +1,15 @@
 // Stand-in for the game maker's promotion server, the ad service behind the addresses that the
 // promotion scripts name (gameserver/Helper.action): a small HTTP server on 127.0.0.1 that
-// answers the promotion request with the promotion list of its data file (promotion.xml, in the
-// XML form that the scripts read), giving the asking device its uuid, and serves the images that
-// the list names from its images folder. The host points the game's server addresses at it
+// answers the promotion request with the asking game's (gid) promotion list from its data file
+// (promotion.xml, in the XML form that the game's scripts read), giving the asking device its
+// uuid, and serves the images that the lists name from its images folder. The host points the game's server addresses at it
 // through Host.redirects.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Security;
 using System.Text;
+using System.Xml;
 using System.Threading;
 
 public sealed class PromotionServer : IDisposable
@@ -102,16 +102,17 @@ public sealed class PromotionServer : IDisposable
 		int status = 200;
 		string type = "application/octet-stream";
 		byte[] body;
+		string list;
 		string image = Path.Combine(DataFolder, "images", Path.GetFileName(path));
 		if (requestLine[0] != "GET")
 		{
 			status = 405;
 			body = new byte[0];
 		}
-		else if (path == "/gameserver/Helper.action")
+		else if (path == "/gameserver/Helper.action" && (list = PromotionList(parameters)) != null)
 		{
 			type = "text/xml; charset=utf-8";
-			body = Encoding.UTF8.GetBytes(PromotionList(parameters));
+			body = Encoding.UTF8.GetBytes(list);
 		}
 		else if (path.StartsWith("/gameserver/images/") && File.Exists(image))
 		{
@@ -134,14 +135,19 @@ public sealed class PromotionServer : IDisposable
 	}
 
 	/// <summary>
-	/// The data file's list, with the uuid that the device sent, or a new one for a device
-	/// that sent none.
+	/// The data file's list for the game (gid) that asks, with the uuid that the device sent, or
+	/// a new one for a device that sent none; null for a game that has no list.
 	/// </summary>
 	static string PromotionList(string parameters)
 	{
+		string gid = null;
 		string uuid = string.Empty;
 		foreach (string pair in parameters.Split('&'))
 		{
+			if (pair.StartsWith("gid="))
+			{
+				gid = Uri.UnescapeDataString(pair.Substring(4));
+			}
 			if (pair.StartsWith("uuid="))
 			{
 				uuid = Uri.UnescapeDataString(pair.Substring(5));
@@ -151,7 +157,20 @@ public sealed class PromotionServer : IDisposable
 		{
 			uuid = Guid.NewGuid().ToString("N");
 		}
-		string list = File.ReadAllText(Path.Combine(DataFolder, "promotion.xml"));
-		return list.Replace("<uuid></uuid>", "<uuid>" + SecurityElement.Escape(uuid) + "</uuid>");
+		XmlDocument data = new XmlDocument();
+		data.XmlResolver = null;
+		data.PreserveWhitespace = true;
+		data.Load(Path.Combine(DataFolder, "promotion.xml"));
+		foreach (XmlNode node in data.DocumentElement.ChildNodes)
+		{
+			XmlElement games = node as XmlElement;
+			if (games != null && games.GetAttribute("gid") == gid)
+			{
+				games.RemoveAttribute("gid");
+				games["uuid"].InnerText = uuid;
+				return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + games.OuterXml;
+			}
+		}
+		return null;
 	}
 }

@@ -27,6 +27,12 @@ namespace UnityEngine
 		public static readonly List<string> androidCalls = new List<string>();
 
 		/// <summary>
+		/// The web view plug-in's side: the pages it was asked to load and whether it is shown.
+		/// </summary>
+		public static readonly List<string> webViewUrls = new List<string>();
+		public static bool webViewShown;
+
+		/// <summary>
 		/// The project's own layers, numbered from 8 as the engine's user layers are.
 		/// </summary>
 		public static readonly List<string> layers = new List<string>();
@@ -50,6 +56,8 @@ namespace UnityEngine
 			exceptions.Clear();
 			openedUrls.Clear();
 			androidCalls.Clear();
+			webViewUrls.Clear();
+			webViewShown = false;
 			layers.Clear();
 			redirects.Clear();
 			Application.s_Platform = RuntimePlatform.Android;
