@@ -197,7 +197,7 @@ namespace Player
 		/// <summary>
 		/// A quad that shows a downloaded picture (TexturePlane), of the size given.
 		/// </summary>
-		static TexturePlane Image(string name, GameObject parent, float x, float y, float width, float height)
+		internal static TexturePlane Image(string name, GameObject parent, float x, float y, float width, float height)
 		{
 			GameObject image = Build.Object(name, parent, x, y, -0.05f);
 			image.transform.localScale = new Vector3(width, height, 1f);
@@ -208,7 +208,7 @@ namespace Player
 		/// <summary>
 		/// The clip grows the object at path from nothing to its size between the times given.
 		/// </summary>
-		static void Pop(AnimationClip clip, string path, float from, float to)
+		internal static void Pop(AnimationClip clip, string path, float from, float to)
 		{
 			AnimationCurve curve = new AnimationCurve(new Keyframe(from, 0f), new Keyframe(to, 1f));
 			clip.SetCurve(path, typeof(Transform), "localScale.x", curve);

@@ -146,5 +146,108 @@ namespace Airport.Tests
 				Play.NoExceptions();
 			}
 		}
+
+		static bool[] Balls()
+		{
+			return Enumerable.Range(0, 3).Select(i => GameObject.Find("PageBalls/Ball" + i + "/selectedBall").renderer.enabled).ToArray();
+		}
+
+		static bool Shown(string screen)
+		{
+			Renderer picture = GameObject.Find(screen + "/PromotionalImage").renderer;
+			return picture.enabled && picture.sharedMaterial.mainTexture != null;
+		}
+
+		/// <summary>
+		/// A quick swipe across the middle of the pages' bottom, by the given world distance.
+		/// </summary>
+		static void Swipe(float x)
+		{
+			Host.Drag(Play.ScreenOf(new Vector3(-x / 2f, -2.5f, 0f)), Play.ScreenOf(new Vector3(x / 2f, -2.5f, 0f)), 0.5f);
+			Host.Run(1f);
+		}
+
+		[Fact]
+		public void TheOlderScreensShowTheGameOfTheirOwnListInTheDeviceLanguageAndATapOpensIt()
+		{
+			using (Serve())
+			{
+				Play.Start("crosspromotion");
+				Host.SetLanguage(SystemLanguage.German);
+				Play.Until(() => Shown("Screen") && Shown("TVScreen"), 5f, "both screens' pictures");
+				foreach (string screen in new[] { "Screen", "TVScreen" })
+				{
+					Assert.Equal("Spiel Tierklinik", GameObject.Find(screen + "/Text").GetComponent<tk2dTextMesh>().text);
+					Assert.False(GameObject.Find(screen + "/LoadingImage").renderer.enabled);
+				}
+				Assert.Matches("^[0-9a-f]{32}$", PlayerPrefs.GetString("uuid"));
+				Assert.Equal("market://details?id=example.studio.airport", PlayerPrefs.GetString("reviewUsLink"));
+
+				Play.Tap(GameObject.Find("Screen").transform);
+				Assert.Equal(new[] { "market://details?id=example.studio.hospital" }, Host.openedUrls);
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void SwipingPagesMovesThePageBallUpToTheLastPageAndBack()
+		{
+			using (Serve())
+			{
+				Play.Start("crosspromotion");
+				Transform tv = GameObject.Find("TVScreen").transform;
+				Host.Frames(2);
+				Assert.Equal(new[] { true, false, false }, Balls());
+
+				Swipe(-4f);
+				Assert.Equal(new[] { false, true, false }, Balls());
+				Assert.InRange(tv.position.x, -0.01f, 0.01f);
+				Play.Until(() => Shown("TVScreen") && tv.localScale.x == 1f, 3f, "the check screen popping up");
+				Play.Tap(tv);
+				Assert.Equal(new[] { "market://details?id=example.studio.hospital" }, Host.openedUrls);
+
+				Swipe(-4f);
+				Swipe(-4f);
+				Assert.Equal(new[] { false, false, true }, Balls());
+				Swipe(4f);
+				Assert.Equal(new[] { false, true, false }, Balls());
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void AnUpSwipeOnTheListPageScrollsTheGamesToTheirEndAndKeepsThePage()
+		{
+			Play.Start("crosspromotion");
+			Swipe(-4f);
+			Swipe(-4f);
+			Transform games = GameObject.Find("GameList/contentcontainer").transform;
+			Host.Drag(Play.ScreenOf(new Vector3(0f, -2f, 0f)), Play.ScreenOf(new Vector3(0f, 1f, 0f)), 0.5f);
+			Host.Run(8f);
+			Assert.InRange(games.collider.bounds.min.y, -3.86f, -3.83f);
+			Assert.Equal(new[] { false, false, true }, Balls());
+			Play.NoExceptions();
+		}
+
+		[Fact]
+		public void TheWebViewOpensItsPageAfterItsClipAndItsCloseButtonHidesIt()
+		{
+			Play.Start("webview");
+			Camera camera = Play.Find<CrossPromoWebView>().GetComponentInChildren<Camera>();
+			Transform close = GameObject.Find("WebView/closebutton").transform;
+			Host.Frame();
+			Assert.False(Host.webViewShown);
+			Play.Until(() => Host.webViewShown, 1f, "the web view");
+			Assert.Equal(new[] { ScenesCrossPromotion.WebPage }, Host.webViewUrls);
+			Assert.InRange(Play.ScreenOf(close.collider.bounds.max, camera).x, 1023f, 1025f);
+
+			Host.Pause(true);
+			Host.Pause(false);
+			Assert.Equal(2, Host.webViewUrls.Count(url => url == ScenesCrossPromotion.WebPage));
+			Play.Tap(close, camera);
+			Assert.False(Host.webViewShown);
+			Assert.Null(Play.Find<CrossPromoWebView>());
+			Play.NoExceptions();
+		}
 	}
 }
