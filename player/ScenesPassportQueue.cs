@@ -24,7 +24,7 @@ namespace Player
 		[Scene("minigame3passportqueue")]
 		static void PassportQueue()
 		{
-			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
+			Minigames.Tester();
 			StepOne();
 			StepTwo();
 			ScenesFindLuggage.EndAnimals();

@@ -27,9 +27,8 @@ namespace Player
 		[Scene("minigame7securitycheck")]
 		static void SecurityCheck()
 		{
-			GameObject tester = Build.Object("MiniGameTester", null);
-			tester.AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
-			BigAnimal(tester);
+			Minigames.Tester();
+			BigAnimal(GameObject.Find("MiniGameTester"));
 			StepOne();
 			StepTwo();
 			ScenesFindLuggage.EndAnimals();
