@@ -1,0 +1,35 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Airport.Tests
+{
+	public class StartTests
+	{
+		static AudioSource Music(string clipPrefix)
+		{
+			return UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>()
+				.FirstOrDefault(s => s.clip != null && s.clip.name.StartsWith(clipPrefix) && s.isPlaying);
+		}
+
+		[Fact]
+		public void FromTheSplashThePlayButtonLeadsThroughTheLoaderToTheAirportWithItsMusic()
+		{
+			Play.Start(Player.Scenes.First);
+			PlayButtonScript play = null;
+			Play.Until(() => (play = Play.Find<PlayButtonScript>()) != null && play.transform.position == play.showPosition.position, 12f, "the intro's play button");
+			Assert.Equal("intro", Host.loadedScene);
+			Assert.NotNull(Music("Airport_Intro_Music"));
+
+			Host.Frames(2);
+			Play.Tap(play);
+			Play.Until(() => Host.loadedScene == "airport", 5f, "the airport");
+			Assert.NotNull(Play.Find<Loader>());
+			Play.Until(() => Play.Find<Loader>() == null, 5f, "the loader's end");
+			Assert.NotNull(Play.Find<HomeButton>());
+			Assert.NotNull(Play.Find<CollectionBoard>());
+			Assert.NotNull(Music("Airport_BackgroundMusic_Track"));
+			Play.NoExceptions();
+		}
+	}
+}
