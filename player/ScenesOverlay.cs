@@ -157,6 +157,9 @@ namespace Player
 			Toggle("promotiontoggle", page, 1.2f);
 			Toggle("soundtoggle", page, 0f);
 			Toggle("musictoggle", page, -1.2f);
+			Label("promotion", page, 1.2f);
+			Label("sound", page, 0f);
+			Label("music", page, -1.2f);
 
 			GameObject like = Build.Object("LikeButton", page, -3.5f, -2.8f, -1f);
 			Build.Sprite(like, "LikeButton", 1.6f, 0.8f);
@@ -169,6 +172,14 @@ namespace Player
 			review.AddComponent<UnityInputDetectorBehaviour>();
 			review.AddComponent<ReviewUsButton>().reviewUsLink = "http://review.studio.example/airport";
 			page.AddComponent<ParentsPageManager2>();
+		}
+
+		/// <summary>
+		/// A switch's caption, in the device's language: the text starts as its snippet's key.
+		/// </summary>
+		static void Label(string snippet, GameObject page, float y)
+		{
+			Build.Text(snippet + "label", Build.Object(snippet + "caption", page, -1.5f, y, -1f), snippet).gameObject.AddComponent<tk2dLanguageSnippet>();
 		}
 
 		/// <summary>
