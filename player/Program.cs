@@ -9,7 +9,8 @@ namespace Player
 	/// The start: plays Unity's part as host. It registers the game's scenes, loads the first one
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
-	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds).
+	/// Arguments: [scene] [--seconds N] [--seed N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels,
+	/// game seconds); a seed makes the game's random draws the same on every run.
 	/// </summary>
 	public static class Program
 	{
@@ -24,6 +25,9 @@ namespace Player
 				{
 					case "--seconds":
 						seconds = Number(args[++i]);
+						break;
+					case "--seed":
+						Host.Seed(int.Parse(args[++i], CultureInfo.InvariantCulture));
 						break;
 					case "--tap":
 						touches.Add(Touch(args[++i], false));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -49,9 +50,22 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					RunTypeInitializer(type);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Runs the static initializer again, as a new process would; invoking it by reflection
+		/// does nothing once it has run.
+		/// </summary>
+		static void RunTypeInitializer(Type type)
+		{
+			DynamicMethod rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type, true);
+			ILGenerator il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			rerun.Invoke(null, null);
 		}
 	}
 }
