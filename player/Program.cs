@@ -11,6 +11,8 @@ namespace Player
 	/// the arguments say; the engine's log goes to the console.
 	/// Arguments: [scene] [--seconds N] [--seed N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels,
 	/// game seconds); a seed makes the game's random draws the same on every run.
+	/// [--pref KEY=VALUE] stores a value in PlayerPrefs before the start, as a device that played
+	/// before holds it; [--rate LABEL@T] presses the rating dialog's button with that label at T.
 	/// </summary>
 	public static class Program
 	{
@@ -19,6 +21,7 @@ namespace Player
 			string scene = Scenes.First;
 			float seconds = 20f;
 			List<KeyValuePair<float, Action>> touches = new List<KeyValuePair<float, Action>>();
+			List<string> prefs = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
@@ -35,6 +38,14 @@ namespace Player
 					case "--drag":
 						touches.Add(Touch(args[++i], true));
 						break;
+					case "--pref":
+						prefs.Add(args[++i]);
+						break;
+					case "--rate":
+						string rate = args[++i];
+						string label = rate.Substring(0, rate.LastIndexOf('@'));
+						touches.Add(new KeyValuePair<float, Action>(Number(rate.Substring(rate.LastIndexOf('@') + 1)), () => Host.ChooseRating(label)));
+						break;
 					default:
 						scene = args[i];
 						break;
@@ -44,6 +55,10 @@ namespace Player
 
 			Host.Reset();
 			Host.logWriter = Console.Out;
+			foreach (string pref in prefs)
+			{
+				PlayerPrefs.SetString(pref.Substring(0, pref.IndexOf('=')), pref.Substring(pref.IndexOf('=') + 1));
+			}
 			Scenes.Register();
 			Host.LoadScene(scene);
 			int next = 0;

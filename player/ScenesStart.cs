@@ -83,6 +83,11 @@ namespace Player
 			button.hidePosition = Build.Point("PlayHidePosition", intro, 8f, -0.5f, -2f);
 
 			intro.AddComponent<IntroScript>().crossPromoId = 1;
+
+			GameObject popUp = Build.Object("PopUpBox", null);
+			popUp.AddComponent<PopUpBox>();
+			popUp.AddComponent<PopUpBoxDetector>();
+			Build.Object("RateMeListener", popUp).AddComponent<RateMeListener>();
 		}
 
 		/// <summary>

@@ -1,32 +1,24 @@
 // Stands in for the AndroidRateMe plug-in: a native dialog asking the player to rate the app,
-// with rate, remind-me and cancel buttons. The stand-in records the request. As the native
-// dialog does, it answers only when a button is chosen, by UnitySendMessage to the object named
-// "RateMeListener": OnRateClicked, OnRemindMeClicked or OnCancelClicked with an empty string.
+// with rate, remind-me and cancel buttons. The stand-in records each request in
+// Host.ratingDialogs. As the native dialog does, it answers only when a button is chosen
+// (Host.ChooseRating): rate opens the app's store page, and every button tells the object named
+// "RateMeListener" by UnitySendMessage: OnRateClicked, OnRemindMeClicked or OnCancelClicked with
+// an empty string.
 using UnityEngine;
 
 public class AndroidRateMe
 {
 	private const string ListenerObjectName = "RateMeListener";
 
-	/// <summary>Whether the dialog is up, waiting for a button.</summary>
-	public static bool IsShowing { get; private set; }
-	public static string AppID { get; private set; }
-	public static string Title { get; private set; }
-	public static string Message { get; private set; }
-	public static string RateButton { get; private set; }
-	public static string RemindMeButton { get; private set; }
-	public static string CancelButton { get; private set; }
+	// The dialog that is up, waiting for a button: app id, title, message, rate, remind-me and
+	// cancel labels; null when none is.
+	private static string[] showing;
 
 	/// <summary>Shows the dialog with these texts.</summary>
 	public static void askToRate(string appID, string title, string message, string rateButton, string remindMeButton, string cancelButton)
 	{
-		AppID = appID;
-		Title = title;
-		Message = message;
-		RateButton = rateButton;
-		RemindMeButton = remindMeButton;
-		CancelButton = cancelButton;
-		IsShowing = true;
+		showing = new string[] { appID, title, message, rateButton, remindMeButton, cancelButton };
+		Host.ratingDialogs.Add(showing);
 	}
 
 	/// <summary>
@@ -35,20 +27,20 @@ public class AndroidRateMe
 	/// </summary>
 	internal static bool Choose(string button)
 	{
-		if (!IsShowing)
+		if (showing == null)
 		{
 			return false;
 		}
 		string method;
-		if (button == RateButton)
+		if (button == showing[3])
 		{
 			method = "OnRateClicked";
 		}
-		else if (button == RemindMeButton)
+		else if (button == showing[4])
 		{
 			method = "OnRemindMeClicked";
 		}
-		else if (button == CancelButton)
+		else if (button == showing[5])
 		{
 			method = "OnCancelClicked";
 		}
@@ -56,7 +48,12 @@ public class AndroidRateMe
 		{
 			return false;
 		}
-		IsShowing = false;
+		string appID = showing[0];
+		showing = null;
+		if (method == "OnRateClicked")
+		{
+			Application.OpenURL("market://details?id=" + appID);
+		}
 		GameObject listener = GameObject.Find(ListenerObjectName);
 		if (listener == null)
 		{
@@ -67,15 +64,9 @@ public class AndroidRateMe
 		return true;
 	}
 
-	/// <summary>Forgets the request, as a fresh start of the app does. For UnityEngine.Host.</summary>
+	/// <summary>Forgets the dialog, as a fresh start of the app does. For UnityEngine.Host.</summary>
 	internal static void Reset()
 	{
-		IsShowing = false;
-		AppID = null;
-		Title = null;
-		Message = null;
-		RateButton = null;
-		RemindMeButton = null;
-		CancelButton = null;
+		showing = null;
 	}
 }

@@ -27,6 +27,12 @@ namespace UnityEngine
 		public static readonly List<string> androidCalls = new List<string>();
 
 		/// <summary>
+		/// Each rating dialog that the AndroidRateMe plug-in was asked to show: app id, title,
+		/// message, and the rate, remind-me and cancel labels.
+		/// </summary>
+		public static readonly List<string[]> ratingDialogs = new List<string[]>();
+
+		/// <summary>
 		/// The project's own layers, numbered from 8 as the engine's user layers are.
 		/// </summary>
 		public static readonly List<string> layers = new List<string>();
@@ -50,6 +56,8 @@ namespace UnityEngine
 			exceptions.Clear();
 			openedUrls.Clear();
 			androidCalls.Clear();
+			ratingDialogs.Clear();
+			AndroidRateMe.Reset();
 			layers.Clear();
 			redirects.Clear();
 			Application.s_Platform = RuntimePlatform.Android;
@@ -255,6 +263,15 @@ namespace UnityEngine
 			Event.s_Pending.Add(up);
 			Frame();
 			Frame();
+		}
+
+		/// <summary>
+		/// The player presses the rating dialog's button with this label; false when no dialog is
+		/// up or it has no such button.
+		/// </summary>
+		public static bool ChooseRating(string button)
+		{
+			return AndroidRateMe.Choose(button);
 		}
 
 		/// <summary>
