@@ -50,22 +50,14 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					RunTypeInitializer(type);
+					// Reflection runs a type initializer only once; a call from IL runs it again.
+					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					rerun.Invoke(null, null);
 				}
 			}
-		}
-
-		/// <summary>
-		/// Runs the static initializer again, as a new process would; invoking it by reflection
-		/// does nothing once it has run.
-		/// </summary>
-		static void RunTypeInitializer(Type type)
-		{
-			DynamicMethod rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type, true);
-			ILGenerator il = rerun.GetILGenerator();
-			il.Emit(OpCodes.Call, type.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			rerun.Invoke(null, null);
 		}
 	}
 }
