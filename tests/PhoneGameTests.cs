@@ -50,8 +50,12 @@ namespace Airport.Tests
 			Play.NoExceptions();
 		}
 
+		/// <summary>
+		/// A key out of order is refused; six seconds without a right key, the next one is hinted
+		/// in green.
+		/// </summary>
 		[Fact]
-		public void AKeyPressedOutOfOrderIsNotAccepted()
+		public void AKeyPressedOutOfOrderIsNotAcceptedAndTheNextIsHinted()
 		{
 			Play.Start("minigame10phone");
 			InsertCoins();
@@ -64,6 +68,14 @@ namespace Airport.Tests
 
 			Play.Tap(Key('0'));
 			Assert.Equal("0", Text("numberDialed"));
+
+			Button next = Key(number[1]);
+			tk2dSprite hint = next.transform.Find("numberHighlight/keySprite").GetComponent<tk2dSprite>();
+			Host.Run(5.5f);
+			Assert.False(next.animation.isPlaying);
+			Host.Run(1f);
+			Assert.Equal(hint.GetSpriteIdByName("button-3"), hint.spriteId);
+			Assert.True(next.animation.isPlaying);
 			Play.NoExceptions();
 		}
 
