@@ -9,10 +9,10 @@ namespace Player
 	/// The start: plays Unity's part as host. It registers the game's scenes, loads the first one
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
-	/// Arguments: [scene] [--seconds N] [--seed N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels,
-	/// game seconds); a seed makes the game's random draws the same on every run.
-	/// [--pref KEY=VALUE] stores a value in PlayerPrefs before the start, as a device that played
-	/// before holds it; [--rate LABEL@T] presses the rating dialog's button with that label at T.
+	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds),
+	/// [--seed N] for the game's random numbers, [--promotion-server] to run the promotion stand-in,
+	/// [--pref KEY=VALUE] to store a value in PlayerPrefs before the start, as a device that played
+	/// before holds it, [--rate LABEL@T] to press the rating dialog's button with that label at T.
 	/// </summary>
 	public static class Program
 	{
@@ -21,6 +21,8 @@ namespace Player
 			string scene = Scenes.First;
 			float seconds = 20f;
 			List<KeyValuePair<float, Action>> touches = new List<KeyValuePair<float, Action>>();
+			int? seed = null;
+			bool promotionServer = false;
 			List<string> prefs = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
@@ -29,14 +31,17 @@ namespace Player
 					case "--seconds":
 						seconds = Number(args[++i]);
 						break;
-					case "--seed":
-						Host.Seed(int.Parse(args[++i], CultureInfo.InvariantCulture));
-						break;
 					case "--tap":
 						touches.Add(Touch(args[++i], false));
 						break;
 					case "--drag":
 						touches.Add(Touch(args[++i], true));
+						break;
+					case "--seed":
+						seed = (int)Number(args[++i]);
+						break;
+					case "--promotion-server":
+						promotionServer = true;
 						break;
 					case "--pref":
 						prefs.Add(args[++i]);
@@ -55,6 +60,11 @@ namespace Player
 
 			Host.Reset();
 			Host.logWriter = Console.Out;
+			if (seed.HasValue)
+			{
+				Host.Seed(seed.Value);
+			}
+			PromotionServer server = promotionServer ? PromotionServer.Start(Scenes.promotionPort) : null;
 			foreach (string pref in prefs)
 			{
 				PlayerPrefs.SetString(pref.Substring(0, pref.IndexOf('=')), pref.Substring(pref.IndexOf('=') + 1));
@@ -70,6 +80,10 @@ namespace Player
 					continue;
 				}
 				Host.Frame();
+			}
+			if (server != null)
+			{
+				server.Stop();
 			}
 			Console.WriteLine("Loaded scene: " + Host.loadedScene);
 			return Host.exceptions.Count == 0 ? 0 : 1;
