@@ -83,7 +83,7 @@ namespace Airport.Tests
 		/// Drags each coin, once it has fallen, into the slot until none is left, then waits for
 		/// the number to dial to show; what the display showed when the last coin was in.
 		/// </summary>
-		static string InsertCoins()
+		internal static string InsertCoins()
 		{
 			Play.Until(() => Object.FindObjectsOfType(typeof(CoinBehavior)).Length == 6, 5f, "six coins");
 			Host.Run(1.5f);
@@ -100,7 +100,7 @@ namespace Airport.Tests
 			return shown;
 		}
 
-		static string NumberToDial()
+		internal static string NumberToDial()
 		{
 			return Text("numberToDial");
 		}
@@ -110,7 +110,7 @@ namespace Airport.Tests
 			return GameObject.Find(name).GetComponent<tk2dTextMesh>().text;
 		}
 
-		static Button Key(char value)
+		internal static Button Key(char value)
 		{
 			return GameObject.Find("Key" + value).GetComponent<Button>();
 		}

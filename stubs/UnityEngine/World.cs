@@ -317,11 +317,19 @@ namespace UnityEngine
 						}
 					}
 				}
-				foreach (GameObject g in all)
+				// Scripts end first, so that their OnDestroy still finds the objects' engine
+				// components (renderer, collider), as in the engine.
+				foreach (bool scripts in new bool[] { true, false })
 				{
-					foreach (Component c in g.m_Components.ToArray())
+					foreach (GameObject g in all)
 					{
-						EndComponent(c);
+						foreach (Component c in g.m_Components.ToArray())
+						{
+							if ((c is MonoBehaviour) == scripts)
+							{
+								EndComponent(c);
+							}
+						}
 					}
 				}
 				if (go.transform.m_Parent != null)
