@@ -16,7 +16,7 @@ namespace Player
 		[Scene("minigame10phone")]
 		static void Phone()
 		{
-			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>();
+			Minigames.Tester();
 
 			GameObject step1 = Step("Step1", 0, 0f);
 			step1.AddComponent<Game10Step1>();

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,47 @@ namespace Airport.Tests
 	/// </summary>
 	public class MinigameRunTests
 	{
+		[Fact]
+		public void AFinishedRunIsCountedAndACancelledOneIsNot()
+		{
+			using (TrackerServer tracker = TrackerServer.Start(0))
+			{
+				Fresh.Install();
+				AirportManager.GetManager().SetAnimalTypesInAnimalMinigame(MinigameType.MiniGame10Phone, AnimalType.Hippo);
+				Play.Restart("airport");
+				MiniGameInfoManager.GetInstance().SetMiniGameTrackerInfo(tracker.url + "statistics?app=airport", 3, "googleplay_Test");
+				Host.Run(2f);
+
+				Launch(MinigameType.MiniGame10Phone);
+				Play.Until(() => Play.Find<AirportAnimal>() != null, 3f, "the station's animal at the phone");
+				Assert.Equal(AnimalType.Hippo, Play.Find<AirportAnimal>().animalType);
+				Assert.Single(Object.FindObjectsOfType(typeof(GameStepManager)));
+				PhoneGameTests.InsertCoins();
+				foreach (char digit in PhoneGameTests.NumberToDial())
+				{
+					Play.Tap(PhoneGameTests.Key(digit));
+				}
+				BackAtTheAirport(20f);
+				Assert.Equal(1, PlayerPrefs.GetInt("MinigamePlayesTimes"));
+				Assert.Empty(AirportManager.GetManager().GetAnimalTypesInAnimalMinigame(MinigameType.MiniGame10Phone));
+
+				Launch(MinigameType.MiniGame6WashPlane);
+				BackButton back = Play.Find<BackButton>();
+				Play.Tap(back.transform.Find("Button"), back.transform.Find("ButtonCamera").camera);
+				BackAtTheAirport(10f);
+				Assert.Equal(1, PlayerPrefs.GetInt("MinigamePlayesTimes"));
+
+				Play.Until(() => tracker.received.Count(r => r.Contains("minigamedata")) == 2, 5f, "both reports");
+				string[] reports = tracker.received.Where(r => r.Contains("minigamedata")).ToArray();
+				Assert.StartsWith("/statistics?app=airport&gid=3&pid=googleplay_Test&minigamedata=[{", reports[0]);
+				Assert.Contains("\"minigameName\":\"minigame10phone\"", reports[0]);
+				Assert.Contains("\"cancelled\":\"false\"", reports[0]);
+				Assert.Contains("\"minigameName\":\"minigame6washplane\"", reports[1]);
+				Assert.Contains("\"cancelled\":\"true\"", reports[1]);
+			}
+			Play.NoExceptions();
+		}
+
 		[Fact]
 		public void NothingIsSentWhileNoTrackerAddressIsSet()
 		{
@@ -24,6 +66,35 @@ namespace Airport.Tests
 			Assert.Null(GameObject.Find("GameStaticSender"));
 			Assert.DoesNotContain(Host.log, line => line.StartsWith("%%%%%%%%%%%%JsonData"));
 			Play.NoExceptions();
+		}
+
+		/// <summary>
+		/// Swipes the hub until the station is on the screen, stopping before each release so that
+		/// it does not roll on, then taps the station; its minigame loads.
+		/// </summary>
+		static void Launch(MinigameType type)
+		{
+			AirportBaseMinigame station = ((AirportBaseMinigame[])Object.FindObjectsOfType(typeof(AirportBaseMinigame))).Single(m => m.minigameType == type);
+			for (int i = 0; i < 10 && Play.ScreenOf(station.transform.position).x > 900f; i++)
+			{
+				Host.PointerDown(new Vector2(800f, 500f));
+				Host.Frame();
+				for (int step = 1; step <= 15; step++)
+				{
+					Host.PointerMove(new Vector2(800f - 40f * step, 500f));
+					Host.Frame();
+				}
+				Host.Frames(3);
+				Host.PointerUp();
+				Host.Run(1f);
+			}
+			Play.Tap(station);
+			Play.Until(() => Host.loadedScene == type.ToString().ToLower() && !Loader.IsLoading(), 8f, type + " loaded");
+		}
+
+		static void BackAtTheAirport(float seconds)
+		{
+			Play.Until(() => Host.loadedScene == "airport" && !Loader.IsLoading(), seconds, "back at the airport");
 		}
 	}
 }

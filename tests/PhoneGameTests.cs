@@ -10,27 +10,10 @@ namespace Airport.Tests
 	/// </summary>
 	public class PhoneGameTests
 	{
-		/// <summary>
-		/// Hears what the step manager tells its listeners.
-		/// </summary>
-		class StepsListener : MonoBehaviour
-		{
-			public bool completed;
-
-			void OnStepsCompleted()
-			{
-				completed = true;
-			}
-		}
-
 		[Fact]
 		public void TheCoinsGoInTheNumberIsDialledAndTheGameEnds()
 		{
 			Play.Start("minigame10phone");
-			StepsListener listener = new GameObject("Listener").AddComponent<StepsListener>();
-			Play.Until(() => Play.Find<GameStepManager>() != null, 1f, "the step manager");
-			Play.Find<GameStepManager>().AddEventListener(listener.gameObject);
-
 			Play.Until(() => Object.FindObjectsOfType(typeof(CoinBehavior)).Length == 6, 5f, "six coins");
 			float sum = Object.FindObjectsOfType(typeof(CoinBehavior)).Cast<CoinBehavior>().Sum(c => c.value);
 			Assert.Equal("$" + sum.ToString("0.00"), InsertCoins());
@@ -45,7 +28,7 @@ namespace Airport.Tests
 			}
 			Assert.Equal(number, Text("numberDialed"));
 
-			Play.Until(() => listener.completed, 15f, "OnStepsCompleted");
+			Play.Until(() => Host.log.Contains("Steps completed"), 15f, "the steps ending");
 			Assert.Contains(Host.log, line => line.StartsWith("Hello") && line.EndsWith(" was found!"));
 			Play.NoExceptions();
 		}
