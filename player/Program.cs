@@ -10,7 +10,9 @@ namespace Player
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
 	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds),
-	/// [--seed N] for the game's random numbers, [--promotion-server] to run the promotion stand-in.
+	/// [--seed N] for the game's random numbers, [--promotion-server] to run the promotion stand-in,
+	/// [--pref KEY=VALUE] to store a value in PlayerPrefs before the start, as a device that played
+	/// before holds it, [--rate LABEL@T] to press the rating dialog's button with that label at T.
 	/// </summary>
 	public static class Program
 	{
@@ -21,6 +23,7 @@ namespace Player
 			List<KeyValuePair<float, Action>> touches = new List<KeyValuePair<float, Action>>();
 			int? seed = null;
 			bool promotionServer = false;
+			List<string> prefs = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
@@ -40,6 +43,14 @@ namespace Player
 					case "--promotion-server":
 						promotionServer = true;
 						break;
+					case "--pref":
+						prefs.Add(args[++i]);
+						break;
+					case "--rate":
+						string rate = args[++i];
+						string label = rate.Substring(0, rate.LastIndexOf('@'));
+						touches.Add(new KeyValuePair<float, Action>(Number(rate.Substring(rate.LastIndexOf('@') + 1)), () => Host.ChooseRating(label)));
+						break;
 					default:
 						scene = args[i];
 						break;
@@ -54,6 +65,10 @@ namespace Player
 				Host.Seed(seed.Value);
 			}
 			PromotionServer server = promotionServer ? PromotionServer.Start(Scenes.promotionPort) : null;
+			foreach (string pref in prefs)
+			{
+				PlayerPrefs.SetString(pref.Substring(0, pref.IndexOf('=')), pref.Substring(pref.IndexOf('=') + 1));
+			}
 			Scenes.Register();
 			Host.LoadScene(scene);
 			int next = 0;

@@ -84,6 +84,11 @@ namespace Player
 
 			intro.AddComponent<IntroScript>().crossPromoId = 1;
 
+			GameObject popUp = Build.Object("PopUpBox", null);
+			popUp.AddComponent<PopUpBox>();
+			popUp.AddComponent<PopUpBoxDetector>();
+			Build.Object("RateMeListener", popUp).AddComponent<RateMeListener>();
+
 			GameObject obb = Build.Object("OBBDownloader", null, 0f, -2.5f, -1f);
 			Build.Sprite("OBBBackground", obb, 0f, 0f, 0f, 8f, 1f);
 			Build.Text("OBBText", obb, string.Empty);

@@ -27,6 +27,12 @@ namespace UnityEngine
 		public static readonly List<string> androidCalls = new List<string>();
 
 		/// <summary>
+		/// Each rating dialog that the AndroidRateMe plug-in was asked to show: app id, title,
+		/// message, and the rate, remind-me and cancel labels.
+		/// </summary>
+		public static readonly List<string[]> ratingDialogs = new List<string[]>();
+
+		/// <summary>
 		/// The web view plug-in's side: the pages it was asked to load and whether it is shown.
 		/// </summary>
 		public static readonly List<string> webViewUrls = new List<string>();
@@ -56,6 +62,8 @@ namespace UnityEngine
 			exceptions.Clear();
 			openedUrls.Clear();
 			androidCalls.Clear();
+			ratingDialogs.Clear();
+			AndroidRateMe.Reset();
 			webViewUrls.Clear();
 			webViewShown = false;
 			layers.Clear();
@@ -267,6 +275,15 @@ namespace UnityEngine
 			Event.s_Pending.Add(up);
 			Frame();
 			Frame();
+		}
+
+		/// <summary>
+		/// The player presses the rating dialog's button with this label; false when no dialog is
+		/// up or it has no such button.
+		/// </summary>
+		public static bool ChooseRating(string button)
+		{
+			return AndroidRateMe.Choose(button);
 		}
 
 		/// <summary>
