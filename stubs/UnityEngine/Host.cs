@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -173,10 +172,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			if (World.HasPendingDownloads())
-			{
-				Thread.Sleep(2);
-			}
+			WWW.AwaitPending(100);
 			World.Frame(frameTime);
 		}
 

@@ -2,6 +2,7 @@
 // file URLs, asynchronously; a coroutine that yields it resumes once it is done. The host's
 // redirects point addresses at this machine, as a hosts file would.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -12,6 +13,8 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+
+		static readonly List<Task> s_Pending = new List<Task>();
 
 		string m_Url;
 		Task<byte[]> m_Task;
@@ -28,6 +31,32 @@ namespace UnityEngine
 			else
 			{
 				m_Task = Fetch(target);
+			}
+			lock (s_Pending)
+			{
+				s_Pending.Add(m_Task);
+			}
+		}
+
+		/// <summary>
+		/// Lets downloads in flight finish in real time, up to the milliseconds given, so that a
+		/// fast machine's frames do not outrun this machine's own servers.
+		/// </summary>
+		internal static void AwaitPending(int milliseconds)
+		{
+			Task[] pending;
+			lock (s_Pending)
+			{
+				s_Pending.RemoveAll(t => t.IsCompleted);
+				pending = s_Pending.ToArray();
+			}
+			try
+			{
+				Task.WaitAll(pending, milliseconds);
+			}
+			catch (AggregateException)
+			{
+				// A failed download is done too; its error is the game's to read.
 			}
 		}
 

@@ -736,11 +736,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool HasPendingDownloads()
-		{
-			return s_Coroutines.Exists(c => c.waitingOn is WWW && !((WWW)c.waitingOn).isDone);
-		}
-
 		// ---- the frame ----
 
 		static List<MonoBehaviour> Behaviours()
