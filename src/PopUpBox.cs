@@ -26,14 +26,14 @@ public class PopUpBox : MonoBehaviour
         }
     }
 
-    void Enable()
+    void OnEnable()
     {
         RateMeListener.OnRateClickedEvent += OnRateClicked;
         RateMeListener.OnRemindMeClickedEvent += OnRemindMeClicked;
         RateMeListener.OnCancelClickedEvent += OnCancelClicked;
     }
 
-    void Disable()
+    void OnDisable()
     {
         RateMeListener.OnRateClickedEvent -= OnRateClicked;
         RateMeListener.OnRemindMeClickedEvent -= OnRemindMeClicked;
