@@ -9,9 +9,10 @@ namespace Player
 	/// The start: plays Unity's part as host. It registers the game's scenes, loads the first one
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
-	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds).
-	/// The engine's random numbers start from a fixed seed, so that the same arguments play the same
-	/// game.
+	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds),
+	/// [--seed N] for the game's random numbers, [--promotion-server] to run the promotion stand-in,
+	/// [--pref KEY=VALUE] to store a value in PlayerPrefs before the start, as a device that played
+	/// before holds it, [--rate LABEL@T] to press the rating dialog's button with that label at T.
 	/// </summary>
 	public static class Program
 	{
@@ -20,6 +21,9 @@ namespace Player
 			string scene = Scenes.First;
 			float seconds = 20f;
 			List<KeyValuePair<float, Action>> touches = new List<KeyValuePair<float, Action>>();
+			int? seed = null;
+			bool promotionServer = false;
+			List<string> prefs = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
@@ -33,6 +37,20 @@ namespace Player
 					case "--drag":
 						touches.Add(Touch(args[++i], true));
 						break;
+					case "--seed":
+						seed = (int)Number(args[++i]);
+						break;
+					case "--promotion-server":
+						promotionServer = true;
+						break;
+					case "--pref":
+						prefs.Add(args[++i]);
+						break;
+					case "--rate":
+						string rate = args[++i];
+						string label = rate.Substring(0, rate.LastIndexOf('@'));
+						touches.Add(new KeyValuePair<float, Action>(Number(rate.Substring(rate.LastIndexOf('@') + 1)), () => Host.ChooseRating(label)));
+						break;
 					default:
 						scene = args[i];
 						break;
@@ -41,8 +59,16 @@ namespace Player
 			touches.Sort((a, b) => a.Key.CompareTo(b.Key));
 
 			Host.Reset();
-			Host.Seed(5);
 			Host.logWriter = Console.Out;
+			if (seed.HasValue)
+			{
+				Host.Seed(seed.Value);
+			}
+			PromotionServer server = promotionServer ? PromotionServer.Start(Scenes.promotionPort) : null;
+			foreach (string pref in prefs)
+			{
+				PlayerPrefs.SetString(pref.Substring(0, pref.IndexOf('=')), pref.Substring(pref.IndexOf('=') + 1));
+			}
 			Scenes.Register();
 			Host.LoadScene(scene);
 			int next = 0;
@@ -54,6 +80,10 @@ namespace Player
 					continue;
 				}
 				Host.Frame();
+			}
+			if (server != null)
+			{
+				server.Stop();
 			}
 			Console.WriteLine("Loaded scene: " + Host.loadedScene);
 			return Host.exceptions.Count == 0 ? 0 : 1;

@@ -14,9 +14,9 @@ namespace Player
 		[Scene("minigame5flightcontrol")]
 		static void FlightControl()
 		{
-			MiniGames.Tester();
+			Minigames.Tester();
 			GameObject step = Build.Object("Minigame5Step1", null);
-			MiniGames.Step(step, 0);
+			Minigames.Step(step, 0);
 			Build.Object("Aircrafts", step);
 			Build.Point("RotationTarget", step, 0f, 0.1f, 0f);
 

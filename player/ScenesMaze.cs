@@ -18,9 +18,9 @@ namespace Player
 		[Scene("minigame9maze")]
 		static void MazeScene()
 		{
-			MiniGames.Tester();
+			Minigames.Tester();
 			GameObject step = Build.Object("Minigame9Step1", null);
-			MiniGames.Step(step, 0);
+			Minigames.Step(step, 0);
 
 			GameObject game = Build.Object("MazeGame", step);
 			GameObject items = Build.Object("Items", game, 5f, -1f, 0f);

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -25,6 +24,18 @@ namespace UnityEngine
 		public static readonly List<Exception> exceptions = new List<Exception>();
 		public static readonly List<string> openedUrls = new List<string>();
 		public static readonly List<string> androidCalls = new List<string>();
+
+		/// <summary>
+		/// Each rating dialog that the AndroidRateMe plug-in was asked to show: app id, title,
+		/// message, and the rate, remind-me and cancel labels.
+		/// </summary>
+		public static readonly List<string[]> ratingDialogs = new List<string[]>();
+
+		/// <summary>
+		/// The web view plug-in's side: the pages it was asked to load and whether it is shown.
+		/// </summary>
+		public static readonly List<string> webViewUrls = new List<string>();
+		public static bool webViewShown;
 
 		/// <summary>
 		/// The project's own layers, numbered from 8 as the engine's user layers are.
@@ -50,6 +61,10 @@ namespace UnityEngine
 			exceptions.Clear();
 			openedUrls.Clear();
 			androidCalls.Clear();
+			ratingDialogs.Clear();
+			AndroidRateMe.Reset();
+			webViewUrls.Clear();
+			webViewShown = false;
 			layers.Clear();
 			redirects.Clear();
 			Application.s_Platform = RuntimePlatform.Android;
@@ -95,6 +110,10 @@ namespace UnityEngine
 			World.s_SceneNames[name] = name;
 		}
 
+		/// <summary>
+		/// An asset of the build under its resource path; a null asset leaves the path out of the
+		/// build, whatever file ships under it.
+		/// </summary>
 		public static void RegisterResource(string path, Object asset)
 		{
 			Resources.s_Registered[path] = asset;
@@ -153,10 +172,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			if (World.HasPendingDownloads())
-			{
-				Thread.Sleep(2);
-			}
+			WWW.AwaitPending(100);
 			World.Frame(frameTime);
 		}
 
@@ -255,6 +271,15 @@ namespace UnityEngine
 			Event.s_Pending.Add(up);
 			Frame();
 			Frame();
+		}
+
+		/// <summary>
+		/// The player presses the rating dialog's button with this label; false when no dialog is
+		/// up or it has no such button.
+		/// </summary>
+		public static bool ChooseRating(string button)
+		{
+			return AndroidRateMe.Choose(button);
 		}
 
 		/// <summary>

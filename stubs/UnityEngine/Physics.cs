@@ -226,6 +226,7 @@ namespace UnityEngine
 		bool m_UseGravity = true;
 		bool m_IsKinematic;
 		float m_Mass = 1f;
+		float m_Drag;
 		RigidbodyConstraints m_Constraints;
 
 		public Vector3 velocity
@@ -250,6 +251,15 @@ namespace UnityEngine
 		{
 			get { return m_Mass; }
 			set { m_Mass = value; }
+		}
+
+		/// <summary>
+		/// Linear damping: each physics step keeps 1 - drag * dt of the velocity.
+		/// </summary>
+		public float drag
+		{
+			get { return m_Drag; }
+			set { m_Drag = value; }
 		}
 
 		public RigidbodyConstraints constraints
@@ -298,6 +308,7 @@ namespace UnityEngine
 			{
 				m_Velocity += Physics.gravity * dt;
 			}
+			m_Velocity *= Mathf.Clamp01(1f - m_Drag * dt);
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) m_Velocity.x = 0f;
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionY) != 0) m_Velocity.y = 0f;
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionZ) != 0) m_Velocity.z = 0f;
@@ -461,20 +472,19 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Every live collider on a layer of the mask whose world bounds the ray meets within the
-		/// distance, nearest first; as in the engine, none that the ray starts inside.
+		/// distance, nearest first; as in Unity, not those that the ray starts inside.
 		/// </summary>
 		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in World.Components<Collider>())
 			{
-				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains(ray.origin))
 				{
 					continue;
 				}
-				Bounds bounds = c.bounds;
 				float distance;
-				if (!bounds.Contains(ray.origin) && bounds.IntersectRay(ray, out distance) && distance <= maxDistance)
+				if (c.bounds.IntersectRay(ray, out distance) && distance <= maxDistance)
 				{
 					RaycastHit hit = new RaycastHit();
 					hit.m_Collider = c;

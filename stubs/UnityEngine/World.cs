@@ -317,11 +317,19 @@ namespace UnityEngine
 						}
 					}
 				}
-				foreach (GameObject g in all)
+				// Scripts end first, so that their OnDestroy still finds the objects' engine
+				// components (renderer, collider), as in the engine.
+				foreach (bool scripts in new bool[] { true, false })
 				{
-					foreach (Component c in g.m_Components.ToArray())
+					foreach (GameObject g in all)
 					{
-						EndComponent(c);
+						foreach (Component c in g.m_Components.ToArray())
+						{
+							if ((c is MonoBehaviour) == scripts)
+							{
+								EndComponent(c);
+							}
+						}
 					}
 				}
 				if (go.transform.m_Parent != null)
@@ -728,11 +736,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool HasPendingDownloads()
-		{
-			return s_Coroutines.Exists(c => c.waitingOn is WWW && !((WWW)c.waitingOn).isDone);
-		}
-
 		// ---- the frame ----
 
 		static List<MonoBehaviour> Behaviours()
@@ -1086,9 +1089,12 @@ namespace UnityEngine
 				copy = list;
 				return true;
 			}
-			if (type.IsDefined(typeof(SerializableAttribute), false) && !type.Namespace.StartsWith("System"))
+			if (type.IsDefined(typeof(SerializableAttribute), false) && (type.Namespace == null || !type.Namespace.StartsWith("System")))
 			{
-				object instance = Activator.CreateInstance(type, true);
+				// The serializer makes objects without running a constructor when there is no plain one.
+				object instance = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(value, instance, map, false);
 				copy = instance;
 				return true;

@@ -33,19 +33,6 @@ namespace Airport.Tests
 			ResetStatics();
 		}
 
-		/// <summary>
-		/// Runs a static constructor once more: invoked by reflection, the runtime skips one that has
-		/// already run.
-		/// </summary>
-		static void RunAgain(ConstructorInfo typeInitializer)
-		{
-			DynamicMethod method = new DynamicMethod("RunAgain", null, Type.EmptyTypes, typeInitializer.Module, true);
-			ILGenerator il = method.GetILGenerator();
-			il.Emit(OpCodes.Call, typeInitializer);
-			il.Emit(OpCodes.Ret);
-			method.Invoke(null, null);
-		}
-
 		static void ResetStatics()
 		{
 			foreach (Type type in typeof(AirportManager).Assembly.GetTypes())
@@ -63,7 +50,12 @@ namespace Airport.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					RunAgain(type.TypeInitializer);
+					// Reflection runs a type initializer only once; a call from IL runs it again.
+					DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					rerun.Invoke(null, null);
 				}
 			}
 		}
