@@ -44,7 +44,7 @@ namespace Player
 		/// <summary>
 		/// The project's own layers, which the game finds by name.
 		/// </summary>
-		static readonly string[] Layers = { "Wall", "Obstacle", "Item", "Walls" };
+		static readonly string[] Layers = { "Wall", "Obstacle", "Item" };
 
 		/// <summary>
 		/// The promotion server addresses that the code names, for the maker's server and its test

@@ -170,9 +170,7 @@ public class MazeAnimal : DispatchingMonoBehaviour
 		if(item.id == this.item.id)
 		{
 			Ray ray = new Ray(feet.position, Vector3.up);
-			// The wall check uses the layer index as the mask; Close builds its mask as a bit
-			// shift.
-			if(!Physics.Raycast(ray, Vector3.Distance(feet.position, head.position), LayerMask.NameToLayer("Walls")))
+			if(!Physics.Raycast(ray, Vector3.Distance(feet.position, head.position), 1 << LayerMask.NameToLayer("Wall")))
 			{
 				RetrieveItem();
 				return true;
