@@ -17,7 +17,6 @@ namespace UnityEngine
 		float m_FieldOfView = 60f;
 		float m_Depth;
 		float m_NearClipPlane = 0.3f;
-		float m_FarClipPlane = 1000f;
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
 		public bool orthographic
@@ -38,12 +37,6 @@ namespace UnityEngine
 			set { m_OrthographicSize = value; }
 		}
 
-		public float fieldOfView
-		{
-			get { return m_FieldOfView; }
-			set { m_FieldOfView = value; }
-		}
-
 		public float fov
 		{
 			get { return m_FieldOfView; }
@@ -62,18 +55,6 @@ namespace UnityEngine
 		{
 			get { return m_Depth; }
 			set { m_Depth = value; }
-		}
-
-		public float nearClipPlane
-		{
-			get { return m_NearClipPlane; }
-			set { m_NearClipPlane = value; }
-		}
-
-		public float farClipPlane
-		{
-			get { return m_FarClipPlane; }
-			set { m_FarClipPlane = value; }
 		}
 
 		/// <summary>

@@ -189,8 +189,6 @@ namespace UnityEngine
 		[NonSerialized]
 		internal bool m_OnEnableCalled;
 
-		public bool useGUILayout = true;
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -245,11 +243,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			World.StopCoroutines(this, methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			World.StopCoroutines(this, null);
 		}
 	}
 
@@ -374,13 +367,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? this : m_Parent.root; }
 		}
 
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return m_Children[index];
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return new List<Transform>(m_Children).GetEnumerator();
@@ -421,26 +407,6 @@ namespace UnityEngine
 			return Find(name);
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-			{
-				if (t == parent)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-			{
-				child.parent = null;
-			}
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
@@ -457,11 +423,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction)
 		{
 			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 
 		public void Translate(Vector3 translation)

@@ -91,12 +91,6 @@ namespace UnityEngine
 			Application.s_Language = language;
 		}
 
-		public static void SetScreen(int width, int height)
-		{
-			Screen.s_Width = width;
-			Screen.s_Height = height;
-		}
-
 		public static void Seed(int seed)
 		{
 			Random.generator = new System.Random(seed);

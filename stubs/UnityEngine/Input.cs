@@ -101,8 +101,6 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
-		public static int touchCount { get { return s_Touches.Length; } }
-
 		internal static void NextFrame()
 		{
 			s_LastPosition = s_Position;

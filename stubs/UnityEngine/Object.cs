@@ -91,15 +91,6 @@ namespace UnityEngine
 			World.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj))
-			{
-				return;
-			}
-			World.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -474,18 +465,6 @@ namespace UnityEngine
 			foreach (GameObject go in World.Objects())
 			{
 				if (go.name == name && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in World.Objects())
-			{
-				if (go.m_Tag == tag && go.activeInHierarchy)
 				{
 					return go;
 				}

@@ -381,14 +381,12 @@ namespace UnityEngine
 	{
 		internal Collider m_Collider;
 		internal ContactPoint[] m_Contacts;
-		internal Vector3 m_RelativeVelocity;
 
 		public Collider collider { get { return m_Collider; } }
 		public GameObject gameObject { get { return m_Collider.gameObject; } }
 		public Transform transform { get { return m_Collider.transform; } }
 		public Rigidbody rigidbody { get { return m_Collider.attachedRigidbody; } }
 		public ContactPoint[] contacts { get { return m_Contacts; } }
-		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
 	}
 
 	public static class Physics
@@ -629,9 +627,6 @@ namespace UnityEngine
 			Collision collision = new Collision();
 			collision.m_Collider = other;
 			collision.m_Contacts = new ContactPoint[] { contact };
-			Rigidbody ra = receiver.attachedRigidbody;
-			Rigidbody rb = other.attachedRigidbody;
-			collision.m_RelativeVelocity = (rb != null ? rb.velocity : Vector3.zero) - (ra != null ? ra.velocity : Vector3.zero);
 			return collision;
 		}
 	}

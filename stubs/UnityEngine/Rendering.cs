@@ -137,12 +137,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = (Material[])value.Clone(); }
-		}
-
 		void Instance()
 		{
 			if (m_Instanced)
@@ -254,11 +248,6 @@ namespace UnityEngine
 				Array.Copy(m_Pixels, (y + j) * m_Width + x, block, j * blockWidth, blockWidth);
 			}
 			return block;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
 		}
 
 		public void Apply()
@@ -493,10 +482,6 @@ namespace UnityEngine
 		}
 
 		public void Emit()
-		{
-		}
-
-		public void ClearParticles()
 		{
 		}
 	}
