@@ -127,6 +127,7 @@ namespace Player
 
 			GameObject fader = Build.Object("Fader", loader);
 			Build.Sprite("FadeableObjects", fader, 0f, 0f, 6f, 10.24f, 7.68f);
+			Build.Object("Sky", fader, 0f, 0f, 7f).AddComponent<GradientPlane>().transform.localScale = new Vector3(5.12f, 3.84f, 1f);
 			fader.AddComponent<LoaderObjectFader>().fadeoutvalue = 0.05f;
 
 			loader.AddComponent<Loader>();
