@@ -10,7 +10,8 @@ namespace Player
 	/// (or the one given) and runs frames for the game seconds given, touching the screen where
 	/// the arguments say; the engine's log goes to the console.
 	/// Arguments: [scene] [--seconds N] [--tap X,Y@T] [--drag X1,Y1>X2,Y2@T] (screen pixels, game seconds),
-	/// [--seed N] for the game's random numbers, [--promotion-server] to run the promotion stand-in,
+	/// [--seed N] for the game's random numbers, [--promotion-server] to run the stand-ins of the maker's
+	/// servers (promotion and statistics tracker),
 	/// [--pref KEY=VALUE] to store a value in PlayerPrefs before the start, as a device that played
 	/// before holds it, [--rate LABEL@T] to press the rating dialog's button with that label at T.
 	/// </summary>
@@ -65,6 +66,7 @@ namespace Player
 				Host.Seed(seed.Value);
 			}
 			PromotionServer server = promotionServer ? PromotionServer.Start(Scenes.promotionPort) : null;
+			TrackerServer tracker = promotionServer ? TrackerServer.Start(Scenes.trackerPort) : null;
 			foreach (string pref in prefs)
 			{
 				PlayerPrefs.SetString(pref.Substring(0, pref.IndexOf('=')), pref.Substring(pref.IndexOf('=') + 1));
@@ -84,6 +86,7 @@ namespace Player
 			if (server != null)
 			{
 				server.Stop();
+				tracker.Stop();
 			}
 			Console.WriteLine("Loaded scene: " + Host.loadedScene);
 			return Host.exceptions.Count == 0 ? 0 : 1;

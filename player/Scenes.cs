@@ -60,6 +60,13 @@ namespace Player
 
 		public static int promotionPort = PromotionServer.DefaultPort;
 
+		/// <summary>
+		/// Where the promotion list says the minigame statistics go.
+		/// </summary>
+		const string TrackerServer = "http://stats.studio.example/";
+
+		public static int trackerPort = global::TrackerServer.DefaultPort;
+
 		public static void Register()
 		{
 			Host.layers.AddRange(Layers);
@@ -67,6 +74,7 @@ namespace Player
 			{
 				Host.redirects[server] = "http://127.0.0.1:" + promotionPort + "/";
 			}
+			Host.redirects[TrackerServer] = "http://127.0.0.1:" + trackerPort + "/";
 			foreach (string clip in Music)
 			{
 				Host.RegisterResource(clip, Host.AudioClip(clip, 90f));

@@ -1,4 +1,5 @@
 using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -7,19 +8,31 @@ namespace Airport.Tests
 	/// <summary>
 	/// A minigame's run from the hub: played to its end it is counted and reported finished; left
 	/// by the back button it is reported cancelled and not counted. The tracker stand-in gets the
-	/// reports at the address that the promotion server would hand out.
+	/// reports at the address that the promotion server hands out.
 	/// </summary>
 	public class MinigameRunTests
 	{
+		public MinigameRunTests()
+		{
+			Scenes.trackerPort = TrackerServer.DefaultPort;
+		}
+
 		[Fact]
 		public void AFinishedRunIsCountedAndACancelledOneIsNot()
 		{
+			using (CrossPromotionTests.Serve())
 			using (TrackerServer tracker = TrackerServer.Start(0))
 			{
+				Scenes.trackerPort = tracker.port;
 				Fresh.Install();
 				AirportManager.GetManager().SetAnimalTypesInAnimalMinigame(MinigameType.MiniGame10Phone, AnimalType.Hippo);
-				Play.Restart("airport");
-				MiniGameInfoManager.GetInstance().SetMiniGameTrackerInfo(tracker.url + "statistics?app=airport", 3, "googleplay_Test");
+				Play.Restart("intro");
+				PlayButtonScript play = null;
+				Play.Until(() => (play = Play.Find<PlayButtonScript>()) != null && play.transform.position == play.showPosition.position, 12f, "the play button");
+				Assert.True(PlayerPrefs.HasKey("uuid"));
+				Host.Frames(2);
+				Play.Tap(play);
+				BackAtTheAirport(10f);
 				Host.Run(2f);
 
 				Launch(MinigameType.MiniGame10Phone);
@@ -43,7 +56,7 @@ namespace Airport.Tests
 
 				Play.Until(() => tracker.received.Count(r => r.Contains("minigamedata")) == 2, 5f, "both reports");
 				string[] reports = tracker.received.Where(r => r.Contains("minigamedata")).ToArray();
-				Assert.StartsWith("/statistics?app=airport&gid=3&pid=googleplay_Test&minigamedata=[{", reports[0]);
+				Assert.StartsWith("/statistics?app=airport&gid=1&pid=googleplay_", reports[0]);
 				Assert.Contains("\"minigameName\":\"minigame10phone\"", reports[0]);
 				Assert.Contains("\"cancelled\":\"false\"", reports[0]);
 				Assert.Contains("\"minigameName\":\"minigame6washplane\"", reports[1]);

@@ -6,13 +6,10 @@
 // through Host.redirects.
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Xml;
-using System.Threading;
 
-public sealed class PromotionServer : IDisposable
+public sealed class PromotionServer : LoopbackServer
 {
 	/// <summary>
 	/// The port that the start gives it.
@@ -21,16 +18,8 @@ public sealed class PromotionServer : IDisposable
 
 	static readonly string DataFolder = Path.Combine(AppContext.BaseDirectory, "PromotionServer");
 
-	readonly TcpListener m_Listener;
-	readonly Thread m_Thread;
-
-	PromotionServer(int port)
+	PromotionServer(int port) : base(port)
 	{
-		m_Listener = new TcpListener(IPAddress.Loopback, port);
-		m_Listener.Start();
-		m_Thread = new Thread(Serve);
-		m_Thread.IsBackground = true;
-		m_Thread.Start();
 	}
 
 	/// <summary>
@@ -41,97 +30,27 @@ public sealed class PromotionServer : IDisposable
 		return new PromotionServer(port);
 	}
 
-	public int port { get { return ((IPEndPoint)m_Listener.LocalEndpoint).Port; } }
-
-	public void Stop()
+	protected override byte[] Answer(string target, out int status, out string type)
 	{
-		m_Listener.Stop();
-		m_Thread.Join();
-	}
-
-	public void Dispose()
-	{
-		Stop();
-	}
-
-	void Serve()
-	{
-		while (true)
-		{
-			TcpClient client;
-			try
-			{
-				client = m_Listener.AcceptTcpClient();
-			}
-			catch (SocketException)
-			{
-				return;
-			}
-			catch (ObjectDisposedException)
-			{
-				return;
-			}
-			using (client)
-			{
-				try
-				{
-					Answer(client.GetStream());
-				}
-				catch (IOException)
-				{
-				}
-			}
-		}
-	}
-
-	/// <summary>
-	/// Reads one GET request and writes its answer; the connection closes after it.
-	/// </summary>
-	static void Answer(NetworkStream stream)
-	{
-		StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-		string[] requestLine = (reader.ReadLine() ?? string.Empty).Split(' ');
-		while (!string.IsNullOrEmpty(reader.ReadLine()))
-		{
-		}
-		string target = requestLine.Length > 1 ? requestLine[1] : "/";
 		int query = target.IndexOf('?');
 		string path = Uri.UnescapeDataString(query < 0 ? target : target.Substring(0, query));
 		string parameters = query < 0 ? string.Empty : target.Substring(query + 1);
-
-		int status = 200;
-		string type = "application/octet-stream";
-		byte[] body;
 		string list;
 		string image = Path.Combine(DataFolder, "images", Path.GetFileName(path));
-		if (requestLine[0] != "GET")
-		{
-			status = 405;
-			body = new byte[0];
-		}
-		else if (path == "/gameserver/Helper.action" && (list = PromotionList(parameters)) != null)
+		status = 200;
+		if (path == "/gameserver/Helper.action" && (list = PromotionList(parameters)) != null)
 		{
 			type = "text/xml; charset=utf-8";
-			body = Encoding.UTF8.GetBytes(list);
+			return Encoding.UTF8.GetBytes(list);
 		}
-		else if (path.StartsWith("/gameserver/images/") && File.Exists(image))
+		if (path.StartsWith("/gameserver/images/") && File.Exists(image))
 		{
 			type = "image/png";
-			body = File.ReadAllBytes(image);
+			return File.ReadAllBytes(image);
 		}
-		else
-		{
-			status = 404;
-			body = new byte[0];
-		}
-
-		string head = "HTTP/1.1 " + status + " " + (status == 200 ? "OK" : status == 404 ? "Not Found" : "Method Not Allowed") + "\r\n"
-			+ "Content-Type: " + type + "\r\n"
-			+ "Content-Length: " + body.Length + "\r\n"
-			+ "Connection: close\r\n\r\n";
-		byte[] headBytes = Encoding.ASCII.GetBytes(head);
-		stream.Write(headBytes, 0, headBytes.Length);
-		stream.Write(body, 0, body.Length);
+		status = 404;
+		type = "text/plain";
+		return new byte[0];
 	}
 
 	/// <summary>

@@ -5,25 +5,19 @@
 // and stops it and reads what it received.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
-public sealed class TrackerServer : IDisposable
+public sealed class TrackerServer : LoopbackServer
 {
-	readonly TcpListener m_Listener;
-	readonly Thread m_Thread;
+	/// <summary>
+	/// The port that the start gives it.
+	/// </summary>
+	public const int DefaultPort = 18081;
+
 	readonly List<string> m_Received = new List<string>();
 
-	TrackerServer(int port)
+	TrackerServer(int port) : base(port)
 	{
-		m_Listener = new TcpListener(IPAddress.Loopback, port);
-		m_Listener.Start();
-		m_Thread = new Thread(Serve);
-		m_Thread.IsBackground = true;
-		m_Thread.Start();
 	}
 
 	/// <summary>
@@ -32,14 +26,6 @@ public sealed class TrackerServer : IDisposable
 	public static TrackerServer Start(int port)
 	{
 		return new TrackerServer(port);
-	}
-
-	/// <summary>
-	/// Its address, ending in a slash.
-	/// </summary>
-	public string url
-	{
-		get { return "http://127.0.0.1:" + ((IPEndPoint)m_Listener.LocalEndpoint).Port + "/"; }
 	}
 
 	/// <summary>
@@ -56,74 +42,14 @@ public sealed class TrackerServer : IDisposable
 		}
 	}
 
-	public void Stop()
+	protected override byte[] Answer(string target, out int status, out string type)
 	{
-		m_Listener.Stop();
-		m_Thread.Join();
-	}
-
-	public void Dispose()
-	{
-		Stop();
-	}
-
-	void Serve()
-	{
-		while (true)
+		lock (m_Received)
 		{
-			TcpClient client;
-			try
-			{
-				client = m_Listener.AcceptTcpClient();
-			}
-			catch (SocketException)
-			{
-				return;
-			}
-			catch (ObjectDisposedException)
-			{
-				return;
-			}
-			using (client)
-			{
-				try
-				{
-					Answer(client.GetStream());
-				}
-				catch (IOException)
-				{
-				}
-			}
+			m_Received.Add(Uri.UnescapeDataString(target));
 		}
-	}
-
-	/// <summary>
-	/// Reads one request, keeps it, and answers; the connection closes after it.
-	/// </summary>
-	void Answer(NetworkStream stream)
-	{
-		StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-		string[] requestLine = (reader.ReadLine() ?? string.Empty).Split(' ');
-		while (!string.IsNullOrEmpty(reader.ReadLine()))
-		{
-		}
-		int status = 405;
-		byte[] body = new byte[0];
-		if (requestLine[0] == "GET" && requestLine.Length > 1)
-		{
-			lock (m_Received)
-			{
-				m_Received.Add(Uri.UnescapeDataString(requestLine[1]));
-			}
-			status = 200;
-			body = Encoding.ASCII.GetBytes("OK");
-		}
-		string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Method Not Allowed") + "\r\n"
-			+ "Content-Type: text/plain\r\n"
-			+ "Content-Length: " + body.Length + "\r\n"
-			+ "Connection: close\r\n\r\n";
-		byte[] headBytes = Encoding.ASCII.GetBytes(head);
-		stream.Write(headBytes, 0, headBytes.Length);
-		stream.Write(body, 0, body.Length);
+		status = 200;
+		type = "text/plain";
+		return Encoding.ASCII.GetBytes("OK");
 	}
 }
