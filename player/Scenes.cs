@@ -47,34 +47,23 @@ namespace Player
 		static readonly string[] Layers = { "Wall", "Obstacle", "Item" };
 
 		/// <summary>
-		/// The promotion server addresses that the code names, for the maker's server and its test
-		/// servers; they always lead to the promotion stand-in's port on this machine.
+		/// Every outside address that the game fetches (the promotion servers that the code names,
+		/// and the pictures their lists name) leads to the promotion stand-in on this machine.
 		/// </summary>
-		static readonly string[] PromotionServers =
-		{
-			"http://gt.obbetor.com:8080/",
-			"http://192.168.0.173:8080/",
-			"http://192.168.0.88:8080/",
-			"http://gt.promo-server.example:8080/"
-		};
-
 		public static int promotionPort = PromotionServer.DefaultPort;
 
 		/// <summary>
 		/// Where the promotion list says the minigame statistics go.
 		/// </summary>
-		const string TrackerServer = "http://stats.studio.example/";
+		const string TrackerServer = "stats.studio.example";
 
 		public static int trackerPort = global::TrackerServer.DefaultPort;
 
 		public static void Register()
 		{
 			Host.layers.AddRange(Layers);
-			foreach (string server in PromotionServers)
-			{
-				Host.redirects[server] = "http://127.0.0.1:" + promotionPort + "/";
-			}
-			Host.redirects[TrackerServer] = "http://127.0.0.1:" + trackerPort + "/";
+			Host.redirects["*"] = "127.0.0.1:" + promotionPort;
+			Host.redirects[TrackerServer] = "127.0.0.1:" + trackerPort;
 			foreach (string clip in Music)
 			{
 				Host.RegisterResource(clip, Host.AudioClip(clip, 90f));

@@ -12,7 +12,7 @@ namespace Player
 		static void Splash()
 		{
 			Build.Camera("Camera", null, 0f, 0f, 3.84f, 0f, true);
-			GameObject logo = Build.Object("ZenleTixLogo", null);
+			GameObject logo = Build.Object("SplashLogo", null);
 			Build.Animation(logo, "LogoAnimation", 2f).playAutomatically = false;
 			Build.Sprite("LogoComplete", logo, 0f, 0f, 0f, 4f, 2f).renderer.enabled = false;
 			Build.Sprite("LogoPieceLeft", logo, -1f, 0f, 0f, 2f, 2f);

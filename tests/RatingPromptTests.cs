@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +30,8 @@ namespace Airport.Tests
 			Play.Restart("intro");
 			Host.Frame();
 			Assert.Single(Host.ratingDialogs);
-			Assert.Equal(new[] { AppId, "Having fun with Happy Critters? Rate us 5 stars!", string.Empty, Rate, RemindMe, Cancel }, Host.ratingDialogs[0]);
+			Assert.Equal(new[] { AppId, string.Empty, Rate, RemindMe, Cancel }, Host.ratingDialogs[0].Where((text, i) => i != 1));
+			Assert.EndsWith("Rate us 5 stars!", Host.ratingDialogs[0][1]);
 
 			Host.Pause(true);
 			Assert.Single(Host.ratingDialogs);

@@ -43,7 +43,8 @@ namespace UnityEngine
 		public static readonly List<string> layers = new List<string>();
 
 		/// <summary>
-		/// URL prefixes and what they stand for on this machine.
+		/// Where outside hosts that the game fetches from are on this machine, as a hosts file
+		/// says: "host:port" or "host" to "127.0.0.1:port"; "*" for every other outside host.
 		/// </summary>
 		public static readonly Dictionary<string, string> redirects = new Dictionary<string, string>();
 
@@ -303,14 +304,17 @@ namespace UnityEngine
 
 		internal static string Redirect(string url)
 		{
-			foreach (KeyValuePair<string, string> pair in redirects)
+			Uri uri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https") || uri.IsLoopback)
 			{
-				if (url.StartsWith(pair.Key, StringComparison.OrdinalIgnoreCase))
-				{
-					return pair.Value + url.Substring(pair.Key.Length);
-				}
+				return url;
 			}
-			return url;
+			string to;
+			if (!redirects.TryGetValue(uri.Authority, out to) && !redirects.TryGetValue(uri.Host, out to) && !redirects.TryGetValue("*", out to))
+			{
+				return url;
+			}
+			return "http://" + to + uri.PathAndQuery;
 		}
 	}
 }
