@@ -76,7 +76,7 @@ namespace Player
 			game.animalPrefabs = ScenesFindLuggage.Customers();
 
 			ScenesFindLuggage.EndAnimals();
-			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
+			Minigames.Tester();
 		}
 	}
 }

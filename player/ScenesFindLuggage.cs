@@ -82,7 +82,7 @@ namespace Player
 			game.animalWalkerPrefab = Walker();
 
 			EndAnimals();
-			Build.Object("MiniGameTester", null).AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<ScenesWashPlane.StepsListener>().gameObject);
+			Minigames.Tester();
 		}
 
 		static Luggage Suitcase(LuggageType type)

@@ -161,31 +161,7 @@ namespace Player
 			Build.Animation(mask, "DarkMaskFadeIn", 0.5f, 0.5f, "OnFadedIn").playAutomatically = false;
 			mask.AddComponent<EndDarkMask>();
 
-			GameObject pandaHighFive = Build.Object("PandaHighFive", highFive, 0f, 0.3f, -0.1f);
-			Build.Animation(pandaHighFive, "PandaLean", 0.6f, 0.2f, "OnLeanPanda", 0.6f, "OnLeanBackPanda").playAutomatically = false;
-			GameObject panda = Build.Object("Panda", pandaHighFive);
-			Build.Sprite("PandaBody", panda, 0f, 0f, 0f, 0.8f, 0.8f);
-			GameObject head = Build.Object("Head", panda, 0f, 0.35f, -0.01f);
-			GameObject eyes = Build.Object("Eyes", head);
-			foreach (string sprite in new string[] { "EyesBlinkSprite", "EyesWinkSprite", "EyesNormalSprite" })
-			{
-				Build.Sprite(sprite, eyes, 0f, 0f, 0f, 0.2f, 0.06f);
-			}
-			GameObject mouth = Build.Object("Mouth", head, 0f, -0.1f, 0f);
-			Build.Sprite("MouthNormalSprite", mouth, 0f, 0f, 0f, 0.1f, 0.04f);
-			Build.Sprite("MouthSmileSprite", mouth, 0f, 0f, 0f, 0.1f, 0.04f);
-			GameObject hands = Build.Object("Hands", panda, 0f, 0f, -0.02f);
-			Build.Sprite("HandsDown", hands, 0f, -0.2f, 0f, 0.6f, 0.2f);
-			GameObject handsHighFive = Build.Object("HandsHighFive", hands);
-			Build.Animation(handsHighFive, "HandWave", 0.5f).playAutomatically = false;
-			GameObject hand = Build.Sprite("HandHighFiveRight", handsHighFive, 0.35f, 0.2f, 0f, 0.25f, 0.25f).gameObject;
-			hand.renderer.enabled = false;
-			Build.Box(hand, 0.25f, 0.25f);
-			hand.AddComponent<UnityInputDetectorBehaviour>();
-			GameObject handsUp = Build.Object("HandsUp", hands);
-			Build.Animation(handsUp, "HandsUp", 0.5f).playAutomatically = false;
-			Build.Sprite("HandsUpSprite", handsUp, 0f, 0.3f, 0f, 0.6f, 0.2f).renderer.enabled = false;
-			pandaHighFive.AddComponent<PandaHighFive>();
+			Minigames.HighFivePanda(highFive, new Vector3(0f, 0.3f, -0.1f), 0.2f, new Vector3(0.35f, 0.2f, 0.18f), 0.25f);
 
 			GameObject space = Build.Object("HighFiveSpace", highFive, 0f, 0f, 1f);
 			Build.Box(space, 2.7f, 2f);

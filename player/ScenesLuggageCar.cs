@@ -245,30 +245,7 @@ namespace Player
 			Build.Animation(mask, "DarkMaskFadeIn", 0.5f, 0.5f, "OnFadedIn").playAutomatically = false;
 			mask.AddComponent<EndDarkMask>();
 
-			GameObject panda = Build.Object("PandaHighFive", highFive, 0f, -2f, 0f);
-			Build.Animation(panda, "Lean", 0.6f, 0.3f, "OnLeanPanda", 0.6f, "OnLeanBackPanda").playAutomatically = false;
-			GameObject body = Build.Object("Panda", panda);
-			Build.Sprite(body, "PandaHighFiveBody", 1f, 1.2f);
-			GameObject head = Build.Object("Head", body, 0f, 0.4f, -0.1f);
-			GameObject eyes = Build.Object("Eyes", head, 0f, 0.05f, -0.01f);
-			Build.Sprite("EyesBlinkSprite", eyes, 0f, 0f, 0f, 0.3f, 0.1f);
-			Build.Sprite("EyesWinkSprite", eyes, 0f, 0f, 0f, 0.3f, 0.1f);
-			Build.Sprite("EyesNormalSprite", eyes, 0f, 0f, 0f, 0.3f, 0.1f);
-			GameObject mouth = Build.Object("Mouth", head, 0f, -0.1f, -0.01f);
-			Build.Sprite("MouthNormalSprite", mouth, 0f, 0f, 0f, 0.15f, 0.05f);
-			Build.Sprite("MouthSmileSprite", mouth, 0f, 0f, 0f, 0.15f, 0.05f);
-			GameObject hands = Build.Object("Hands", body, 0f, 0f, -0.2f);
-			Build.Sprite("HandsDownSprite", Build.Object("HandsDown", hands), 0f, -0.3f, 0f, 0.8f, 0.2f);
-			GameObject up = Build.Object("HandsUp", hands);
-			Build.Sprite("HandsUpSprite", up, 0f, 0.5f, 0f, 0.8f, 0.2f);
-			Build.Animation(up, "HandsUp", 0.3f).playAutomatically = false;
-			GameObject highFiveHands = Build.Object("HandsHighFive", hands);
-			Build.Animation(highFiveHands, "WaveHand", 0.5f).playAutomatically = false;
-			GameObject hand = Build.Object("HandHighFiveRight", highFiveHands, 0.35f, 0.3f, -0.5f);
-			Build.Sprite(hand, "HandHighFiveRight", 0.3f, 0.3f);
-			Build.Box(hand, 0.3f, 0.3f);
-			hand.AddComponent<UnityInputDetectorBehaviour>();
-			panda.AddComponent<PandaHighFive>();
+			Minigames.HighFivePanda(highFive, new Vector3(0f, -2f, 0f), 0.3f, new Vector3(0.35f, 0.3f, -0.5f), 0.3f);
 
 			Animation show = Build.Animation(highFive, "HighFive", 1.6f, 0.5f, "OnPandaHighFiveShown", 0.9f, "PlayPandaYahooSound", 1.6f, "OnPandaHighFiveDisappeared");
 			show.playAutomatically = false;

@@ -13,8 +13,7 @@ namespace Player
 		[Scene("minigame6washplane")]
 		static void WashPlane()
 		{
-			GameObject tester = Build.Object("MiniGameTester", null);
-			tester.AddComponent<MiniGameTester>().AddEventListener(Build.Object("StepsListener", null).AddComponent<StepsListener>().gameObject);
+			Minigames.Tester();
 
 			GameObject step1 = Step("Step1", null, 1);
 			Sparks(step1);
@@ -215,49 +214,8 @@ namespace Player
 			Build.Sound("PopOutSound", root, 0.3f);
 			Build.Sound("YahooSound", Build.Object("PandaSounds", root), 1f);
 
-			GameObject pandaHighFive = Build.Object("PandaHighFive", root, 0.4f, 0.3f, 0f);
-			Build.Animation(pandaHighFive, "pandalean", 0.6f, 0.15f, "OnLeanPanda", 0.6f, "OnLeanBackPanda").playAutomatically = false;
-			GameObject panda = Build.Object("Panda", pandaHighFive);
-			Build.Sprite(panda, "Panda", 0.6f, 0.8f);
-			GameObject head = Build.Object("Head", panda, 0f, 0.3f, -0.1f);
-			GameObject eyes = Build.Object("Eyes", head);
-			Build.Sprite("EyesBlinkSprite", eyes, 0f, 0f, 0f, 0.3f, 0.1f);
-			Build.Sprite("EyesWinkSprite", eyes, 0f, 0f, 0f, 0.3f, 0.1f);
-			Build.Sprite("EyesNormalSprite", eyes, 0f, 0f, 0f, 0.3f, 0.1f);
-			GameObject mouth = Build.Object("Mouth", head, 0f, -0.1f, 0f);
-			Build.Sprite("MouthNormalSprite", mouth, 0f, 0f, 0f, 0.2f, 0.1f);
-			Build.Sprite("MouthSmileSprite", mouth, 0f, 0f, 0f, 0.2f, 0.1f);
-			GameObject hands = Build.Object("Hands", panda, 0f, 0f, -0.2f);
-			Build.Sprite("HandsDown", hands, 0f, -0.2f, 0f, 0.6f, 0.2f);
-			GameObject up = Build.Sprite("HandsUp", hands, 0f, 0.4f, 0f, 0.6f, 0.2f).gameObject;
-			Build.Animation(up, "handsup", 0.5f).playAutomatically = false;
-			GameObject highFive = Build.Object("HandsHighFive", hands);
-			Build.Animation(highFive, "handwave", 0.5f).playAutomatically = false;
-			GameObject hand = Build.Object("HandHighFiveRight", highFive, 0.4f, 0.3f, -0.1f);
-			Build.Sprite(hand, "HandHighFiveRight", 0.3f, 0.3f);
-			Build.Box(hand, 0.3f, 0.3f);
-			hand.AddComponent<UnityInputDetectorBehaviour>();
-			pandaHighFive.AddComponent<PandaHighFive>();
+			Minigames.HighFivePanda(root, new Vector3(0.4f, 0.3f, 0f), 0.15f, new Vector3(0.4f, 0.3f, -0.1f), 0.3f);
 			root.AddComponent<HighFiveScript>();
-		}
-
-		/// <summary>
-		/// Hears the step manager that the tester makes and logs the end of the steps, as the
-		/// loader's AirportGameStepListener would hear it.
-		/// </summary>
-		public class StepsListener : MonoBehaviour
-		{
-			public const string Completed = "Steps completed";
-
-			void OnPrepareSceneForTest()
-			{
-				UnityObjectHelper.FindObjectByType<GameStepManager>().AddEventListener(gameObject);
-			}
-
-			void OnStepsCompleted()
-			{
-				Debug.Log(Completed);
-			}
 		}
 	}
 }

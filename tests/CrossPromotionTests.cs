@@ -29,6 +29,17 @@ namespace Airport.Tests
 		}
 
 		/// <summary>
+		/// Points the promotion servers at a port where nothing listens.
+		/// </summary>
+		internal static void Unreachable()
+		{
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			Scenes.promotionPort = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+		}
+
+		/// <summary>
 		/// A tap on the promotion screen and the lock's count slide the panel in.
 		/// </summary>
 		internal static Transform OpenPanel()
@@ -112,10 +123,7 @@ namespace Airport.Tests
 		[Fact]
 		public void WithTheServerUnreachableTheScreenKeepsLoadingAndNeverShows()
 		{
-			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-			closed.Start();
-			Scenes.promotionPort = ((IPEndPoint)closed.LocalEndpoint).Port;
-			closed.Stop();
+			Unreachable();
 
 			Play.Start("intro");
 			Play.Until(() => Host.log.Any(line => line.StartsWith("WWW Error: ")), 5f, "the failed request");

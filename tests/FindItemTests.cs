@@ -58,7 +58,7 @@ namespace Airport.Tests
 				Assert.True(Sound("CorrectItemSound").isPlaying);
 			}
 
-			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 20f, "the end of the steps");
+			Play.Until(() => Host.log.Contains(Minigames.StepsListener.Completed), 20f, "the end of the steps");
 			Assert.Equal(3, Object.FindObjectsOfType(typeof(AirportAnimalEnd)).Cast<AirportAnimalEnd>()
 				.Count(animal => animal.transform.parent.GetComponent<EndAnimalSpawnPos>() != null));
 			Play.NoExceptions();

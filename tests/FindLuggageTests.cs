@@ -36,7 +36,7 @@ namespace Airport.Tests
 
 		static bool Ended()
 		{
-			return Host.log.Contains(ScenesWashPlane.StepsListener.Completed);
+			return Host.log.Contains(Minigames.StepsListener.Completed);
 		}
 
 		static string SpriteName(Luggage luggage)

@@ -27,7 +27,7 @@ namespace Airport.Tests
 			Play.Until(() => hand.enabled, 10f, "the panda holding up its hand");
 			Host.Run(1f);
 			Play.Tap(hand);
-			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 10f, "the end of the steps");
+			Play.Until(() => Host.log.Contains(Minigames.StepsListener.Completed), 10f, "the end of the steps");
 			Play.NoExceptions();
 		}
 

@@ -31,7 +31,7 @@ namespace Airport.Tests
 				}
 			}
 
-			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 15f, "the end of the steps");
+			Play.Until(() => Host.log.Contains(Minigames.StepsListener.Completed), 15f, "the end of the steps");
 			Assert.Equal(Vector3.one, lights.localScale);
 			Play.NoExceptions();
 		}

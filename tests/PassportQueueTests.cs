@@ -69,7 +69,7 @@ namespace Airport.Tests
 				Play.Until(() => Stamped(passport), 2f, type + "'s passport stamped");
 			}
 
-			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 15f, "the end of the steps");
+			Play.Until(() => Host.log.Contains(Minigames.StepsListener.Completed), 15f, "the end of the steps");
 			Assert.Equal(queued.Count, All<AirportAnimalEnd>().Count(a => a.isPlaced));
 			Assert.Contains("NOW!", Host.log);
 			Play.NoExceptions();

@@ -82,9 +82,9 @@ namespace Airport.Tests
 			}
 			Play.Until(() => body.color == Color.white, 1f, "the big animal lit again");
 
-			while (!Host.log.Contains(ScenesWashPlane.StepsListener.Completed))
+			while (!Host.log.Contains(Minigames.StepsListener.Completed))
 			{
-				Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed) || BagAtTheStart() != null, 20f, "the next animal or the end");
+				Play.Until(() => Host.log.Contains(Minigames.StepsListener.Completed) || BagAtTheStart() != null, 20f, "the next animal or the end");
 				if (BagAtTheStart() != null)
 				{
 					BagOnTheBelt();

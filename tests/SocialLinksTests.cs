@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -67,10 +65,7 @@ namespace Airport.Tests
 		[Fact]
 		public void WithoutServedLinksTheButtonsOpenTheirOwn()
 		{
-			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-			closed.Start();
-			Scenes.promotionPort = ((IPEndPoint)closed.LocalEndpoint).Port;
-			closed.Stop();
+			CrossPromotionTests.Unreachable();
 
 			Play.Start("intro");
 			ParentsPageTests.OpenParentsPage();

@@ -62,7 +62,7 @@ namespace Airport.Tests
 			Renderer handUp = Find("HandHighFiveRight").renderer;
 			Play.Until(() => handUp.enabled && !Find("HandsUp").renderer.enabled, 10f, "the panda holding up its hand");
 			Play.Tap(handUp);
-			Play.Until(() => Host.log.Contains(ScenesWashPlane.StepsListener.Completed), 3f, "the end of the steps");
+			Play.Until(() => Host.log.Contains(Minigames.StepsListener.Completed), 3f, "the end of the steps");
 			Assert.True(Find("HandsDown").renderer.enabled);
 			Play.NoExceptions();
 		}
