@@ -33,6 +33,21 @@ namespace Player
 		}
 
 		/// <summary>
+		/// What HighFiveScript finds beside the panda: the space that takes touches behind it, at the
+		/// depth given, and its sounds.
+		/// </summary>
+		public static void HighFiveSpaceAndSounds(GameObject highFive, float spaceZ)
+		{
+			GameObject space = Build.Object("HighFiveSpace", highFive, 0f, 0f, spaceZ);
+			Build.Box(space, 2.7f, 2f);
+			space.AddComponent<UnityInputDetectorBehaviour>();
+			Build.Sound("HighFiveSound", highFive, 0.5f);
+			Build.Sound("PopInSound", highFive, 0.3f);
+			Build.Sound("PopOutSound", highFive, 0.3f);
+			Build.Sound("YahooSound", Build.Object("PandaSounds", highFive), 1f);
+		}
+
+		/// <summary>
 		/// The panda of the high five, in its resting pose: its lean clip's first event comes at
 		/// the time given, and the hand that takes the child's touch sits at its place in the panda.
 		/// </summary>

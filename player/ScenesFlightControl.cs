@@ -163,13 +163,7 @@ namespace Player
 
 			Minigames.HighFivePanda(highFive, new Vector3(0f, 0.3f, -0.1f), 0.2f, new Vector3(0.35f, 0.2f, 0.18f), 0.25f);
 
-			GameObject space = Build.Object("HighFiveSpace", highFive, 0f, 0f, 1f);
-			Build.Box(space, 2.7f, 2f);
-			space.AddComponent<UnityInputDetectorBehaviour>();
-			Build.Sound("HighFiveSound", highFive, 0.5f);
-			Build.Sound("PopInSound", highFive, 0.5f);
-			Build.Sound("PopOutSound", highFive, 0.5f);
-			Build.Sound("YahooSound", Build.Object("PandaSounds", highFive), 1f);
+			Minigames.HighFiveSpaceAndSounds(highFive, 1f);
 			highFive.AddComponent<HighFiveScript>();
 		}
 	}

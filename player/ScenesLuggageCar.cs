@@ -233,13 +233,7 @@ namespace Player
 		{
 			GameObject highFive = Build.Object("HighFive", null, 0f, 20f, 0f);
 			Build.Camera("HighFiveCamera", highFive, 0f, 0f, 1f, 5f, false);
-			GameObject space = Build.Object("HighFiveSpace", highFive, 0f, 0f, 1f);
-			Build.Box(space, 2.7f, 2f);
-			space.AddComponent<UnityInputDetectorBehaviour>();
-			Build.Sound("HighFiveSound", highFive, 0.5f);
-			Build.Sound("PopInSound", highFive, 0.3f);
-			Build.Sound("PopOutSound", highFive, 0.3f);
-			Build.Sound("YahooSound", Build.Object("PandaSounds", highFive), 1f);
+			Minigames.HighFiveSpaceAndSounds(highFive, 1f);
 			GameObject mask = Build.Object("DarkMask", highFive, 0f, 0f, 2f);
 			Build.Sprite(mask, "DarkMaskSprite", 2.7f, 2f);
 			Build.Animation(mask, "DarkMaskFadeIn", 0.5f, 0.5f, "OnFadedIn").playAutomatically = false;

@@ -206,13 +206,7 @@ namespace Player
 			Build.Sprite(mask, "EndDarkMask", 2.7f, 2f);
 			Build.Animation(mask, "enddarkmaskfade", 0.5f, 0.5f, "OnFadedIn").playAutomatically = false;
 			mask.AddComponent<EndDarkMask>();
-			GameObject space = Build.Object("HighFiveSpace", root, 0f, 0f, 0.5f);
-			Build.Box(space, 2.7f, 2f);
-			space.AddComponent<UnityInputDetectorBehaviour>();
-			Build.Sound("HighFiveSound", root, 0.5f);
-			Build.Sound("PopInSound", root, 0.3f);
-			Build.Sound("PopOutSound", root, 0.3f);
-			Build.Sound("YahooSound", Build.Object("PandaSounds", root), 1f);
+			Minigames.HighFiveSpaceAndSounds(root, 0.5f);
 
 			Minigames.HighFivePanda(root, new Vector3(0.4f, 0.3f, 0f), 0.15f, new Vector3(0.4f, 0.3f, -0.1f), 0.3f);
 			root.AddComponent<HighFiveScript>();
