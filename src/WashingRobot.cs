@@ -152,6 +152,7 @@ public class WashingRobot : DispatchingMonoBehaviour
 		PlayAntennaAnimation(false);
 		PlayRobotShakeAnimation(false);
 		
+		StopCleaningSound();
 		StopDrivingSound();
 	}
 	

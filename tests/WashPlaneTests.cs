@@ -86,5 +86,19 @@ namespace Airport.Tests
 			Assert.NotNull(GameObject.Find("airplaneDirts1"));
 			Play.NoExceptions();
 		}
+
+		[Fact]
+		public void TheRobotFallsSilentWhenItsBodyIsLetGo()
+		{
+			Play.Start(Scene);
+			Transform body = Find("robot");
+			Host.Run(5f);
+
+			Play.Drag(body, body.position + new Vector3(0.3f, 0f, 0f));
+			Host.Run(2f);
+			Assert.False(Find("cleaningSound").audio.isPlaying);
+			Assert.False(Find("drivingSound").audio.isPlaying);
+			Play.NoExceptions();
+		}
 	}
 }
