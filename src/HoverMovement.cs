@@ -27,6 +27,10 @@ public class HoverMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (!isHoverEnabled)
+        {
+            return;
+        }
         Vector3 position = transform.localPosition;
 
         // A sine around origY: one full cycle every timePerHover seconds, reaching up to
