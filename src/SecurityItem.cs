@@ -51,7 +51,9 @@ public class SecurityItem : DispatchingMonoBehaviour {
 	
 	private void OnDragStart(){
 
-		this.takeFromAnimalSound.Play();
+		if(this.takeFromAnimalSound){
+			this.takeFromAnimalSound.Play();
+		}
 		
 		if(this.isOnAnimalBody){
 			this.isOnAnimalBody = false;
@@ -94,7 +96,7 @@ public class SecurityItem : DispatchingMonoBehaviour {
 	private void OnCollisionEnter(Collision coll){
 		if(!this.isOnAnimalBody){
 			Step2Ground collidedground = coll.gameObject.GetComponent<Step2Ground>();
-			if(collidedground){
+			if(collidedground && this.fallenOnTheGoundSound){
 				this.fallenOnTheGoundSound.Play();
 			}
 		}
@@ -121,7 +123,9 @@ public class SecurityItem : DispatchingMonoBehaviour {
 	private void OnItemOntoBox(){
 		this.ShowSparks ();
 		this.targetBox.MoveOnBandDelayed();
-		this.placeItemOnBandSound.Play();
+		if(this.placeItemOnBandSound){
+			this.placeItemOnBandSound.Play();
+		}
 	}
 	
 	public tk2dSprite GetSprite(){
@@ -137,8 +141,7 @@ public class SecurityItem : DispatchingMonoBehaviour {
 	}
 	
 	private void FindSounds(){
-		// Every sound here is optional. OnDragStart and OnItemOntoBox still play theirs without a
-		// null check.
+		// Every sound here is optional; each is played only when found.
 		if(this.transform.Find("FallenOnTheGroundSound")){
 			this.fallenOnTheGoundSound = this.transform.Find ("FallenOnTheGroundSound").GetComponent<AudioSource>();
 		}
