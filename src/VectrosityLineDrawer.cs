@@ -83,6 +83,8 @@ public class VectrosityLineDrawer : MonoBehaviour {
 		if(lineGraphic != null){
 			Vector.DestroyLine(ref lineGraphic);
 		}
+		// The points go too, so that a trail still drawing starts a new line.
+		points = new List<Vector3>();
 	}
 	
 	public void DrawPoints(List<Vector3> points){
@@ -113,9 +115,11 @@ public class VectrosityLineDrawer : MonoBehaviour {
 	void AddPoint(Vector3 point) 
 	{
 		points.Add(point);
-		// The line object is created on the second point because a line needs at least two.
+		// The line object is created on the second point because a line needs at least two; an
+		// earlier trail's line is destroyed first.
 		if(points.Count == 2)
 		{
+			Vector.DestroyLine(ref lineGraphic);
 			lineGraphic = new VectorLine(string.Empty, points.ToArray(), material, lineWidth, LineType.Continuous, Joins.Fill);
 		}	
 		
