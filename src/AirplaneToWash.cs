@@ -48,9 +48,8 @@ public class AirplaneToWash : DispatchingMonoBehaviour {
 		// Expects "airplaneDirts1" in the scene; the back-side version checks for it first.
 		GameObject dirtsholder = GameObject.Find("airplaneDirts1");
 		dirtsholder.SetActive(false);
-		// Inactive children are still returned, so turning the object off first does not hide
-		// them.
-		CutOutImage[] cutimages = dirtsholder.GetComponentsInChildren<CutOutImage>();
+		// The holder is off now, so the lookup asks for inactive children too.
+		CutOutImage[] cutimages = dirtsholder.GetComponentsInChildren<CutOutImage>(true);
 		foreach(CutOutImage cutimage in cutimages){
 			cutimage.enabled = false;
 		}
@@ -60,7 +59,7 @@ public class AirplaneToWash : DispatchingMonoBehaviour {
 		GameObject dirtsholder = GameObject.Find("airplaneDirts2");
 		if(dirtsholder){
 			dirtsholder.SetActive(false);
-			CutOutImage[] cutimages = dirtsholder.GetComponentsInChildren<CutOutImage>();
+			CutOutImage[] cutimages = dirtsholder.GetComponentsInChildren<CutOutImage>(true);
 			foreach(CutOutImage cutimage in cutimages){
 				cutimage.enabled = false;
 			}
