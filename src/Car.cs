@@ -90,6 +90,11 @@ public class Car : DispatchingMonoBehaviour {
 		case CarState.Sliding:
 			if( IsMoving() )
 			{
+				if( this.currentSound == this.standbySound )
+				{
+					this.currentSound.Stop();
+				}
+
 				this.currentSound = this.drivingSound;
 			}
 			else
