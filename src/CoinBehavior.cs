@@ -36,7 +36,7 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 		modelCollider = transform.FindChild("touchPoint").collider;
 		touchPointCollider = transform.FindChild("3dmodel").collider;
 
-		// Each sound is optional, and Play on a missing one throws, except via TryPlaySound.
+		// Each sound is optional and is played only when found.
 		if(transform.Find("CoinInsertSound")) {
 		coinInsertSound = transform.Find("CoinInsertSound").GetComponent<AudioSource>();
 		}
@@ -56,7 +56,9 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 		// Only the first qualifying hit after a release plays the fall sound.
 		if (isCollided) {
 			if (collision.collider.GetType() == typeof(CapsuleCollider) || AssertLowerBoundCollision(collision)) {
-				coinFallSound.Play();
+				if (coinFallSound) {
+					coinFallSound.Play();
+				}
 				isCollided = false;
 			}
 		}
@@ -74,7 +76,9 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 	}
 
 	public void PlayFallingSound() {
-		coinFallSound.Play();
+		if (coinFallSound) {
+			coinFallSound.Play();
+		}
 	}
 
 	void Update () {
@@ -94,7 +98,9 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 	void OnDrag() {	
 		// The pickup sound plays once per drag, on the first upward mouse movement.
 		if (!isPickedUp && Input.GetAxis("Mouse Y") > 0){ 
-			coinPickedUp.Play();		
+			if (coinPickedUp) {
+				coinPickedUp.Play();
+			}
 			isPickedUp = true;
 		}		
 		limitDraggingArea();
@@ -196,7 +202,7 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 		// degrees about world up.
 		transform.RotateAround(transform.position, Vector3.up, 80f);		
 		Quaternion rotationToReach = transform.rotation;
-		transform.localRotation = currentRotation;
+		transform.rotation = currentRotation;
 		return rotationToReach.eulerAngles;
 	}
 
