@@ -65,10 +65,10 @@ public class DifficultyHandler : DispatchingMonoBehaviour {
     }
 
     public void DecreaseBandSpeed() {
-        // Only a speed above the minimum is reduced and pushed to the belt; otherwise it is reset
-        // to the minimum.
+        // Only a speed above the minimum is reduced, to no less than the minimum, and pushed to the
+        // belt; otherwise it is reset to the minimum.
         if (rotatingBandSpeed > minRotatingBandSpeed) {
-            rotatingBandSpeed -= 0.2f;
+            rotatingBandSpeed = Mathf.Max(rotatingBandSpeed - 0.2f, minRotatingBandSpeed);
             luggageBand.offsetRate = rotatingBandSpeed;
         } else { rotatingBandSpeed = minRotatingBandSpeed; }
     }
