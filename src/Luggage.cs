@@ -67,6 +67,7 @@ public class Luggage : DispatchingMonoBehaviour {
             if (hit.transform.gameObject.GetComponent<LuggageBand>()) {
                 onBand = true;
             }
+            else { onBand = false; }
         }
         else { onBand = false; }
     }
