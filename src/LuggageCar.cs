@@ -38,8 +38,9 @@ public class LuggageCar : DispatchingMonoBehaviour {
     }
 
     public void DetachTrailer() {
-        // A detach without an earlier attach does nothing. The flag is never reset here.
+        // A detach without an earlier attach, or a second one, does nothing.
         if (isTrailerAttached) {
+            isTrailerAttached = false;
             trailerCar.transform.parent = transform.parent;
             trailerCar.SetIndependentFromLuggageCar(this);
             DispatchMessage("OnLuggageCarTrailerDetached", this);
