@@ -33,7 +33,7 @@ public class AndroidBackButton : DispatchingMonoBehaviour {
 	
 	private void LateUpdate() {
 		// Reacts on key release, so one press gives one action.
-		if (Event.current != null && Event.current.type == EventType.keyUp && Event.current.keyCode == KeyCode.Escape) {
+		if (Input.GetKeyUp(KeyCode.Escape)) {
 			OnButtonPressed();
 		}
 	}

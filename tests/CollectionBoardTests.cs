@@ -120,6 +120,22 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void TheBackButtonClosesTheOpenBoardBeforeItLeavesTheHub()
+		{
+			Play.Start("intro");
+			OpenHub(false);
+			Play.Tap(Play.Find<AirportCollectionIcon>());
+			Play.Until(BoardShown, 3f, "the board opened by its icon");
+			Host.PressKey(KeyCode.Escape);
+			Play.Until(BoardHidden, 3f, "the board sliding out");
+			Assert.Equal("airport", Host.loadedScene);
+
+			Host.PressKey(KeyCode.Escape);
+			Play.Until(() => Host.loadedScene == "intro" && !Loader.IsLoading(), 8f, "the intro");
+			Play.NoExceptions();
+		}
+
+		[Fact]
 		public void AnItemDroppedOffTheBorderIsThrownAwayAndTheBoardHidesByItself()
 		{
 			Play.Start("empty");

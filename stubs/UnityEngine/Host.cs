@@ -256,15 +256,8 @@ namespace UnityEngine
 		/// </summary>
 		public static void PressKey(KeyCode key)
 		{
-			Event down = new Event();
-			down.type = EventType.keyDown;
-			down.keyCode = key;
-			Event up = new Event();
-			up.type = EventType.keyUp;
-			up.keyCode = key;
-			Event.s_Pending.Add(down);
-			Event.s_Pending.Add(up);
 			Frame();
+			Input.s_NextKeyUp = key;
 			Frame();
 		}
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's input: the mouse, touches (on the mobile platforms, where the
-// pointer is a finger), the keyboard as GUI events, and the mouse axes. What the pointer does is
+// pointer is a finger), a key's release, and the mouse axes. What the pointer does is
 // set by Host between frames; each frame reads it once, as the engine does.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -31,26 +30,6 @@ namespace UnityEngine
 		Escape = 27
 	}
 
-	public enum EventType
-	{
-		keyDown = 4,
-		keyUp = 5,
-		Repaint = 7
-	}
-
-	/// <summary>
-	/// The frame's input event: a key pressed or released is current for the whole of its frame.
-	/// </summary>
-	public class Event
-	{
-		internal static List<Event> s_Pending = new List<Event>();
-
-		public static Event current;
-
-		public EventType type;
-		public KeyCode keyCode;
-	}
-
 	public static class Input
 	{
 		// What the host has set for the next frame.
@@ -65,7 +44,15 @@ namespace UnityEngine
 
 		public static bool multiTouchEnabled = true;
 
+		internal static KeyCode s_NextKeyUp;
+		static KeyCode s_KeyUp;
+
 		public static Vector3 mousePosition { get { return s_Position; } }
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return key != KeyCode.None && key == s_KeyUp;
+		}
 
 		public static bool GetMouseButton(int button)
 		{
@@ -107,6 +94,8 @@ namespace UnityEngine
 			s_WasHeld = s_Held;
 			s_Position = s_NextPosition;
 			s_Held = s_NextDown;
+			s_KeyUp = s_NextKeyUp;
+			s_NextKeyUp = KeyCode.None;
 			bool touchScreen = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
 			if (touchScreen && (s_Held || s_WasHeld))
 			{
@@ -131,8 +120,8 @@ namespace UnityEngine
 			s_WasHeld = false;
 			s_Touches = new Touch[0];
 			multiTouchEnabled = true;
-			Event.s_Pending.Clear();
-			Event.current = null;
+			s_NextKeyUp = KeyCode.None;
+			s_KeyUp = KeyCode.None;
 		}
 	}
 }

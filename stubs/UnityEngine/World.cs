@@ -812,12 +812,6 @@ namespace UnityEngine
 			s_FrameCount++;
 			Time.Advance(deltaTime);
 			Input.NextFrame();
-			Event.current = null;
-			if (Event.s_Pending.Count > 0)
-			{
-				Event.current = Event.s_Pending[0];
-				Event.s_Pending.RemoveAt(0);
-			}
 
 			RunStarts();
 			while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
@@ -834,14 +828,7 @@ namespace UnityEngine
 			Animation.AdvanceAll(Time.deltaTime);
 			CallAll("LateUpdate");
 			AudioSource.AdvanceAll(Time.deltaTime);
-			Event frameEvent = Event.current;
-			if (Event.current == null)
-			{
-				Event.current = new Event();
-				Event.current.type = EventType.Repaint;
-			}
 			CallAll("OnGUI");
-			Event.current = frameEvent;
 			RunCoroutines(true);
 			ProcessDestroys();
 			ProcessSceneLoads();
