@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Saves the board as text in PersistentData.collectionData, one "id:x:y:z" record per item, each
@@ -30,8 +31,8 @@ public class CollectionSaveManager
 	{
 		// x and y come from the local position, z from the sprite depth. Example: id 7 at (1.5,
 		// -2, -0.03) becomes "7:1.5:-2:-0.03,".
-		string position = "" + c_item.transform.localPosition.x.ToString() + PARAM_SEPERATOR + c_item.transform.localPosition.y.ToString()
-			+ PARAM_SEPERATOR + c_item.GetSpriteZ().ToString();
+		string position = "" + c_item.transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + PARAM_SEPERATOR + c_item.transform.localPosition.y.ToString(CultureInfo.InvariantCulture)
+			+ PARAM_SEPERATOR + c_item.GetSpriteZ().ToString(CultureInfo.InvariantCulture);
 
 		string objID_string = "" + c_item.id.ToString();
 
@@ -111,7 +112,7 @@ public class CollectionSaveManager
 	private bool TryCreateItem(int id, Vector3 startPos)
 	{
 		// Instantiate the prefab
-		CollectionItem collItem = (CollectionItem)Object.Instantiate( coll_step1.itemPrefab, new Vector3(0, 0, 0), new Quaternion(0,0,0,0) );
+		CollectionItem collItem = (CollectionItem)Object.Instantiate( coll_step1.itemPrefab, new Vector3(0, 0, 0), Quaternion.identity );
 		collItem.Init( id );
 
 		// Move to correct position
@@ -142,8 +143,8 @@ public class CollectionSaveManager
 		
 		objID_string = properties[0];
 		position = Vector3.zero;
-		if (!float.TryParse(properties[1], out position.x) || !float.TryParse(properties[2], out position.y) ||
-			!float.TryParse(properties[3], out position.z))
+		if (!float.TryParse(properties[1], NumberStyles.Float, CultureInfo.InvariantCulture, out position.x) || !float.TryParse(properties[2], NumberStyles.Float, CultureInfo.InvariantCulture, out position.y) ||
+			!float.TryParse(properties[3], NumberStyles.Float, CultureInfo.InvariantCulture, out position.z))
 		{
 			Debug.Log("[ParseProperties] faulty input in 'position'");
 			return false;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -117,6 +118,34 @@ namespace Airport.Tests
 			Play.Drag(items[1], new Vector3(-2.5f, 1f, 0f), BoardCamera);
 			Assert.True(Depth(items[1]) < Depth(items[0]), "the dragged item comes to the front");
 			Play.NoExceptions();
+		}
+
+		[Fact]
+		public void OnADeviceWithDecimalCommasAPlacedItemComesBackAtItsPlace()
+		{
+			CultureInfo device = CultureInfo.CurrentCulture;
+			CultureInfo commas = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			commas.NumberFormat.NumberDecimalSeparator = ",";
+			CultureInfo.CurrentCulture = commas;
+			try
+			{
+				Play.Start("empty");
+				OpenHub(true);
+				Play.Until(BarUp, 4f, "the board with its item bar");
+				Play.Drag(InBar(), new Vector3(-1.5f, 0.5f, 0f), BoardCamera);
+				CloseBoard();
+
+				Play.Restart("empty");
+				OpenHub(false);
+				Play.Tap(Play.Find<AirportCollectionIcon>());
+				Play.Until(BoardShown, 3f, "the board opened by its icon");
+				Assert.True(Vector3.Distance(new Vector3(-1.5f, 0.5f, 0f), OnBoard().Single().transform.localPosition) < 1e-3f, "the item's place");
+				Play.NoExceptions();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = device;
+			}
 		}
 
 		[Fact]
