@@ -28,7 +28,7 @@ public class LanguageManager
 	public static void Load(SystemLanguage language)
 	{
 		// Loading the language already loaded returns early, so listeners are not called again.
-		if (currentLanguage == language)
+		if (lookup != null && currentLanguage == language)
 		{
 			return;
 		}

@@ -25,6 +25,21 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void TheFirstLanguageOfTheListShowsTheLockAndTheCaptionsInEnglish()
+		{
+			Play.Start("empty");
+			Host.SetLanguage(SystemLanguage.Afrikaans);
+			Host.LoadScene("intro");
+			int taps = ParentsPageTests.OpenLock("parentsbutton");
+			Assert.True(taps >= 2, "the lock shows the number of taps");
+
+			ParentsPageTests.TapLock(taps);
+			Play.Until(() => Host.loadedScene == "parents" && !Loader.IsLoading(), 10f, "the parents' page");
+			Assert.Equal("Sound", Caption("sound"));
+			Play.NoExceptions();
+		}
+
+		[Fact]
 		public void AKeyMissingFromTheLanguageFileShowsNothingOrTheLocksOwnNumber()
 		{
 			Play.Start("intro");
