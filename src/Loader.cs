@@ -141,11 +141,10 @@ public class Loader : DispatchingMonoBehaviour {
 					if(allLoaded) {
 						state = State.AnimatingOut;
 						AnimationHelper.SetPlaySpeed(animation, 1f);
+						
+						// Dispatched once, when all atlases are done.
+						DispatchMessage("OnLoadSequenceComplete");
 					}
-					
-					// Dispatched on every frame while waiting, not only once when all atlases are
-					// done.
-					DispatchMessage("OnLoadSequenceComplete");
 					
 				}
 				

@@ -31,5 +31,21 @@ namespace Airport.Tests
 			Assert.NotNull(Music("Airport_BackgroundMusic_Track"));
 			Play.NoExceptions();
 		}
+
+		[Fact]
+		public void TheLoaderWaitsForTheAtlasesOfTheNewSceneAndThenReportsTheLoadOnce()
+		{
+			Play.Start("empty");
+			AirportLoader.LoadGameForAnimal(MinigameType.MiniGame10Phone, AnimalType.Cow);
+			Play.Until(() => Host.loadedScene == "minigame10phone", 5f, "the phone minigame");
+			// The scene's atlases, which load one a frame.
+			tk2dTextureLoader atlases = new GameObject("Atlases").AddComponent<tk2dTextureLoader>();
+			atlases.materials = Enumerable.Range(0, 10).Select(i => new Material("Atlas")).ToArray();
+			atlases.textureNames = Enumerable.Repeat("atlas", 10).ToArray();
+
+			Play.Until(() => !Loader.IsLoading(), 5f, "the loader's end");
+			Assert.Single(Host.log, "CreateStepManager");
+			Play.NoExceptions();
+		}
 	}
 }
