@@ -57,12 +57,11 @@ public class LoaderObjectFader : DispatchingMonoBehaviour
 	}
 		
 	/// <summary>
-	/// The alpha drops by a fixed fadeoutvalue on every tween update regardless of the tween value,
-	/// so the final alpha depends on the frame count and can go below zero.
+	/// The alpha follows the tween value, from its start value down to zero.
 	/// </summary>
-	void UpdateAlphaOnPlanes()
+	void UpdateAlphaOnPlanes( float value )
 	{
-		spritesAlphaValue = spritesAlphaValue - fadeoutvalue;
+		spritesAlphaValue = value;
 		
 		foreach( GradientPlane plane in gradientPlanes )
 		{

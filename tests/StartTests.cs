@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,24 @@ namespace Airport.Tests
 
 			Play.Until(() => !Loader.IsLoading(), 5f, "the loader's end");
 			Assert.Single(Host.log, "CreateStepManager");
+			Play.NoExceptions();
+		}
+
+		[Fact]
+		public void TheLoadersSkyFadesWithItsTweenFromOpaqueToClear()
+		{
+			Play.Start("empty");
+			AirportLoader.LoadAirport();
+			MeshFilter sky = null;
+			Play.Until(() => GameObject.Find("Loader/Fader/Sky") && (sky = GameObject.Find("Loader/Fader/Sky").GetComponent<MeshFilter>()), 1f, "the loader's sky");
+			List<float> alphas = new List<float>();
+			while (sky)
+			{
+				alphas.Add(sky.sharedMesh.colors[0].a);
+				Host.Frame();
+			}
+			Assert.Equal(1f, alphas.First());
+			Assert.InRange(alphas.Min(), 0f, 0.1f);
 			Play.NoExceptions();
 		}
 	}
