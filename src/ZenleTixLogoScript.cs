@@ -118,10 +118,10 @@ public class ZenleTixLogoScript : MonoBehaviour {
     
     private void OnComplete()
     {
-        // The message goes to this object itself, with the target passed as its argument; with no
-        // receiver nothing fails.
+        // The message goes to the registered target, with the target passed as its argument; with
+        // no receiver nothing fails.
         if (onCompleteTarget != null) {
-            SendMessage("OnLogoAnimationComplete", onCompleteTarget, SendMessageOptions.DontRequireReceiver);
+            onCompleteTarget.SendMessage("OnLogoAnimationComplete", onCompleteTarget, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
