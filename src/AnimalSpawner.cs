@@ -130,8 +130,12 @@ public class AnimalSpawner : MonoBehaviour
 				AnimalType animaltype = loadedAnimalType;
 
 				// Find returns null when the type is not in the list, for example after the same
-				// type was already used and removed.
+				// type was already used and removed; such a type is skipped.
 				AirportAnimal airportAnimal = animalPrefabList.Find(animal => animal.animalType == animaltype);
+				if (airportAnimal == null)
+				{
+					continue;
+				}
 
 				AnimalGame1 animalGame = CreateAnimalGameObject () ;
 				CreateAndAttachAirportAnimalTo (airportAnimal, animalGame);

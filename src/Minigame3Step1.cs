@@ -179,6 +179,11 @@ public class Minigame3Step1 : MonoBehaviour
                 {
                     return candidate.animalType == animaltype;
                 });
+                // A type already used or not on this map has no prefab left and is skipped.
+                if (animal == null)
+                {
+                    continue;
+                }
 
                 CreateAnimal(animal);
                 amountOfAnimalsLoaded++;

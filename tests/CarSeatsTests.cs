@@ -48,6 +48,17 @@ namespace Airport.Tests
 			Play.NoExceptions();
 		}
 
+		[Fact]
+		public void AStationWithTwoAnimalsOfAKindBringsOneOfThem()
+		{
+			Play.StartFromStation(MinigameType.MiniGame1CarSeats, AnimalType.Hippo, AnimalType.Hippo);
+			Play.Until(() => Play.Find<AnimalGame1>() != null || Host.exceptions.Count > 0, 10f, "the animals");
+			Play.NoExceptions();
+			AnimalGame1[] animals = Object.FindObjectsOfType(typeof(AnimalGame1)) as AnimalGame1[];
+			Assert.InRange(animals.Length, 3, 4);
+			Assert.Single(animals, a => a.GetAirportAnimal().animalType == AnimalType.Hippo);
+		}
+
 		static Car StartAndSeatEveryAnimal()
 		{
 			Play.Start("minigame1carseats");

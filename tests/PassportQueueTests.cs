@@ -35,6 +35,17 @@ namespace Airport.Tests
 			return queued;
 		}
 
+		[Fact]
+		public void AStationWithTwoAnimalsOfAKindBringsOneOfThem()
+		{
+			Play.StartFromStation(MinigameType.MiniGame3PassportQueue, AnimalType.Cow, AnimalType.Cow);
+			Host.Run(1.5f);
+			Play.NoExceptions();
+			AirportAnimal[] animals = All<Minigame3AnimalContainer>().Select(c => c.GetAnimal()).ToArray();
+			Assert.Equal(ScenesPassportQueue.Places, animals.Length);
+			Assert.Single(animals, a => a.animalType == AnimalType.Cow);
+		}
+
 		/// <summary>
 		/// The passport that has slid onto the desk and is open, once there is one.
 		/// </summary>

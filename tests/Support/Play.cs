@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,19 @@ namespace Airport.Tests
 			Fresh.Install();
 			Scenes.Register();
 			Host.LoadScene(scene);
+		}
+
+		/// <summary>
+		/// A fresh install whose hub station of this minigame holds these animals, and the child
+		/// taps it: the minigame starts with them as the last played one's.
+		/// </summary>
+		public static void StartFromStation(MinigameType type, params AnimalType[] animals)
+		{
+			Fresh.Install();
+			AirportManager.GetManager().SetAnimalTypesInAnimalMinigame(type, new List<AnimalType>(animals));
+			AirportManager.GetManager().SetLastPlayedMinigameType(type);
+			Scenes.Register();
+			Host.LoadScene(type.ToString().ToLower());
 		}
 
 		/// <summary>
