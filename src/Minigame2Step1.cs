@@ -138,9 +138,7 @@ public class Minigame2Step1 : MonoBehaviour
     }
 
     /// <summary>
-    /// The loop removes while indexing forward, so it returns the first entry and drops it,
-    /// continuing to drop every other entry (with [A,B,C] it returns B after removing A and leaves
-    /// [C]... as shown by the indices).
+    /// Returns the first entry and drops it from the list.
     /// </summary>
     private AnimalType GetAnimalTypeFromMainScene()
     {
@@ -151,6 +149,7 @@ public class Minigame2Step1 : MonoBehaviour
         {
             type = mainSceneAnimalTypes[i];
             mainSceneAnimalTypes.Remove(type);
+            break;
         }
         return type;
     }
@@ -218,15 +217,14 @@ public class Minigame2Step1 : MonoBehaviour
 
     private void CheckLuggagesToSpawn()
     {
-        // If no animal is waiting this index is 0 and the wanted-luggage branch indexes an empty
-        // list.
+        // If no animal is waiting this index is 0 and the wanted-luggage branch is skipped.
         int randomIndex = UnityEngine.Random.Range(0, animalDesiredLuggages.Count);
         int randomIndexAllLuggages = UnityEngine.Random.Range(0, luggages.Count);
-        // Three equal outcomes: 0 is squirrel or random luggage, 1 is luggage someone wants, 2 is
-        // special paper or random luggage.
+        // Three equal outcomes: 0 is squirrel or random luggage, 1 is luggage someone wants (or as
+        // 0 when no one waits), 2 is special paper or random luggage.
         int randomChance = UnityEngine.Random.Range(0, 3);
 
-        if (randomChance == 1)
+        if (randomChance == 1 && animalDesiredLuggages.Count > 0)
         {
             SpawnLuggage(animalDesiredLuggages[randomIndex].luggageType);
         }

@@ -80,6 +80,16 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void TheFirstBatchIsTheStationsFirstAnimalsInTurn()
+		{
+			Play.StartFromStation(MinigameType.MiniGame2FindLuggage, AnimalType.Hippo, AnimalType.Cow, AnimalType.Bear, AnimalType.Monkey);
+			Play.Until(() => Object.FindObjectsOfType(typeof(LuggageAnimal)).Length == 3, 5f, "the first batch");
+			AnimalType[] came = Object.FindObjectsOfType(typeof(LuggageAnimal)).Cast<LuggageAnimal>().Select(a => a.GetComponent<AirportAnimal>().animalType).ToArray();
+			Assert.Equal(new[] { AnimalType.Bear, AnimalType.Cow, AnimalType.Hippo }, came.OrderBy(t => t.ToString()));
+			Play.NoExceptions();
+		}
+
+		[Fact]
 		public void ASuitcaseThatTheAnimalDoesNotWantIsRefusedWithTheWrongLuggageSound()
 		{
 			Play.Start("minigame2findluggage");
