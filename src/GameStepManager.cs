@@ -26,6 +26,8 @@ public class GameStepManager : DispatchingMonoBehaviour
 
 	bool waitForLoader;
 
+	bool isTransitioning;
+
 	// Use this for initialization
 	void Awake () 
 	{
@@ -75,7 +77,10 @@ public class GameStepManager : DispatchingMonoBehaviour
 	void OnLoadAnimationComplete()
 	{
 		waitForLoader = false;
-		StartStep();
+		// A running camera transition starts the step when it ends.
+		if (!isTransitioning) {
+			StartStep();
+		}
 	}
 
 	void FindSteps()
@@ -135,6 +140,7 @@ public class GameStepManager : DispatchingMonoBehaviour
 			currentStep.gameObject.SendMessage("PrepareStep", SendMessageOptions.DontRequireReceiver);
 			#endif
 			if (currentStep.doTransition) {
+				isTransitioning = true;
 				Hashtable hash = new Hashtable();
 				hash.Add("easetype", iTween.EaseType.easeOutCubic);
 				hash.Add("position", currentStep.camera.transform.position);
@@ -156,6 +162,7 @@ public class GameStepManager : DispatchingMonoBehaviour
 
 	void StartStep()
 	{
+		isTransitioning = false;
 		if (!waitForLoader) {
 			#if UNITY_EDITOR
 			currentStep.gameObject.SendMessage("StartStep");
