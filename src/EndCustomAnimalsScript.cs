@@ -129,11 +129,12 @@ public class EndCustomAnimalsScript : DispatchingMonoBehaviour {
 		// Guards against duplicates so each type counts once toward the spawn group size.
 		if(!used_animalTypes.Contains(animalType)){
 			
-			// Yields null if no available animal has this type, and that null is still added to
-			// the used list.
+			// Yields null if no available animal has this type; that type shows no animal.
 			AirportAnimalEnd airportAnimal = available_airportAnimals.Find(animal => animal.animalType == animalType);
 			used_animalTypes.Add(animalType);
-			used_airportAnimals.Add(airportAnimal);
+			if(airportAnimal != null){
+				used_airportAnimals.Add(airportAnimal);
+			}
 		}
 	}
 
@@ -157,6 +158,10 @@ public class EndCustomAnimalsScript : DispatchingMonoBehaviour {
 	void PickAndPrepareSpawnGroup(){
 		
 		chosenspawngroup = PickEndSpawnGroup();
+		// With no group of this size no animal is placed.
+		if(chosenspawngroup == null){
+			return;
+		}
 
 		//first, we find a tall animal in the set and then place it
 		AirportAnimalEnd tallanimal = FindTallAnimal();
