@@ -381,7 +381,10 @@ public class AirportAnimalBase : DispatchingMonoBehaviour
 		}
 			
 		// A negative x scale mirrors the side body to face left.
-		this.sideBody.localScale = new Vector3(1, 1, 1);
+		if (this.sideBody)
+		{
+			this.sideBody.localScale = new Vector3(1, 1, 1);
+		}
     }
 
     public void ShowLeftSide()
@@ -391,7 +394,10 @@ public class AirportAnimalBase : DispatchingMonoBehaviour
         	this.ShowAnimalSide();
 		}
 			
-		this.sideBody.localScale = new Vector3(-1, 1, 1);
+		if (this.sideBody)
+		{
+			this.sideBody.localScale = new Vector3(-1, 1, 1);
+		}
     }
 
     /// <summary>

@@ -75,7 +75,8 @@ public class AirportAnimalBringer : DispatchingMonoBehaviour
     
     void OnAirportDoorOpened(AirportDoor airportDoor)
     {
-		if ( isAnimalWaiting )
+		// With no free point the animal keeps waiting and goes in at a later opening.
+		if ( isAnimalWaiting && AsserDestinationMinigameFree() )
 		{
 			BringAnimalToMinigame();
             

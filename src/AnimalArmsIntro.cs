@@ -51,9 +51,9 @@ public class AnimalArmsIntro : AnimalArms
             return;
         }
 
-        // Assumes FindHandsUpSprites has already run through ShowHappyArms, since the hands-up
-        // sprites are toggled here.
+        // The hands-up sprites are toggled here, so they are looked up first.
         animation.Stop();
+        FindHandsUpSprites();
         ToggleClosedHands(true);
     }
 
@@ -70,11 +70,13 @@ public class AnimalArmsIntro : AnimalArms
 
     public void ShowClosedHands()
     {
+        FindHandsUpSprites();
         ToggleClosedHands(true);
     }
 
     public void ShowHandsUp()
     {
+        FindHandsUpSprites();
         ToggleHandsUp(true);
     }
 

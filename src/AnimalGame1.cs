@@ -277,7 +277,8 @@ public class AnimalGame1 : DispatchingMonoBehaviour {
 		// 2.35 toward the camera so the animal shows in front of the gate door.
 		hash.position = Vector3Helper.ModifyZ(newPosition, newPosition.z - 2.35f);
 		hash.time = 0.2f;
-		hash.isLocal = true;
+		// The gate's position is a world one, whatever the animal's parent.
+		hash.isLocal = false;
 		hash.easeType = iTween.EaseType.linear;
 		iTween.MoveTo(gameObject, hash.ToHash());
 			
