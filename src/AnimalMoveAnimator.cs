@@ -12,6 +12,8 @@ public class AnimalMoveAnimator : DispatchingMonoBehaviour
     void Start()
     {
         animalHolder = GetComponentInChildren<AnimalPoint>();
+        // Each new animal is cast in where the holder starts.
+        castPosition = animalHolder.transform.position;
         // Holds the clip at its first frame until an animal is brought in.
         AnimationHelper.SetToPercentage(animation, 0);
     }

@@ -161,6 +161,11 @@ public class Minigame11Step1 : MonoBehaviour {
 		clickItemSound.Play();
 	}
 	private void OnItemSelected(ItemBehaviour item) {
+		// After the last target is found no item is wanted any more.
+		if(completed) {
+			item.MoveBackToInitialPosition();
+			return;
+		}
 		if(item == itemsToFind[gamesCount]) {
 			ItemFound(item);
 		} else {

@@ -81,7 +81,7 @@ public class Minigame3AnimalContainer : DispatchingMonoBehaviour
 
         if(animalbottom.y > dragLimit.GetUplimitY())
         {
-            Vector3 limitposition = Vector3Helper.ModifyY(animalbottom, dragLimit.GetUplimitY() - attachedAnimal.GetBottomPoint().y);
+            Vector3 limitposition = Vector3Helper.ModifyY(attachedAnimal.transform.position, dragLimit.GetUplimitY() - attachedAnimal.GetBottomPoint().y);
             attachedAnimal.transform.position = limitposition;
             
         }

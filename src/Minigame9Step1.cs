@@ -132,7 +132,11 @@ public class Minigame9Step1 : MonoBehaviour
 	
 	private void OnDrawPathLineEnded(MazeAnimal animal)
 	{
-		StartBackButtonFadeInTimer();
+		// While an animal walks, the back button returns when it stops.
+		if (!animalIsWalking)
+		{
+			StartBackButtonFadeInTimer();
+		}
 		pathDrawEnded = true;
 	}
 	
