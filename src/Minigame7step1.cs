@@ -295,10 +295,13 @@ public class Minigame7step1 : MonoBehaviour {
 		if (this.animalTypesInAirport != null) {
 			foreach (AnimalType animaltype in this.animalTypesInAirport) {
 				// If no template is left with this type (for example, a type listed twice), Find
-				// returns null and Instantiate fails.
+				// returns null and the type is skipped.
 				AirportAnimal animal = this.loadable_animals.Find (delegate(AirportAnimal arg){
 					return arg.animalType == animaltype;
 				});
+				if (animal == null) {
+					continue;
+				}
 				this.CreateAnimal (animal);
 				this.amountOfAnimalsLoaded++;
 			}

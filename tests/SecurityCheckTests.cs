@@ -96,6 +96,14 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void AStationWithTwoAnimalsOfAKindStillSendsItsAnimals()
+		{
+			Play.StartFromStation(MinigameType.MiniGame7SecurityCheck, AnimalType.Cow, AnimalType.Cow);
+			Play.Until(() => BagAtTheStart() != null || Host.exceptions.Count > 0, 10f, "an animal waiting with its bag");
+			Play.NoExceptions();
+		}
+
+		[Fact]
 		public void TheForbiddenItemsCannotBeTakenBeforeTheScan()
 		{
 			BagsOnTheBeltUntilTheScan();
