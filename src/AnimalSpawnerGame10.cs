@@ -28,10 +28,10 @@ public class AnimalSpawnerGame10 : MonoBehaviour {
 		List<AnimalType> animalTypesInAirport = AirportManager.GetManager().GetAnimalTypesInLastPlayedMinigame();
 		AirportAnimal animalPrefab = null;
 		if (animalTypesInAirport.Count > 0) {
-			// Only the first type counts; if no prefab matches, Find returns null and Instantiate
-			// receives null.
+			// Only the first type counts; if no prefab matches, a random one is used as below.
 			animalPrefab = animalPrefabRandomList.GetSource().Find ( (AirportAnimal animal) => animal.animalType == animalTypesInAirport[0]);			
-		} else {
+		}
+		if (animalPrefab == null) {
 			// With no history a random prefab from the list is used.
 			animalPrefab = animalPrefabRandomList.GetAny();		
 		}

@@ -85,6 +85,10 @@ public class Minigame11Step1 : MonoBehaviour {
 		if(animals != null) {
 			foreach(AnimalType type in animals) {
 				AirportAnimal animalToLoad = animalPrefabs.Find( (animal) => animal.animalType == type);
+				// A type that is not on this map is skipped.
+				if(animalToLoad == null) {
+					continue;
+				}
 				AddAnimalToGame(animalToLoad);
 				randAnimalsList.RemoveFromRemaining(animalToLoad);
 			}
