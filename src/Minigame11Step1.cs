@@ -85,6 +85,10 @@ public class Minigame11Step1 : MonoBehaviour {
 		if(animals != null) {
 			foreach(AnimalType type in animals) {
 				AirportAnimal animalToLoad = animalPrefabs.Find( (animal) => animal.animalType == type);
+				// A type that is not on this map is skipped.
+				if(animalToLoad == null) {
+					continue;
+				}
 				AddAnimalToGame(animalToLoad);
 				randAnimalsList.RemoveFromRemaining(animalToLoad);
 			}
@@ -161,6 +165,11 @@ public class Minigame11Step1 : MonoBehaviour {
 		clickItemSound.Play();
 	}
 	private void OnItemSelected(ItemBehaviour item) {
+		// After the last target is found no item is wanted any more.
+		if(completed) {
+			item.MoveBackToInitialPosition();
+			return;
+		}
 		if(item == itemsToFind[gamesCount]) {
 			ItemFound(item);
 		} else {
