@@ -133,8 +133,9 @@ public class PromotionScene : MonoBehaviour {
 			
 		}
 		// Only one image request is in flight at a time. Each finished image sets the state back
-		// to Unload to request the next, or to Loaded after the last button.
-		if(canLoadImage && loadState == LoadImageState.Unload)
+		// to Unload to request the next, or to Loaded after the last button. Nothing is requested
+		// before the XML has listed an image for the index.
+		if(canLoadImage && loadState == LoadImageState.Unload && imageIndex < listImageUrl.Count)
 		{
 			LoadImaging();
 		}
@@ -382,8 +383,9 @@ public class PromotionScene : MonoBehaviour {
 				else
 				{listButtons[imageIndex-1].SetImage(tex);loadState = LoadImageState.Unload;}
 				
-				// This advances imageIndex. It runs in the same frame as the state change above,
-				// so Update never requests an image with a stale index.
+				// This advances imageIndex, whether or not the cache file is written. It runs in the
+				// same frame as the state change above, so Update never requests an image with a
+				// stale index.
 				WriteToData(www.bytes);
 			}
 			else if (AssertTextureRedownloadsReached())
@@ -417,7 +419,6 @@ public class PromotionScene : MonoBehaviour {
 			FileStream fs = File.Create(path + fileName);  //System.IO
 			fs.Write(bytes, 0, bytes.Length);
 			fs.Close();
-			imageIndex++;
 			Debug.Log("Write Success!!!");
 			
 		}
@@ -425,6 +426,7 @@ public class PromotionScene : MonoBehaviour {
 		{
 			Debug.Log(ex);
 		}
+		imageIndex++;
 	}
 	
 	private IEnumerator WaitForBytes(WWW www  )

@@ -94,6 +94,20 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void APictureThatCannotBeCachedDoesNotHoldUpTheLaterGamesPictures()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "farm.bytes"));
+				OpenPanel();
+				Play.Until(() => Picture(Game("Bus Depot")) != null, 5f, "the last game's picture");
+				Assert.NotNull(Picture(Game("Farm Friends")));
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
 		public void SwipingBringsTheLastGamesIntoViewAndTheCrossOrBackClosesThePanel()
 		{
 			using (Serve())
