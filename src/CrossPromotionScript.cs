@@ -129,8 +129,7 @@ public class CrossPromotionScript : MonoBehaviour {
         string language = "&lang=" + Application.systemLanguage;
         string ack = "&ack=true";
         string version = "&version=" + bundleVersion;
-        // The uuid is added only once known, and the session time only when the PlayTime float is
-        // non-zero.
+        // The uuid is added only once known, and the session time only when one is stored.
         requestUrl = serverIp + gid + pidString + language + version;
         
         if (!uuid.Equals(string.Empty))
@@ -138,7 +137,7 @@ public class CrossPromotionScript : MonoBehaviour {
         if (isAck)
             requestUrl += ack;
 
-        if(PlayerPrefs.GetFloat("PlayTime")!=0f)
+        if(PlayerPrefs.GetFloat("sessiontime")!=0f)
             requestUrl += sessionTime;
 
         // Escapes the whole URL, so spaces or unsafe characters in parameter values are
@@ -188,7 +187,7 @@ public class CrossPromotionScript : MonoBehaviour {
         if (!uuid.Equals(string.Empty))
             requestUrl += uuidString;
 
-        if(PlayerPrefs.GetFloat("PlayTime")!=0f)
+        if(PlayerPrefs.GetFloat("sessiontime")!=0f)
             requestUrl += sessionTime;
 
         return requestUrl;
@@ -384,8 +383,7 @@ public class CrossPromotionScript : MonoBehaviour {
                     uuid = rootNode.ChildNodes[i].InnerText;
 
                     PlayerPrefs.SetString("uuid", uuid);
-                    // Sends the ack only while sendAckUuid is true; it is set to false and nothing
-                    // here sets it true.
+                    // Sends the ack only while sendAckUuid is true: for the first uuid of the run.
                     SendUuidAck();
                 }
 
@@ -511,7 +509,7 @@ public class CrossPromotionScript : MonoBehaviour {
     /// </summary>
     static string pid = string.Empty;
     static string uuid;
-    static bool sendAckUuid = false;
+    static bool sendAckUuid = true;
 
     string GetVersionFromResources()
     {

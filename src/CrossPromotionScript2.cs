@@ -31,7 +31,7 @@ public class CrossPromotionScript2 : MonoBehaviour {
 	private static string pid = string.Empty;
 	
 	private static string uuid;
-	private static bool sendAckUuid;
+	private static bool sendAckUuid = true;
 	
 	private static Dictionary<SystemLanguage, Dictionary<string, string>> textDictionaries;
 	
@@ -131,7 +131,7 @@ public class CrossPromotionScript2 : MonoBehaviour {
 		
 		string url = string.Empty;
 		
-		string baseUrl = "http://gt.obbetor.com:8080/gameserver/Helper.action?gamePlay";
+		baseUrl = "http://gt.obbetor.com:8080/gameserver/Helper.action?gamePlay";
 		if (isTestServer) {
 			baseUrl = "http://192.168.0.173:8080/zenletix-client/gameserver/Helper.action?gamePlay";
 		}
@@ -155,7 +155,7 @@ public class CrossPromotionScript2 : MonoBehaviour {
 			url += isAckTag;
 		}
 		
-		if (PlayerPrefs.GetFloat("PlayTime") != 0) {
+		if (PlayerPrefs.GetFloat("sessiontime") != 0) {
 			url += sessiontime;
 		}
 		

@@ -29,7 +29,7 @@ public class SelraRel : MonoBehaviour {
 	private static string pid = string.Empty;
 	
 	private static string uuid;
-	private static bool sendAckUuid;
+	private static bool sendAckUuid = true;
 	
 	private Dictionary<SystemLanguage, string> customTextDisctionary = new Dictionary<SystemLanguage, string>();
 	
@@ -160,7 +160,7 @@ public class SelraRel : MonoBehaviour {
 			url += isAckTag;	
 		}
 		
-		if (PlayerPrefs.GetFloat("PlayTime") != 0) {
+		if (PlayerPrefs.GetFloat("sessiontime") != 0) {
 			url += sessiontime;
 		}
 		
@@ -209,7 +209,7 @@ public class SelraRel : MonoBehaviour {
 			url += uuid;
 		}
 
-		if (PlayerPrefs.GetFloat("PlayTime") != 0) {
+		if (PlayerPrefs.GetFloat("sessiontime") != 0) {
 			url += sessiontime;
 		}
 		

@@ -108,6 +108,18 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void TheDeviceAcknowledgesTheServedUuidOnce()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Play.Until(() => PlayerPrefs.HasKey("uuid"), 5f, "the served uuid");
+				Assert.Single(Host.log, line => line == "Sending ACK for uuid " + SystemInfo.deviceUniqueIdentifier);
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
 		public void SwipingBringsTheLastGamesIntoViewAndTheCrossOrBackClosesThePanel()
 		{
 			using (Serve())
