@@ -71,6 +71,7 @@ public class LikeButton : MonoBehaviour
 	private IEnumerator OpenFacebookPageOnIPhone()
 	{
 		isOpeningFacebookPage = true;
+		leftApp = false;
 		if ( facebookPageUrlApp.Length > 0 )
 		{
 			Application.OpenURL( facebookPageUrlApp );
@@ -90,7 +91,8 @@ public class LikeButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Any pause counts as having left the app, which suppresses the fallback.
+	/// Any pause while an open attempt waits counts as having left the app, which suppresses the
+	/// fallback.
 	/// </summary>
 	private void OnApplicationPause()
 	{

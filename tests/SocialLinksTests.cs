@@ -63,6 +63,21 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void OnTheIPhoneAPauseBeforeTheTapDoesNotKeepTheLikeButtonFromOpeningTheWebPage()
+		{
+			CrossPromotionTests.Unreachable();
+
+			Play.Start("intro");
+			ParentsPageTests.OpenParentsPage();
+			Host.SetPlatform(RuntimePlatform.IPhonePlayer, false);
+			Host.Pause(true);
+			Host.Pause(false);
+			Tap("LikeButton");
+			Host.Run(1.5f);
+			Assert.Equal(new[] { "http://facebook.studio.example" }, Host.openedUrls);
+		}
+
+		[Fact]
 		public void WithoutServedLinksTheButtonsOpenTheirOwn()
 		{
 			CrossPromotionTests.Unreachable();
