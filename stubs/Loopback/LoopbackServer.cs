@@ -60,6 +60,10 @@ public abstract class LoopbackServer : IDisposable
 			{
 				return;
 			}
+			catch (InvalidOperationException)
+			{
+				return;
+			}
 			using (client)
 			{
 				try
