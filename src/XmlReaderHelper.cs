@@ -242,33 +242,33 @@ public class XmlReaderHelper
 					{
 						while ( bigPromoReader.Read() )
 						{
-							// The content is read through the outer reader, which the subtree
-							// reader shares position with; the loop then continues on the subtree.
-							if ( bigPromoReader.NodeType == XmlNodeType.Element && reader.IsStartElement() )
+							// ReadString leaves the subtree reader on the field's end tag, so its next
+							// Read reaches the following field even when no whitespace comes between.
+							if ( bigPromoReader.NodeType == XmlNodeType.Element && bigPromoReader.IsStartElement() )
 							{
 								if ( bigPromoReader.Name == "name" )
 								{
-									string name = reader.ReadElementContentAsString();
+									string name = bigPromoReader.ReadString();
 									elements[currentIndex].Name = name;
 								}
 								else if ( bigPromoReader.Name == "image" )
 								{
-									string image = reader.ReadElementContentAsString();
+									string image = bigPromoReader.ReadString();
 									elements[currentIndex].Image = image;
 								}
 								else if ( bigPromoReader.Name == "tag" )
 								{
-									string tag = reader.ReadElementContentAsString();
+									string tag = bigPromoReader.ReadString();
 									elements[currentIndex].Tag = tag;
 								}
 								else if ( bigPromoReader.Name == "headline" )
 								{
-									string headline = reader.ReadElementContentAsString();
+									string headline = bigPromoReader.ReadString();
 									elements[currentIndex].Headline = headline;
 								}
 								else if ( bigPromoReader.Name == "url" )
 								{
-									string url = reader.ReadElementContentAsString();
+									string url = bigPromoReader.ReadString();
 									elements[currentIndex].Url = url;
 								}
 							}

@@ -120,6 +120,29 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void AHeadlineGameWrittenWithoutLineBreaksShowsAllItsFields()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Play.Until(() => Play.Find<PromotionScene>() != null, 2f, "the promotion panel");
+				PromotionScene scene = Play.Find<PromotionScene>();
+				scene.testGame = true;
+				scene.xmlFile = "<games><crosspromotion><bigpromotion><name>Animal Hospital</name>"
+					+ "<image>http://gt.promo-server.example:8080/gameserver/images/hospital.png</image><tag>new</tag>"
+					+ "<headline>Our newest game</headline><url>market://details?id=example.studio.hospital</url></bigpromotion>"
+					+ "</crosspromotion><promotions><promotion><name>Farm Friends</name></promotion></promotions></games>";
+				OpenPanel();
+				Transform headline = Play.Find<HeadlinePromothion>().transform;
+				Assert.Equal("Animal Hospital", headline.Find("name").GetComponent<tk2dTextMesh>().text);
+				Assert.Equal("Our newest game", headline.Find("headline").GetComponent<tk2dTextMesh>().text);
+				Play.Until(() => Picture(headline) != null, 5f, "the headline's picture");
+				Play.Tap(headline);
+				Assert.Equal(new[] { "market://details?id=example.studio.hospital" }, Host.openedUrls);
+			}
+		}
+
+		[Fact]
 		public void SwipingBringsTheLastGamesIntoViewAndTheCrossOrBackClosesThePanel()
 		{
 			using (Serve())
