@@ -278,9 +278,10 @@ public class CheckforTV : MonoBehaviour
 		if(GUILayout.Button("Requst Server"))
 		{
 			crossPromotionScript.SetVarToDefault();
-			// Text that is not a number, including an empty field, throws here. A count of zero or
-			// less sends no request.
-			int times = System.Convert.ToInt32(editRequestTimes);
+			// Text that is not a number, including an empty field, counts as zero. A count of zero
+			// or less sends no request.
+			int times;
+			int.TryParse(editRequestTimes, out times);
 			// All requests are issued within the same frame.
 			for(int count=1;count<=times;count++)
 			{
