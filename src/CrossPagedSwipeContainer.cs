@@ -324,12 +324,11 @@ public class CrossPagedSwipeContainer : DispatchingMonoBehaviour
 			float correction = 0f;
 			if (this.IsOutOfBounds(out correction))
 			{
-				// With endZoneSpeedPerc above zero, delta is scaled after the container has
-				// already moved, so the scaling has no effect on this frame. With zero, the
-				// content is clamped back inside the frame.
+				// With endZoneSpeedPerc above zero, the step just made is cut back to that share of
+				// it. With zero, the content is clamped back inside the frame.
 				if (this.endZoneSpeedPerc > 0f)
 				{
-					delta *= this.endZoneSpeedPerc;
+					this.container.transform.position -= ((!this.isVertical) ? new Vector3(delta.x, 0f, 0f) : new Vector3(0f, delta.y, 0f)) * (1f - this.endZoneSpeedPerc);
 				}
 				else if (this.isVertical)
 				{
@@ -367,9 +366,9 @@ public class CrossPagedSwipeContainer : DispatchingMonoBehaviour
 				int targetPage = 0;
 				if (this.isVertical)
 				{
-					// Vertical and horizontal use opposite signs: up moves forward a page, while a
-					// leftward (negative x) move moves forward.
-					targetPage = ((this.lastMovement.y <= 0f) ? (this.currentPage - 1) : (this.currentPage + 1));
+					// Pages count from the content's lower edge, so as a leftward (negative x) move,
+					// a downward move goes forward a page and an upward one back.
+					targetPage = ((this.lastMovement.y <= 0f) ? (this.currentPage + 1) : (this.currentPage - 1));
 				}
 				else
 				{
@@ -468,9 +467,8 @@ public class CrossPagedSwipeContainer : DispatchingMonoBehaviour
 		}
 		else
 		{
-			// Here a local position is assigned to the world position; this matches only when this
-			// object's transform is identity.
-			this.container.transform.position = tweenParams.position;
+			// The target is local to this object, the content's parent.
+			this.container.transform.localPosition = tweenParams.position;
 			this.OnRollOutComplete();
 		}
 	}
