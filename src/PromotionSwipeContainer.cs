@@ -163,7 +163,7 @@ public class PromotionSwipeContainer : DispatchingMonoBehaviour
 	void OnTouchAnywhere(UnityInputDetectorTouch touch)
 	{
 		// A drag starts only when the ray hits this object's own collider. dragOffset keeps the
-		// grab point, so the content does not jump to the finger.
+		// grab point, so the content does not jump to the finger. The touch stops any rolling.
 		Ray ray = cameraToUse.ScreenPointToRay(Input.mousePosition);
 		RaycastHit[] hits = Physics.RaycastAll(ray);
 		
@@ -180,11 +180,12 @@ public class PromotionSwipeContainer : DispatchingMonoBehaviour
 		if(foundMe)
 		{
 			iTween.Stop(container.gameObject);
-			Vector3 worldMouse = cameraToUse.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 worldMouse = GetWorldMouse();
 			worldMouse.z = container.transform.position.z;
 			dragOffset = (container.transform.position - worldMouse);
 			lastWorldMouse = (worldMouse + dragOffset);
 			lastPosition = container.transform.position;
+			speed = 0f;
 			state = State.WaitingForDrag;
 		}
 		
