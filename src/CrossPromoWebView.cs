@@ -23,8 +23,8 @@ public class CrossPromoWebView : MonoBehaviour
 	{
 		if (CrossPromoWebView.activeInstance != null)
 		{
-			// Only the component is removed here; its GameObject stays.
-			UnityEngine.Object.Destroy(this);
+			// The second overlay goes whole, with its camera and renderers.
+			UnityEngine.Object.Destroy(base.gameObject);
 		}
 		else
 		{

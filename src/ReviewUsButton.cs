@@ -11,9 +11,9 @@ public class ReviewUsButton : MonoBehaviour
 		{
 			this.reviewUsLink = PlayerPrefs.GetString( "reviewUsLink" ); 
 		}
-		else
+		else if ( this.reviewUsLink != string.Empty )
 		{
-			// Otherwise appends a query to the inspector link, for example
+			// Otherwise appends a query to the inspector link, when one is set, for example
 			// "?pid=<platform>_<model>&gid=<gameId>".
 			string platform = PlatformChecker.GetPlatform().ToString().ToLower();
 			string model = SystemInfo.deviceModel;
