@@ -391,6 +391,8 @@ public class PromotionScene : MonoBehaviour {
 			else if (AssertTextureRedownloadsReached())
 			{
 				Debug.Log("Texture cannot be redownloaded");
+				imageIndex++;
+				loadState = LoadImageState.Unload;
 			}
 			else
 			{
@@ -402,8 +404,10 @@ public class PromotionScene : MonoBehaviour {
 		}
 		else
 		{
-			// On error the state stays Loading, so no later image is requested.
+			// On error this image is skipped and the next one is requested.
 			Debug.Log("WWW Error: " + www.error);
+			imageIndex++;
+			loadState = LoadImageState.Unload;
 		}
 	}
 	

@@ -119,20 +119,42 @@ namespace Airport.Tests
 			}
 		}
 
+		const string Images = "http://gt.promo-server.example:8080/gameserver/images/";
+
+		/// <summary>
+		/// The intro with the panel in its test mode, which reads the list given, slid in.
+		/// </summary>
+		static void PanelList(string xml)
+		{
+			Play.Start("intro");
+			Play.Until(() => Play.Find<PromotionScene>() != null, 2f, "the promotion panel");
+			Play.Find<PromotionScene>().testGame = true;
+			Play.Find<PromotionScene>().xmlFile = xml;
+			OpenPanel();
+		}
+
+		[Fact]
+		public void AGamePictureMissingOnTheServerDoesNotHoldUpTheNextGamesPicture()
+		{
+			using (Serve())
+			{
+				PanelList("<games><crosspromotion><bigpromotion><name>Animal Hospital</name><image>" + Images + "hospital.png</image></bigpromotion>"
+					+ "</crosspromotion><promotions><promotion><name>Lost Game</name><image>" + Images + "lost.png</image></promotion>"
+					+ "<promotion><name>Farm Friends</name><image>" + Images + "farm.png</image></promotion></promotions></games>");
+				Play.Until(() => Picture(Game("Farm Friends")) != null, 5f, "the next game's picture");
+				Assert.Null(Picture(Game("Lost Game")));
+			}
+		}
+
 		[Fact]
 		public void AHeadlineGameWrittenWithoutLineBreaksShowsAllItsFields()
 		{
 			using (Serve())
 			{
-				Play.Start("intro");
-				Play.Until(() => Play.Find<PromotionScene>() != null, 2f, "the promotion panel");
-				PromotionScene scene = Play.Find<PromotionScene>();
-				scene.testGame = true;
-				scene.xmlFile = "<games><crosspromotion><bigpromotion><name>Animal Hospital</name>"
-					+ "<image>http://gt.promo-server.example:8080/gameserver/images/hospital.png</image><tag>new</tag>"
+				PanelList("<games><crosspromotion><bigpromotion><name>Animal Hospital</name>"
+					+ "<image>" + Images + "hospital.png</image><tag>new</tag>"
 					+ "<headline>Our newest game</headline><url>market://details?id=example.studio.hospital</url></bigpromotion>"
-					+ "</crosspromotion><promotions><promotion><name>Farm Friends</name></promotion></promotions></games>";
-				OpenPanel();
+					+ "</crosspromotion><promotions><promotion><name>Farm Friends</name></promotion></promotions></games>");
 				Transform headline = Play.Find<HeadlinePromothion>().transform;
 				Assert.Equal("Animal Hospital", headline.Find("name").GetComponent<tk2dTextMesh>().text);
 				Assert.Equal("Our newest game", headline.Find("headline").GetComponent<tk2dTextMesh>().text);
