@@ -94,6 +94,77 @@ namespace Airport.Tests
 		}
 
 		[Fact]
+		public void APictureThatCannotBeCachedDoesNotHoldUpTheLaterGamesPictures()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "farm.bytes"));
+				OpenPanel();
+				Play.Until(() => Picture(Game("Bus Depot")) != null, 5f, "the last game's picture");
+				Assert.NotNull(Picture(Game("Farm Friends")));
+				Play.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void TheDeviceAcknowledgesTheServedUuidOnce()
+		{
+			using (Serve())
+			{
+				Play.Start("intro");
+				Play.Until(() => PlayerPrefs.HasKey("uuid"), 5f, "the served uuid");
+				Assert.Single(Host.log, line => line == "Sending ACK for uuid " + SystemInfo.deviceUniqueIdentifier);
+				Play.NoExceptions();
+			}
+		}
+
+		const string Images = "http://gt.promo-server.example:8080/gameserver/images/";
+
+		/// <summary>
+		/// The intro with the panel in its test mode, which reads the list given, slid in.
+		/// </summary>
+		static void PanelList(string xml)
+		{
+			Play.Start("intro");
+			Play.Until(() => Play.Find<PromotionScene>() != null, 2f, "the promotion panel");
+			Play.Find<PromotionScene>().testGame = true;
+			Play.Find<PromotionScene>().xmlFile = xml;
+			OpenPanel();
+		}
+
+		[Fact]
+		public void AGamePictureMissingOnTheServerDoesNotHoldUpTheNextGamesPicture()
+		{
+			using (Serve())
+			{
+				PanelList("<games><crosspromotion><bigpromotion><name>Animal Hospital</name><image>" + Images + "hospital.png</image></bigpromotion>"
+					+ "</crosspromotion><promotions><promotion><name>Lost Game</name><image>" + Images + "lost.png</image></promotion>"
+					+ "<promotion><name>Farm Friends</name><image>" + Images + "farm.png</image></promotion></promotions></games>");
+				Play.Until(() => Picture(Game("Farm Friends")) != null, 5f, "the next game's picture");
+				Assert.Null(Picture(Game("Lost Game")));
+			}
+		}
+
+		[Fact]
+		public void AHeadlineGameWrittenWithoutLineBreaksShowsAllItsFields()
+		{
+			using (Serve())
+			{
+				PanelList("<games><crosspromotion><bigpromotion><name>Animal Hospital</name>"
+					+ "<image>" + Images + "hospital.png</image><tag>new</tag>"
+					+ "<headline>Our newest game</headline><url>market://details?id=example.studio.hospital</url></bigpromotion>"
+					+ "</crosspromotion><promotions><promotion><name>Farm Friends</name></promotion></promotions></games>");
+				Transform headline = Play.Find<HeadlinePromothion>().transform;
+				Assert.Equal("Animal Hospital", headline.Find("name").GetComponent<tk2dTextMesh>().text);
+				Assert.Equal("Our newest game", headline.Find("headline").GetComponent<tk2dTextMesh>().text);
+				Play.Until(() => Picture(headline) != null, 5f, "the headline's picture");
+				Play.Tap(headline);
+				Assert.Equal(new[] { "market://details?id=example.studio.hospital" }, Host.openedUrls);
+			}
+		}
+
+		[Fact]
 		public void SwipingBringsTheLastGamesIntoViewAndTheCrossOrBackClosesThePanel()
 		{
 			using (Serve())
