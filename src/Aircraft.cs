@@ -378,11 +378,10 @@ public class Aircraft : DispatchingMonoBehaviour
 		iTween.ValueTo(gameObject, ht);
 	}
 	
-	void UpdateAlphaOnSprites ()
+	void UpdateAlphaOnSprites (float value)
 	{
-		// The tweened value is not used. Alpha drops by fadeoutvalue on every tween update, so
-		// going from 1 at 0.02 per update takes 50 updates to reach 0.
-		spriteAlphaValue -= fadeoutvalue;
+		// The alpha follows the tweened value, from its start value down to zero.
+		spriteAlphaValue = value;
 		propertyanimators.ForEach(prop => prop.color.a = spriteAlphaValue);
 	}
 	

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -51,18 +52,34 @@ namespace Airport.Tests
 			Play.NoExceptions();
 		}
 
+		[Fact]
+		public void ALandedPlaneFadesWithItsTweenFromOpaqueToClear()
+		{
+			Host.Seed(5);
+			Play.Start("minigame5flightcontrol");
+			List<float> alphas = new List<float>();
+
+			LandAPlane(alphas);
+			Assert.Equal(1f, alphas[0]);
+			Assert.InRange(alphas.Min(), 0f, 0.1f);
+			Play.NoExceptions();
+		}
+
 		/// <summary>
 		/// Leads planes to their terminals until one lands and fades out; a plane that turns at a
-		/// wall as the finger takes it drops the path, and the next try takes another.
+		/// wall as the finger takes it drops the path, and the next try takes another. The landing
+		/// plane's alpha on each frame goes into alphas, when given.
 		/// </summary>
-		static void LandAPlane()
+		static void LandAPlane(List<float> alphas = null)
 		{
 			for (int tries = 0; tries < 5; tries++)
 			{
 				Aircraft plane = null;
 				Play.Until(() => (plane = PlaneToLead()) != null, 10f, "a plane on the screen");
 				Lead(plane, TerminalFor(plane.aircraftType));
-				if (Host.RunUntil(() => plane == null, 6f))
+				tk2dSprite body = plane.transform.Find("Sprites/Body").GetComponent<tk2dSprite>();
+				alphas?.Clear();
+				if (Host.RunUntil(() => { if (body) alphas?.Add(body.color.a); return plane == null; }, 6f))
 				{
 					return;
 				}
