@@ -132,8 +132,7 @@ public class CollectionItem : DispatchingMonoBehaviour
 
 	public float GetSpriteZ ()
 	{
-		float zDistance = sprite.transform.localPosition.z;
-		return zDistance;
+		return sprite.transform.localPosition.z;
 	}
 
 

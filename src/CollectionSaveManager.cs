@@ -100,7 +100,7 @@ public class CollectionSaveManager
 				{
 					// The z value goes to MoveForward and not into the position. The item is then
 					// placed in x and y at local depth 0.
-					success = TryCreateItem(int.Parse(objID_string), new Vector3( position.x, position.y, position.z ) );
+					success = TryCreateItem(int.Parse(objID_string), position );
 				}
 			}
 		}

@@ -88,8 +88,6 @@ public class CollectionStep1 : DispatchingMonoBehaviour
     /// </summary>
     public void ReArrangeObject(CollectionItem selectedItem)
     {
-        float z = selectedItem.GetSpriteZ();
-
         // Excluding the selected item keeps it from matching itself when it is already in front.
         CollectionItem mostForwardItem = this.collectionItems.Find(item => item.GetSpriteZ() == this.mostforwardZ && item != selectedItem);
     
