@@ -121,7 +121,7 @@ public class CollectionStep1 : DispatchingMonoBehaviour
         return 0.0f;
     }
 
-    private float GetMostForwardItem()
+    private float GetMostForwardZ()
     {
         float mostForwardZ = 0.0f;
 
