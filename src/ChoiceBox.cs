@@ -123,8 +123,7 @@ public class ChoiceBox : MonoBehaviour
 			ofs = -ofs;
 		}
 		
-		int idx = currentIndex;
-		idx = idx+ofs;
+		int idx = currentIndex+ofs;
 		Debug.Log("OnTouch " + currentIndex + "=>" + idx);
 		// Wraps around: with 3 choices, forward from 2 goes to 0 and back from 0 goes to 2.
 		if (idx >= choices.Count) 

@@ -283,8 +283,7 @@ public class ParentLock : MonoBehaviour
         // Every enum value is a candidate, so adding a value adds a possible tap count.
         List<TapNumberName> tapNumberValues = new List<TapNumberName>((TapNumberName[])TapNumberName.GetValues(typeof(TapNumberName)));
         RandomList<TapNumberName> tapNumberRandomList = new RandomList<TapNumberName>(tapNumberValues);
-        TapNumberName anyTapNumber = tapNumberRandomList.GetAny();
-        return anyTapNumber;
+        return tapNumberRandomList.GetAny();
     }
 
     public bool IsOnScreen()
