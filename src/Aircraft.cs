@@ -190,12 +190,12 @@ public class Aircraft : DispatchingMonoBehaviour
 		Vector3 rotVectorValue = Vector3.Slerp(direction, lookToVector, Time.deltaTime * rotationSpeed);
 		float angle = Mathf.Atan2(rotVectorValue.y, rotVectorValue.x) * Mathf.Rad2Deg;
 		Vector3 directionValue = new Vector3(rotVectorValue.x, rotVectorValue.y, 0);
-		Quaternion response = Quaternion.Inverse(transform.rotation) * Quaternion.Euler(new Vector3(0, 0, angle));
+		Quaternion relativeRotation = Quaternion.Inverse(transform.rotation) * Quaternion.Euler(new Vector3(0, 0, angle));
 		// Rotate applies the relative rotation from the current one to the target angle, so the
 		// result is the target angle itself. The minus 90 is needed because the sprite's nose is
 		// along local up (+Y) while Atan2 measures from +X; RotateInstant matches this by setting
 		// transform.up.
-		transform.Rotate(new Vector3(response.eulerAngles.x, response.eulerAngles.y, response.eulerAngles.z - 90));
+		transform.Rotate(new Vector3(relativeRotation.eulerAngles.x, relativeRotation.eulerAngles.y, relativeRotation.eulerAngles.z - 90));
 		direction = directionValue;
 	}
 	

@@ -77,7 +77,7 @@ public class Minigame5Step1 : MonoBehaviour {
 		// created.
 		if(spawned_airplane_count < max_airplanes_count){
 			Aircraft randomcraftPrefab = GetRandomAircraft();
-			Aircraft newcraft = GameObject.Instantiate(randomcraftPrefab, FindRandomSpawnPos(), Quaternion.Euler(new Vector3(0,0,0))) as Aircraft;
+			Aircraft newcraft = GameObject.Instantiate(randomcraftPrefab, FindRandomSpawnPos(), Quaternion.identity) as Aircraft;
 			CorrectAircraftPlacement(newcraft);
 			newcraft.StartFlyIntro(GetRandomTarget());
 			newcraft.AddEventListener(gameObject);
@@ -101,12 +101,10 @@ public class Minigame5Step1 : MonoBehaviour {
 	}
 
 	Aircraft GetRandomAircraft(){
-		Aircraft return_aircraft = null;
 		// Integer Random.Range excludes the max, so this covers every index; an empty list would
 		// throw.
 		int randomaircraft = Random.Range(0, available_aircrafts.Count);
-		return_aircraft = available_aircrafts[randomaircraft];
-		return return_aircraft;
+		return available_aircrafts[randomaircraft];
 	}
 
 	Vector3 FindRandomSpawnPos(){
