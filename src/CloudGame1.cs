@@ -46,11 +46,11 @@ public class CloudGame1 : MonoBehaviour
 		param.onComplete = "OnCloudReachEnd" ;
 		param.onCompleteTarget = cloudManager.gameObject ;
 		
-		Hashtable  param1 		= param.ToHash();
+		Hashtable  tweenHash 		= param.ToHash();
 		// The cloud is passed back so the manager knows which one to send around again.
-		param1.Add("oncompleteparams" , this);
+		tweenHash.Add("oncompleteparams" , this);
 
-		iTween.MoveTo( gameObject , param1 );
+		iTween.MoveTo( gameObject , tweenHash );
 	}
 
 	public void SetToAppearPosition()
@@ -62,9 +62,9 @@ public class CloudGame1 : MonoBehaviour
 		
 		Vector3 currentPosition = transform.localPosition ;
 		
-		float disappearPositionX = cloudManager.GetCloudAppearPosition().localPosition.x ;
+		float appearPositionX = cloudManager.GetCloudAppearPosition().localPosition.x ;
 		
-		Vector3 targetPosition = currentPosition.ModifyX( disappearPositionX ) ;
+		Vector3 targetPosition = currentPosition.ModifyX( appearPositionX ) ;
 
 		transform.localPosition = targetPosition ;
 

@@ -67,11 +67,11 @@ public class Game1Step1: MonoBehaviour
 	void InitAnimal()
 	{		
 		
-		AnimalSpawner AnimalSpawner = UnityObjectHelper.FindObjectByType<AnimalSpawner> ();
+		AnimalSpawner animalSpawner = UnityObjectHelper.FindObjectByType<AnimalSpawner> ();
 
-		AnimalSpawner.GenerateAnimalGame1Objects()  ;
+		animalSpawner.GenerateAnimalGame1Objects()  ;
 		
-		animalList = AnimalSpawner.GetAnimalList() ;
+		animalList = animalSpawner.GetAnimalList() ;
 		
 		animalList.ForEach(animal => animal.AddEventListener( this.gameObject ) ) ;
 	}

@@ -150,10 +150,10 @@ public class GateBehavior : MonoBehaviour
 	{
 		float originalX = leftDoor.localPosition.x ;
 		
-		Vector3 openedPosition = leftDoor.localPosition.ModifyX( originalX + openingAmplitude );
+		Vector3 closedPosition = leftDoor.localPosition.ModifyX( originalX + openingAmplitude );
 		
 		iTweenParams param = new iTweenParams() ;
-		param.position = openedPosition ;
+		param.position = closedPosition ;
 		param.time = 0.2f  ;
 		param.isLocal = true ;
 		param.easeType = iTween.EaseType.linear ;
@@ -165,10 +165,10 @@ public class GateBehavior : MonoBehaviour
 	{
 		float originalX = rightDoor.localPosition.x ;
 		
-		Vector3 openedPosition = rightDoor.localPosition.ModifyX( originalX - openingAmplitude ) ;
+		Vector3 closedPosition = rightDoor.localPosition.ModifyX( originalX - openingAmplitude ) ;
 		
 		iTweenParams param = new iTweenParams() ;
-		param.position = openedPosition ;
+		param.position = closedPosition ;
 		param.time = 0.2f  ;		
 		param.isLocal = true ;
 		param.easeType = iTween.EaseType.linear ;

@@ -23,10 +23,8 @@ public class SeatManager : DispatchingMonoBehaviour {
     /// Returns null when no seat is free or every free seat is 1000 units or further away.
     /// </summary>
     public Seat ClosestFreeSeatTo(AnimalGame1 animal) {
-        Seat freeSeat;
         List<Seat> freeSeatList = GetFreeSeatList();
-        freeSeat =  GetClosestSeat(animal, freeSeatList);
-        return freeSeat;
+        return GetClosestSeat(animal, freeSeatList);
     }
 
     // Event Methods
