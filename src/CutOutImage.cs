@@ -109,10 +109,10 @@ public class CutOutImage : MonoBehaviour {
 		Vector3 localPos = worldPos - transform.position;
 			
 
-		Vector3 localEuler = Vector3.Scale(localPos,new Vector3(1/bound.size.x,1/bound.size.y,0));
+		Vector3 relativePos = Vector3.Scale(localPos,new Vector3(1/bound.size.x,1/bound.size.y,0));
 		Vector3 coord = new Vector3();
-		coord.x = localEuler.x * maskTex.width;
-		coord.y = localEuler.y * maskTex.height;
+		coord.x = relativePos.x * maskTex.width;
+		coord.y = relativePos.y * maskTex.height;
 		// Centers the stamp on the touch point.
 		coord.x-=stampTex.width/2f;
 		coord.y-=stampTex.height/2f;
@@ -178,7 +178,7 @@ public class CutOutImage : MonoBehaviour {
 	}
 
 	public float GetRemainingPercentage(){
-		return (float)remaining/(float)total;
+		return (float)remaining/total;
 	}
 
 	void OnDestroy(){

@@ -34,7 +34,7 @@ public class PaintingCutOutCounter : MonoBehaviour {
 	public float GetRemainingPercentage () {
 		// Fraction still visible, e.g. 300 of 1200 gives 0.25; a fully transparent texture makes
 		// this 0/0, which is NaN.
-		return (float) remainingPixels / (float) totalPixels;
+		return (float) remainingPixels / totalPixels;
 	}
 	
 	void Update () {

@@ -83,26 +83,26 @@ public class WashingRobot : DispatchingMonoBehaviour
 		if(keepHandInBounds)
 		{
 			// Clamps x and y to the handBounds collider; z is left free.
-			Bounds minimum = handBounds.collider.bounds;
+			Bounds handLimits = handBounds.collider.bounds;
 			
 			Vector3 newPosition = washinghand.transform.position;
 			
-			if(washinghand.transform.position.x >= minimum.max.x)
+			if(washinghand.transform.position.x >= handLimits.max.x)
 			{
-				newPosition.x = minimum.max.x;
+				newPosition.x = handLimits.max.x;
 			}
-			else if(washinghand.transform.position.x <= minimum.min.x)
+			else if(washinghand.transform.position.x <= handLimits.min.x)
 			{
-			 	newPosition.x = minimum.min.x;
+			 	newPosition.x = handLimits.min.x;
 			}
 			
-			if(washinghand.transform.position.y < minimum.min.y)
+			if(washinghand.transform.position.y < handLimits.min.y)
 			{
-				newPosition.y = minimum.min.y;
+				newPosition.y = handLimits.min.y;
 			}
-			else if(washinghand.transform.position.y > minimum.max.y)
+			else if(washinghand.transform.position.y > handLimits.max.y)
 			{
-				newPosition.y = minimum.max.y;
+				newPosition.y = handLimits.max.y;
 			}
 			
 			washinghand.transform.position = newPosition;
@@ -213,11 +213,7 @@ public class WashingRobot : DispatchingMonoBehaviour
 	
 	public Vector3 GetBubbleCastPosition()
 	{
-		Vector3 pos;
-		
-		pos = bubbleCastPoint.position;
-		
-		return pos;
+		return bubbleCastPoint.position;
 	}
 	
 	public void MoveOut()
