@@ -231,7 +231,7 @@ public class Game4Step1 : MonoBehaviour {
         followingCamera.easing = isFollowing ? followingCameraEasing : 0.0f;
     }
 
-    // Step 3 - Bring the luggage to the dropping area
+    // Bring the luggage to the dropping area
 
     private void OnLuggageCarEnteredReloadArea(LuggageReloadArea luggageReloadArea) {
         // Cars are disabled first so the drag does not fight the unload tween.
@@ -271,7 +271,7 @@ public class Game4Step1 : MonoBehaviour {
         Invoke("BringLuggageTrackToStart", 1.5f);
     }
 
-    // Step 4 - Bring the luggage track to the truck
+    // Bring the luggage track to the truck
 
     private void BringLuggageCarToFinish() {
         luggageCar.HideRearLight();
