@@ -476,9 +476,9 @@ public class Airport : MonoBehaviour
         // At most one station is occupied, which can only be the starting one.
         bool onlyStartingMinigameIsOccupied = ( occupiedPositions <= 1 );
         
-        bool lastPlayedMinigameIsNoneOrDefault = AirportManager.GetManager().AssertLastPlayedMinigameIsCompleted();
+        bool lastPlayedMinigameIsCompleted = AirportManager.GetManager().AssertLastPlayedMinigameIsCompleted();
         
-        if ( onlyStartingMinigameIsOccupied && !lastPlayedMinigameIsNoneOrDefault )
+        if ( onlyStartingMinigameIsOccupied && !lastPlayedMinigameIsCompleted )
         {
             assertFirstRun = true;
         }

@@ -57,8 +57,8 @@ public class AirportManager
 	
 	public List<AnimalType> GetAnimalTypesInLastPlayedMinigame()
 	{
-		List<AnimalType> playedMinigameType = GetAnimalTypesInAnimalMinigame(lastPlayedMinigameType);		
-		return playedMinigameType;
+		List<AnimalType> animalTypes = GetAnimalTypesInAnimalMinigame(lastPlayedMinigameType);		
+		return animalTypes;
 	}
 	
 	

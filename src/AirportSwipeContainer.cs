@@ -143,15 +143,15 @@ public class AirportSwipeContainer : DispatchingMonoBehaviour
 		}
 	}
 
-	public void ScrollToMatchPoint (Vector3 localContainerPosition, Vector3 worldPosition, float speed, float delay)
+	public void ScrollToMatchPoint (Vector3 pointInContainer, Vector3 worldPosition, float speed, float delay)
 	{
 		// Centering makes Update move nothing while iTween drives the container.
 		state = State.Centering;
 		iTweenParams oargs = new iTweenParams();
 		if (isVertical) 
-		{oargs.position = container.position + new Vector3(0f, worldPosition.y - localContainerPosition.y, 0f);}
+		{oargs.position = container.position + new Vector3(0f, worldPosition.y - pointInContainer.y, 0f);}
 		else
-		{oargs.position = container.position + new Vector3(worldPosition.x - localContainerPosition.x, 0f, 0f);}
+		{oargs.position = container.position + new Vector3(worldPosition.x - pointInContainer.x, 0f, 0f);}
 		oargs.easeType = iTween.EaseType.easeInOutCubic;
 		oargs.speed = speed;
 		oargs.delay = delay;
@@ -162,15 +162,15 @@ public class AirportSwipeContainer : DispatchingMonoBehaviour
 		iTween.MoveTo(container.gameObject, oargs.ToHash());
 	}
 
-	public void MatchPoint (Vector3 localContainerPosition, Vector3 worldPosition)
+	public void MatchPoint (Vector3 pointInContainer, Vector3 worldPosition)
 	{
 		// Jumps at once. Unlike ScrollToMatchPoint it does not stop a running iTween.
 		state = State.InActive;
 		Vector3 targetPosition = new Vector3();
 		if (isVertical)
-		{targetPosition = container.position + new Vector3(0f, worldPosition.y - localContainerPosition.y, 0f);}
+		{targetPosition = container.position + new Vector3(0f, worldPosition.y - pointInContainer.y, 0f);}
 		else
-		{targetPosition = container.position + new Vector3(worldPosition.x - localContainerPosition.x, 0f, 0f);}
+		{targetPosition = container.position + new Vector3(worldPosition.x - pointInContainer.x, 0f, 0f);}
 		container.position = targetPosition;
 		KeepInBounds();
 	}
