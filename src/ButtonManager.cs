@@ -161,11 +161,11 @@ public class ButtonManager : DispatchingMonoBehaviour {
 		List<Button> buttonToDialList = new List<Button>();
 
 		// Finds the "0" key; without one a null is added and later lookups fail.
-		Button twoButton = buttonList.Find(delegate(Button button) {
+		Button zeroButton = buttonList.Find(delegate(Button button) {
 			return button.buttonValue == "0";
 		});
 
-		buttonToDialList.Add(twoButton);
+		buttonToDialList.Add(zeroButton);
 
 		for(int i = 1; i < count; i++) {
 			Button randomButton = buttonsRandomList.GetAny();

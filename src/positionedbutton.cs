@@ -50,8 +50,8 @@ public abstract class PositionedButton : DispatchingMonoBehaviour {
 	
 	private float CalculateButtonCameraOffset () {
 		// The viewport point (0, 0) is the bottom-left corner of the camera.
-		Vector3 worldUpperLeftCameraCorner = buttonCamera.ViewportToWorldPoint( new Vector3( 0, 0, buttonCamera.transform.position.z ) ); 
-		Vector3 vectorDistance = buttonCamera.transform.position - worldUpperLeftCameraCorner;
+		Vector3 worldLowerLeftCameraCorner = buttonCamera.ViewportToWorldPoint( new Vector3( 0, 0, buttonCamera.transform.position.z ) ); 
+		Vector3 vectorDistance = buttonCamera.transform.position - worldLowerLeftCameraCorner;
 		return vectorDistance.x;
 	}
 	
