@@ -9,22 +9,22 @@ public class IntroScript : MonoBehaviour {
 
 	private PlayButtonScript playButton;
 	private MainScreenOverlay overlay;
-	private IntroAirplane intoAirplane;
+	private IntroAirplane introAirplane;
 	private AndroidBackButton androidBackButton;
 	private bool isInitialized;
-	private IntroAnimalAnimator introanimalAnimator;
+	private IntroAnimalAnimator introAnimalAnimator;
 	private Transform lookAtPoint;
 	private tk2dSprite logoSprite;
 	private AudioSource logoPopSound;
 
 	// Use this for initialization
 	void Awake () {
-		introanimalAnimator = GetComponentInChildren<IntroAnimalAnimator>();
+		introAnimalAnimator = GetComponentInChildren<IntroAnimalAnimator>();
 		// Listens for OnAnimalsShowed and OnAnimalAnimationsDone from the animal group.
-		introanimalAnimator.AddEventListener(gameObject);
+		introAnimalAnimator.AddEventListener(gameObject);
 
-		intoAirplane = GetComponentInChildren<IntroAirplane>();
-		intoAirplane.AddEventListener(gameObject);
+		introAirplane = GetComponentInChildren<IntroAirplane>();
+		introAirplane.AddEventListener(gameObject);
 		
 		androidBackButton = UnityObjectHelper.FindObjectByType<AndroidBackButton>();
 		androidBackButton.AddEventListener(gameObject);
@@ -60,7 +60,7 @@ public class IntroScript : MonoBehaviour {
 	}
 	
 	private void ShowAnimals() {
-		introanimalAnimator.Show();
+		introAnimalAnimator.Show();
 	}
 
 	public void OnAnimalsShowed() {
@@ -68,7 +68,7 @@ public class IntroScript : MonoBehaviour {
 	}
 	
 	public void StartAirplaneAnimations() {
-		intoAirplane.StartAnimations();
+		introAirplane.StartAnimations();
 	}
 
 	// Update is called once per frame
@@ -144,11 +144,11 @@ public class IntroScript : MonoBehaviour {
 		Invoke("StartAnimalAnimations", 1f);
 	}
 
-	public void OnAnimalAnimationsDone(IntroAnimalAnimator intoAnimalAnimator) {
+	public void OnAnimalAnimationsDone(IntroAnimalAnimator animalAnimator) {
 	}
 
 	private void StartAnimalAnimations() {
-		introanimalAnimator.StartIntroAnimations();
+		introAnimalAnimator.StartIntroAnimations();
 	}
 
 
