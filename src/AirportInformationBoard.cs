@@ -127,9 +127,6 @@ public class AirportInformationBoard : MonoBehaviour
 	{
 		Color color = new Color(1f, 1f, 1f, alpha);
 				
-		iTweenParams p = new iTweenParams();
-		p.time = 0.5f;
-		p.easeType = iTween.EaseType.easeInOutCubic;
 		Hashtable pHash = new Hashtable();
 		pHash.Add("time", 0.5f);
 		pHash.Add("easeType",iTween.EaseType.easeInOutCubic);

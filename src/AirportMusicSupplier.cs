@@ -24,13 +24,11 @@ public class AirportMusicSupplier
                 songName = "Airport_BackgroundMusic_Track";
                 // The returned number is appended to the track name, so the available track
                 // numbers must match clip names.
-                int rand = Mathf2.BetterRandomInt(4, 5);
-                songName += rand;
+                songName += Mathf2.BetterRandomInt(4, 5);
                 break;
             default:
                 songName = "Airport_MiniGamesMusic_Track";
-                int rand2 = Mathf2.BetterRandomInt(2, 3);
-                songName += rand2;
+                songName += Mathf2.BetterRandomInt(2, 3);
                 break;
         }
 

@@ -85,8 +85,6 @@ public class GameStepManager : DispatchingMonoBehaviour
 
 	void FindSteps()
 	{
-		GameStepManager gsm = FindObjectOfType(typeof(GameStepManager)) as GameStepManager;
-
 		GameStepInfo[] infos = FindObjectsOfType(typeof(GameStepInfo)) as GameStepInfo[];
 		steps = new List<GameStepInfo>(infos);
 			

@@ -204,12 +204,10 @@ public class IntroScript : MonoBehaviour {
 
 		
 		Screen.orientation = ScreenOrientation.AutoRotation;
-		bool bTrue = true;
-		Screen.autorotateToLandscapeRight = bTrue;
-		Screen.autorotateToLandscapeLeft = bTrue;
-		bTrue = false;
-		Screen.autorotateToPortraitUpsideDown = bTrue;
-		Screen.autorotateToPortrait = bTrue;
+		Screen.autorotateToLandscapeRight = true;
+		Screen.autorotateToLandscapeLeft = true;
+		Screen.autorotateToPortraitUpsideDown = false;
+		Screen.autorotateToPortrait = false;
 
 	}
 }

@@ -65,7 +65,6 @@ public class MiniGameTester : DispatchingMonoBehaviour
 			#endif
 		}
 
-		tk2dTextureLoader loader = FindObjectOfType(typeof(tk2dTextureLoader)) as tk2dTextureLoader;
 		initialized = true;
 	}
 }
