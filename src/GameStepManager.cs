@@ -129,7 +129,7 @@ public class GameStepManager : DispatchingMonoBehaviour
 	public void StepComplete()
 	{
 		if (steps.Count > 0) {
-			currentStep = (GameStepInfo)steps[0];
+			currentStep = steps[0];
 			steps.RemoveAt(0);
 
 			#if UNITY_EDITOR
