@@ -85,8 +85,6 @@ public class GameStepManager : DispatchingMonoBehaviour
 
 	void FindSteps()
 	{
-		GameStepManager gsm = FindObjectOfType(typeof(GameStepManager)) as GameStepManager;
-
 		GameStepInfo[] infos = FindObjectsOfType(typeof(GameStepInfo)) as GameStepInfo[];
 		steps = new List<GameStepInfo>(infos);
 			
@@ -131,7 +129,7 @@ public class GameStepManager : DispatchingMonoBehaviour
 	public void StepComplete()
 	{
 		if (steps.Count > 0) {
-			currentStep = (GameStepInfo)steps[0];
+			currentStep = steps[0];
 			steps.RemoveAt(0);
 
 			#if UNITY_EDITOR
