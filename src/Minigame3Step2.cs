@@ -173,11 +173,11 @@ public class Minigame3Step2 : MonoBehaviour
         return (spot.spot_ID == line.queue_number);
       });
             
-      AirportAnimal animalaude = animals.Find (delegate(AirportAnimal animal)
+      AirportAnimal spotAnimal = animals.Find (delegate(AirportAnimal animal)
                                                {
         return (animal.animalType == animalspot.GetAnimalType ());
       });
-      line.GetAnimalWalker ().AttachAnimal (animalaude);
+      line.GetAnimalWalker ().AttachAnimal (spotAnimal);
     }
   }
 
