@@ -40,8 +40,7 @@ public class Minigame7Step2 : MonoBehaviour {
 		
 		List<AirportAnimal> animalsInScene = new List<AirportAnimal>(UnityObjectHelper.FindObjectsByType<AirportAnimal>());
 		this.bigAnimal = animalsInScene.Find(delegate(AirportAnimal animal) {
-			bool trueValue = true;
-			return animal.isBigAnimal == trueValue;
+			return animal.isBigAnimal;
 		});
 		
 		// Uses the same list as the holder, so its count is the target in OnItemRemoved.

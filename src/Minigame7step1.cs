@@ -257,8 +257,7 @@ public class Minigame7step1 : MonoBehaviour {
 		List<AirportAnimal> animalsInScene = new List<AirportAnimal>(UnityObjectHelper.FindObjectsByType<AirportAnimal>());
 		// Takes the first scene animal flagged big. If none is found, the next line throws.
 		this.bigAnimal = animalsInScene.Find (delegate(AirportAnimal anim) {
-			bool trueValue = true;
-			return anim.isBigAnimal == trueValue;
+			return anim.isBigAnimal;
 		});
 		this.bigAnimal.transform.parent = this.step2animalStandPoint;
 		// Lifts the animal by its bottom offset so its feet rest on the stand point.
