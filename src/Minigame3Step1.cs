@@ -72,13 +72,10 @@ public class Minigame3Step1 : MonoBehaviour
     /// </summary>
     private AnimalSpot FindAnimalSpot()
     {
-        AnimalSpot animalSpot = null;
-        animalSpot = animalspots.Find(delegate (AnimalSpot animalspot)
+        return animalspots.Find(delegate (AnimalSpot animalspot)
         {
             return animalspot.spot_ID == current_spot_index;
         });
-
-        return animalSpot;
     }
 
     void OnWalkingFinished(AnimalWalkScript animalwalk)
@@ -87,7 +84,7 @@ public class Minigame3Step1 : MonoBehaviour
         // enters the line.
         linecollider.Enable();
         amount_spots_filled++;
-        AirportAnimal removeAnimal = animalwalk.DetachAnimal();
+        animalwalk.DetachAnimal();
         // Step completes once every spot has been reached.
         if (amount_spots_filled >= animalspots.Count)
         {
