@@ -210,7 +210,7 @@ public class Minigame2Step1 : MonoBehaviour
 
         // Faster belts give shorter gaps; with rotatingBandSpeed 1 the wait is between 1.0 and 1.9
         // seconds.
-        float minWaitTime = (3f / 2) - difficultyHandler.rotatingBandSpeed / 2;
+        float minWaitTime = 1.5f - difficultyHandler.rotatingBandSpeed / 2;
         float maxWaitTime = 2.4f - difficultyHandler.rotatingBandSpeed / 2;
         Invoke("RandomizeSpawnLuggage", UnityEngine.Random.Range(minWaitTime, maxWaitTime));
     }
@@ -277,7 +277,7 @@ public class Minigame2Step1 : MonoBehaviour
 
     private void SpawnSquirrel()
     {
-        Squirrel squirrel = (Squirrel)Instantiate(squirrelPrefab);
+        Instantiate(squirrelPrefab);
         squirrelSpawned = true;
     }
 
