@@ -122,36 +122,36 @@ public class Maze : DispatchingMonoBehaviour
 	public Vector3 GetItemPlacement(int index)
 	{
 		Vector3 placement;
-		for(int i = 0; i <= Mathf.FloorToInt(index/8); i++)
+		for(int i = 0; i <= Mathf.FloorToInt(index/xMazeSize); i++)
 		{
 			int yClosingIndex = yMazeSize - i;
 			// Example: index 13 on row 0 of the loop gives 13 + 6 = 19 to the right and 13 - 6 = 7
 			// to the left.
-			int closestIndexR = index - i * 8 + yClosingIndex;
-			int closestIndexL = index - i * 8 - yClosingIndex;
+			int closestIndexR = index - i * xMazeSize + yClosingIndex;
+			int closestIndexL = index - i * xMazeSize - yClosingIndex;
 			
 			// The column check keeps the right candidate on a later column than the index, so a
 			// wrap onto another row is skipped.
-			if(closestIndexR % 8 > index % 8 && GetFreePosition(closestIndexR, out placement))
+			if(closestIndexR % xMazeSize > index % xMazeSize && GetFreePosition(closestIndexR, out placement))
 			{
 				return placement;
 			}
-			if(closestIndexL % 8 < index % 8 && GetFreePosition(closestIndexL, out placement))
+			if(closestIndexL % xMazeSize < index % xMazeSize && GetFreePosition(closestIndexL, out placement))
 			{
 				return placement;
 			}
 		}
 		
-		for(int i = 0; i < (yMazeSize - Mathf.FloorToInt(index/8) + 1); i++)
+		for(int i = 0; i < (yMazeSize - Mathf.FloorToInt(index/xMazeSize) + 1); i++)
 		{
 			int yClosingIndex = yMazeSize - i;
-			int closestIndexR = index + i * 8 + yClosingIndex;
-			int closestIndexL = index + i * 8 - yClosingIndex;
+			int closestIndexR = index + i * xMazeSize + yClosingIndex;
+			int closestIndexL = index + i * xMazeSize - yClosingIndex;
 			
-			if(closestIndexR % 8 > index % 8 && GetFreePosition(closestIndexR, out placement))
+			if(closestIndexR % xMazeSize > index % xMazeSize && GetFreePosition(closestIndexR, out placement))
 				return placement;
 			
-			if(closestIndexL % 8 < index % 8 && GetFreePosition(closestIndexL, out placement))
+			if(closestIndexL % xMazeSize < index % xMazeSize && GetFreePosition(closestIndexL, out placement))
 				return placement;
 		}
 		
