@@ -32,9 +32,9 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 	void Start () {
 		transform.FindChild("touchPoint").GetComponent<UnityInputDetectorBehaviour>().addExternalListener(gameObject);	
 		coinGate = UnityObjectHelper.FindObjectByType<CoinGate>();
-		// Each field holds the other child's collider; IsOnGate tests the 3dmodel one.
-		modelCollider = transform.FindChild("touchPoint").collider;
-		touchPointCollider = transform.FindChild("3dmodel").collider;
+		// IsOnGate tests the 3dmodel's collider.
+		touchPointCollider = transform.FindChild("touchPoint").collider;
+		modelCollider = transform.FindChild("3dmodel").collider;
 
 		// Each sound is optional and is played only when found.
 		if(transform.Find("CoinInsertSound")) {
@@ -151,7 +151,7 @@ public class CoinBehavior : DispatchingMonoBehaviour{
 
 	private bool IsOnGate() {
 		Collider coinGateCollider = coinGate.collider;
-		bool isOnGate = touchPointCollider.bounds.Intersects(coinGateCollider.bounds);
+		bool isOnGate = modelCollider.bounds.Intersects(coinGateCollider.bounds);
 		
 		return isOnGate;
 	}

@@ -108,10 +108,10 @@ public class CoinManager : DispatchingMonoBehaviour
     {
         var minX = coinLeftLimit.localPosition.x;
         var maxX = coinRightLimit.localPosition.x;
-        var yPos = coinUpLimit.localPosition;
+        var position = coinUpLimit.localPosition;
         var xPos = UnityEngine.Random.value * (maxX - minX) + minX;
-        yPos = Vector3Helper.ModifyX(yPos, xPos);
-        return yPos;
+        position = Vector3Helper.ModifyX(position, xPos);
+        return position;
     }
 
     void PlayCoinsFallingSound()
