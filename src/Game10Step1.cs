@@ -42,7 +42,6 @@ public class Game10Step1 : MonoBehaviour
     void PositionAnimal()
     {
 		AnimalWalkScript animalWalk = UnityObjectHelper.FindObjectByType<AnimalWalkScript>();
-		List<PhonePoint> phonePoints = UnityObjectHelper.FindObjectsByTypeAsList<PhonePoint>();
 		PhonePoint point = FindAppropriatePhonePoint(animal);	
 		point.PlaceAnimalAtPhonePosition (animalWalk);
     }

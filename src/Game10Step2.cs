@@ -65,7 +65,6 @@ public class Game10Step2 : MonoBehaviour
     void SetAnimalPosition()
     {      
 		AnimalWalkScript animalWalk = UnityObjectHelper.FindObjectByType<AnimalWalkScript>();
-		List<PhonePoint> phonePoints = UnityObjectHelper.FindObjectsByTypeAsList<PhonePoint>();
 		PhonePoint point = FindAppropriatePhonePoint(animal);	
 		point.PlaceAnimalAtPhonePosition (animalWalk);
     }
