@@ -85,23 +85,23 @@ public class ItemBehaviour : DispatchingMonoBehaviour {
 
     public void Shrink() {
         
-        iTweenParams h = new iTweenParams();
-        h.scale = Vector3.zero;
-        h.time = 0.1f;
+        iTweenParams tweenParams = new iTweenParams();
+        tweenParams.scale = Vector3.zero;
+        tweenParams.time = 0.1f;
         // Each item gets a random delay, so a group of items shrinks or grows at staggered times.
-        h.delay = Random.Range(0f,0.2f);
-        h.easeType = iTween.EaseType.easeInQuad;
-        iTween.ScaleTo(gameObject, h.ToHash());
+        tweenParams.delay = Random.Range(0f,0.2f);
+        tweenParams.easeType = iTween.EaseType.easeInQuad;
+        iTween.ScaleTo(gameObject, tweenParams.ToHash());
     }
 
     public void ScaleToNormal() {
-        iTweenParams h = new iTweenParams();
-        h.scale = Vector3.one;
-        h.time = 0.3f;
-        h.delay = Random.Range(0f,0.3f);
-        h.easeType = iTween.EaseType.easeOutQuad;
+        iTweenParams tweenParams = new iTweenParams();
+        tweenParams.scale = Vector3.one;
+        tweenParams.time = 0.3f;
+        tweenParams.delay = Random.Range(0f,0.3f);
+        tweenParams.easeType = iTween.EaseType.easeOutQuad;
         
-        iTween.ScaleTo(gameObject, h.ToHash());        
+        iTween.ScaleTo(gameObject, tweenParams.ToHash());        
     }
 
     public void DisableCollider() {

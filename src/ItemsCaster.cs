@@ -80,19 +80,19 @@ public class ItemsCaster : MonoBehaviour {
 
 		for(int i=0;i < amountOfItems; i++) {
 			ItemBehaviour itemPrefab = GetRandomValidItem();
-			FindItemPlace itemPlace = new FindItemPlace();
+			FindItemPlace itemPlace;
 
 			// When no place is returned the iteration is repeated, so the loop never ends unless
 			// amountOfItems Normal places can be handed out.
 			itemPlace = randomNormalItemPlaceList.GetAny();
 			if(itemPlace != null) {
-				ItemBehaviour items = CreateNewItem(itemPrefab, itemPlace);
+				ItemBehaviour item = CreateNewItem(itemPrefab, itemPlace);
 
-				itemsOnField.Add(items);
+				itemsOnField.Add(item);
 
 				// With 15 items and 4 to find, items 0 to 3 are targets and 4 to 14 are decoys.
 				if(i < itemToFindAmount) {
-					AddItemToFind(items);
+					AddItemToFind(item);
 				}
 			} else {
 				i--;
@@ -106,7 +106,7 @@ public class ItemsCaster : MonoBehaviour {
 	/// decoy never looks like a target; with no such item this never returns.
 	/// </summary>
 	private ItemBehaviour GetRandomValidItem() {
-		ItemBehaviour validItem = new ItemBehaviour();
+		ItemBehaviour validItem = null;
 
 		bool notPerfect = true;
 
