@@ -66,9 +66,9 @@ public class Maze : DispatchingMonoBehaviour
 		animals = new List<MazeAnimal>(transform.Find("Animals").GetComponentsInChildren<MazeAnimal>());
 		for(int i = 0; i < count; i++)
 		{
-			MazeAnimalContainer g = Instantiate(prefabContainer)  as MazeAnimalContainer;
-			containers.Add(g);
-			g.transform.parent = transform;
+			MazeAnimalContainer container = Instantiate(prefabContainer)  as MazeAnimalContainer;
+			containers.Add(container);
+			container.transform.parent = transform;
 			// Upper bound spawns.Count - 1 is passed as an inclusive limit here.
 			int spawnIndex = Mathf2.BetterRandomInt(0, spawns.Count - 1);
 			
@@ -78,7 +78,7 @@ public class Maze : DispatchingMonoBehaviour
 			// draw in a fixed order.
 			spawnposition.z = -0.5f - 0.1f * i;
 			
-			g.transform.localPosition = spawnposition;
+			container.transform.localPosition = spawnposition;
 			// Cell names must parse as integers; the name is the grid index.
 			int spotIndex = int.Parse((spawns[spawnIndex].transform).name);
 			
@@ -95,9 +95,9 @@ public class Maze : DispatchingMonoBehaviour
 			spot.transform.localPosition = spawnposition;
 			
 
-			MazeAnimal animal = g.GetAny(animals);
+			MazeAnimal animal = container.GetAny(animals);
 			animal.AddEventListener(gameObject);
-			g.AddEventListener(gameObject);
+			container.AddEventListener(gameObject);
 		}
 	}
 

@@ -18,7 +18,7 @@ public class MazeCell : MonoBehaviour
 	/// <summary>
 	/// Static: the cells of every maze share one list, and each Reset clears it.
 	/// </summary>
-	static List<MazeCell> binds;
+	static List<MazeCell> visitedCells;
 	#region Unity events
 	void Awake()
 	{
@@ -26,8 +26,8 @@ public class MazeCell : MonoBehaviour
 		int.TryParse(name, out id);
 		backup = new List<MazeCell>();
 		backup.AddRange(adjacency);
-		if(binds == null)
-			binds = new List<MazeCell>();
+		if(visitedCells == null)
+			visitedCells = new List<MazeCell>();
 	}
 	
 	void Start()
@@ -68,7 +68,7 @@ public class MazeCell : MonoBehaviour
 	
 	public MazeCell ConnectAdjacentCell()
 	{
-		binds.Add(this);
+		visitedCells.Add(this);
 		isVisited = true;
 		// Drops neighbours that already carry this cell's id, since they are in the same region
 		// and opening a wall to them would make a loop.
@@ -88,7 +88,7 @@ public class MazeCell : MonoBehaviour
 				{
 					// Joins two regions: every visited cell carrying the neighbour's id takes this
 					// id.
-					binds.Where(cell=>cell.id == adjacent.id).ToList().ForEach(cell=> cell.id = id);
+					visitedCells.Where(cell=>cell.id == adjacent.id).ToList().ForEach(cell=> cell.id = id);
 				}
 				adjacent.id = id;
 				adjacency.RemoveAt(i);
@@ -108,9 +108,9 @@ public class MazeCell : MonoBehaviour
 		// Adds the stored neighbours back; this assumes Close or the carving emptied the list, or
 		// entries double.
 		adjacency.AddRange(backup);
-		if(binds.Count > 0)
+		if(visitedCells.Count > 0)
 		{
-			binds.Clear();
+			visitedCells.Clear();
 		}
 	}
 }

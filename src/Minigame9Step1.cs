@@ -80,16 +80,16 @@ public class Minigame9Step1 : MonoBehaviour
 	
 	private void CleanScene()
 	{
-		ItemSelecter[] sampleItems = GetComponentsInChildren<ItemSelecter>();
-		for (int i = 0; i < sampleItems.Length; i++)
+		ItemSelecter[] selecters = GetComponentsInChildren<ItemSelecter>();
+		for (int i = 0; i < selecters.Length; i++)
 		{
-			sampleItems[i].Reset();
+			selecters[i].Reset();
 		}
 		
-		MazeAnimalContainer[] animals = GetComponentsInChildren<MazeAnimalContainer>();
-		for (int i = 0; i < animals.Length; i++)
+		MazeAnimalContainer[] containers = GetComponentsInChildren<MazeAnimalContainer>();
+		for (int i = 0; i < containers.Length; i++)
 		{
-			animals[i].Reset();
+			containers[i].Reset();
 		}
 	}
 	
