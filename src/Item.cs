@@ -12,7 +12,7 @@ public class Item : DispatchingMonoBehaviour
 	void Awake()
 	{
 		lights = transform.FindChild("Lights");
-		lights.transform.localScale = Vector3.zero;
+		lights.localScale = Vector3.zero;
 	}
 	
 	void Start()

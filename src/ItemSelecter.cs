@@ -29,7 +29,7 @@ public class ItemSelecter : MonoBehaviour
 		spot.isInUse = true;
 		spot.attachedItem = instance;
 		// Sits slightly in front of the spot at z -0.01 so the item draws above it.
-		instance.transform.transform.localPosition =  new Vector3(0, 0, -0.01f);
+		instance.transform.localPosition =  new Vector3(0, 0, -0.01f);
 		
 		return instance;
 	}
@@ -40,9 +40,7 @@ public class ItemSelecter : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{
-		List<Item> tempList;
-		tempList = new List<Item>(transform.Find("Items").GetComponentsInChildren<Item>());
-		items = new RandomList<Item>(tempList);
+		items = new RandomList<Item>(new List<Item>(transform.Find("Items").GetComponentsInChildren<Item>()));
 		
 		mazespots = new List<MazeSpot>(GetComponentsInChildren<MazeSpot>());
 		randomSpots = new RandomList<MazeSpot>(mazespots);
