@@ -66,9 +66,9 @@ public class Maze : DispatchingMonoBehaviour
 		animals = new List<MazeAnimal>(transform.Find("Animals").GetComponentsInChildren<MazeAnimal>());
 		for(int i = 0; i < count; i++)
 		{
-			MazeAnimalContainer g = Instantiate(prefabContainer)  as MazeAnimalContainer;
-			containers.Add(g);
-			g.transform.parent = transform;
+			MazeAnimalContainer container = Instantiate(prefabContainer)  as MazeAnimalContainer;
+			containers.Add(container);
+			container.transform.parent = transform;
 			// Upper bound spawns.Count - 1 is passed as an inclusive limit here.
 			int spawnIndex = Mathf2.BetterRandomInt(0, spawns.Count - 1);
 			
@@ -78,7 +78,7 @@ public class Maze : DispatchingMonoBehaviour
 			// draw in a fixed order.
 			spawnposition.z = -0.5f - 0.1f * i;
 			
-			g.transform.localPosition = spawnposition;
+			container.transform.localPosition = spawnposition;
 			// Cell names must parse as integers; the name is the grid index.
 			int spotIndex = int.Parse((spawns[spawnIndex].transform).name);
 			
@@ -95,9 +95,9 @@ public class Maze : DispatchingMonoBehaviour
 			spot.transform.localPosition = spawnposition;
 			
 
-			MazeAnimal animal = g.GetAny(animals);
+			MazeAnimal animal = container.GetAny(animals);
 			animal.AddEventListener(gameObject);
-			g.AddEventListener(gameObject);
+			container.AddEventListener(gameObject);
 		}
 	}
 
@@ -122,36 +122,36 @@ public class Maze : DispatchingMonoBehaviour
 	public Vector3 GetItemPlacement(int index)
 	{
 		Vector3 placement;
-		for(int i = 0; i <= Mathf.FloorToInt(index/8); i++)
+		for(int i = 0; i <= Mathf.FloorToInt(index/xMazeSize); i++)
 		{
 			int yClosingIndex = yMazeSize - i;
 			// Example: index 13 on row 0 of the loop gives 13 + 6 = 19 to the right and 13 - 6 = 7
 			// to the left.
-			int closestIndexR = index - i * 8 + yClosingIndex;
-			int closestIndexL = index - i * 8 - yClosingIndex;
+			int closestIndexR = index - i * xMazeSize + yClosingIndex;
+			int closestIndexL = index - i * xMazeSize - yClosingIndex;
 			
 			// The column check keeps the right candidate on a later column than the index, so a
 			// wrap onto another row is skipped.
-			if(closestIndexR % 8 > index % 8 && GetFreePosition(closestIndexR, out placement))
+			if(closestIndexR % xMazeSize > index % xMazeSize && GetFreePosition(closestIndexR, out placement))
 			{
 				return placement;
 			}
-			if(closestIndexL % 8 < index % 8 && GetFreePosition(closestIndexL, out placement))
+			if(closestIndexL % xMazeSize < index % xMazeSize && GetFreePosition(closestIndexL, out placement))
 			{
 				return placement;
 			}
 		}
 		
-		for(int i = 0; i < (yMazeSize - Mathf.FloorToInt(index/8) + 1); i++)
+		for(int i = 0; i < (yMazeSize - Mathf.FloorToInt(index/xMazeSize) + 1); i++)
 		{
 			int yClosingIndex = yMazeSize - i;
-			int closestIndexR = index + i * 8 + yClosingIndex;
-			int closestIndexL = index + i * 8 - yClosingIndex;
+			int closestIndexR = index + i * xMazeSize + yClosingIndex;
+			int closestIndexL = index + i * xMazeSize - yClosingIndex;
 			
-			if(closestIndexR % 8 > index % 8 && GetFreePosition(closestIndexR, out placement))
+			if(closestIndexR % xMazeSize > index % xMazeSize && GetFreePosition(closestIndexR, out placement))
 				return placement;
 			
-			if(closestIndexL % 8 < index % 8 && GetFreePosition(closestIndexL, out placement))
+			if(closestIndexL % xMazeSize < index % xMazeSize && GetFreePosition(closestIndexL, out placement))
 				return placement;
 		}
 		
