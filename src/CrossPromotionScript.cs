@@ -53,7 +53,7 @@ public class CrossPromotionScript : MonoBehaviour {
     {
         // The fetch starts on its own only when a ScreenPromotionScript exists; otherwise
         // CheckInit starts it.
-        if ((ScreenPromotionScript)FindObjectOfType(typeof(ScreenPromotionScript)) != null)
+        if (FindObjectOfType(typeof(ScreenPromotionScript)) != null)
         {
             Debug.Log("Init!!!!!");
             Init();
@@ -482,10 +482,10 @@ public class CrossPromotionScript : MonoBehaviour {
             XmlNodeList nodeList = xmlDictionary.ChildNodes;
             foreach (XmlNode entry in nodeList)
             {
-                string key = entry.ChildNodes[0].InnerText;
-                string language = entry.ChildNodes[1].InnerText;
+                string language = entry.ChildNodes[0].InnerText;
+                string key = entry.ChildNodes[1].InnerText;
                 string value = entry.ChildNodes[2].InnerText;
-                SystemLanguage systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), key);
+                SystemLanguage systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), language);
                 dictionary.Add(systemLanguage, value);
             }
         }
