@@ -7,7 +7,8 @@ namespace Player
 	/// <summary>
 	/// The maker's older cross-promotion screens: pages swiped sideways with a row of page balls,
 	/// holding the promotion screen (CrossPromotionScript's game), the server check screen
-	/// (SelraRel's) and a list of games swiped up and down; and the web view over the game.
+	/// (AmazonCrossPromotionScript's) and a list of games swiped up and down; and the web view
+	/// over the game.
 	/// </summary>
 	public static class ScenesCrossPromotion
 	{
@@ -28,7 +29,7 @@ namespace Player
 		{
 			Camera camera = Build.Camera("Camera", null, 0f, 0f, 3.84f, 0f, true);
 			Build.Object("CrossPromotion", null).AddComponent<CrossPromotionScript>().gameId = GameId;
-			Build.Object("SelraRel", null).AddComponent<SelraRel>().gameId = GameId;
+			Build.Object("AmazonCrossPromotion", null).AddComponent<AmazonCrossPromotionScript>().gameId = GameId;
 
 			GameObject swipe = Build.Object("PagedSwipe", null);
 			Build.Box(swipe, Page, 7.68f);

@@ -26,7 +26,7 @@ public class CheckforTV : MonoBehaviour
 	
 	private ScreenState state;
 	private WaitState waitState;
-	private SelraRel crossPromotionScript;
+	private AmazonCrossPromotionScript crossPromotionScript;
 	private float startDownloadTime;
 	private float xmlDownloadTime;
 	private float textureDownloadTime;
@@ -40,7 +40,7 @@ public class CheckforTV : MonoBehaviour
 	void Start()
 	{
 		state = ScreenState.SCREENEMPTY;
-		crossPromotionScript = (SelraRel)FindObjectOfType(typeof(SelraRel));
+		crossPromotionScript = (AmazonCrossPromotionScript)FindObjectOfType(typeof(AmazonCrossPromotionScript));
 
 		LoadingAnimation(true);
 		ShowScreen();

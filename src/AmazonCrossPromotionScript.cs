@@ -5,7 +5,7 @@ using System.Text;
 using System.Xml;
 using UnityEngine;
 
-public class SelraRel : MonoBehaviour {
+public class AmazonCrossPromotionScript : MonoBehaviour {
 
 	public int gameId;
 	public string urlImage;
@@ -142,7 +142,7 @@ public class SelraRel : MonoBehaviour {
 		}
 		string gameid = "&gid=" + gameId;
 		string platformid = "&pid=" + pid.Replace(" ", string.Empty);
-		string uuid = "&uuid=" + SelraRel.uuid;
+		string uuid = "&uuid=" + AmazonCrossPromotionScript.uuid;
 		string sessiontime = "&sessiontime=" + PlayerPrefs.GetFloat("sessiontime");
 		string recentlyLanguage = "&lang=" + Application.systemLanguage.ToString();
 		string isAckTag = "&ack=true";
@@ -152,7 +152,7 @@ public class SelraRel : MonoBehaviour {
 		
 		url = baseUrl + gameid + platformid + recentlyLanguage + bundleVersionInfo;
 		
-		if (!SelraRel.uuid.Equals(string.Empty)) {
+		if (!AmazonCrossPromotionScript.uuid.Equals(string.Empty)) {
 			url += uuid;
 		}
 
@@ -195,7 +195,7 @@ public class SelraRel : MonoBehaviour {
 		string baseUrl = sIp;
 		string gameid = "&gid=" + gId;
 		string platformid = "&pid=" + pId.Replace(" ", string.Empty);
-		string uuid = "&uuid=" + SelraRel.uuid;
+		string uuid = "&uuid=" + AmazonCrossPromotionScript.uuid;
 		string sessiontime = "&sessiontime=" + PlayerPrefs.GetFloat("sessiontime");
 		string recentlyLanguage = "&lang=" + Application.systemLanguage.ToString();
 		string isAckTag = "&ack=true";
@@ -205,7 +205,7 @@ public class SelraRel : MonoBehaviour {
 		
 		url = baseUrl + gameid + platformid + recentlyLanguage + bundleVersionInfo;
 		
-		if (!SelraRel.uuid.Equals(string.Empty)) {
+		if (!AmazonCrossPromotionScript.uuid.Equals(string.Empty)) {
 			url += uuid;
 		}
 
