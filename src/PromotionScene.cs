@@ -241,11 +241,11 @@ public class PromotionScene : MonoBehaviour {
 		
 		// Width runs from the left edge to the right edge of rightButton. For example, width 6.7
 		// gives a center x of (6.7 - 2.7) / 2 = 2.0.
-		var finalCollider = Mathf.Abs(leftCollider.position.x - rightPosition);
+		var colliderWidth = Mathf.Abs(leftCollider.position.x - rightPosition);
 		var colliderSize = contentcontainer.GetComponent<BoxCollider>().size;
 		var colliderCenter = contentcontainer.GetComponent<BoxCollider>().center;
-		colliderSize.x = finalCollider;
-		colliderCenter.x = Mathf.Abs(finalCollider - 2.7f) / 2;
+		colliderSize.x = colliderWidth;
+		colliderCenter.x = Mathf.Abs(colliderWidth - 2.7f) / 2;
 		contentcontainer.GetComponent<BoxCollider>().center = colliderCenter;
 		contentcontainer.GetComponent<BoxCollider>().size = colliderSize;
 		
@@ -412,14 +412,13 @@ public class PromotionScene : MonoBehaviour {
 	}
 	
 	//write cache to file
-	private void WriteToData(byte[] www)
+	private void WriteToData(byte[] bytes)
 	{
 		string path = Application.persistentDataPath+ "/";
 		string fileName = @loadingImageName + ".bytes";
 		
 		try
 		{
-			byte[] bytes = www;
 			FileStream fs = File.Create(path + fileName);  //System.IO
 			fs.Write(bytes, 0, bytes.Length);
 			fs.Close();

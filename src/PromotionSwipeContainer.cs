@@ -231,18 +231,18 @@ public class PromotionSwipeContainer : DispatchingMonoBehaviour
 		Bounds boundsMain = this.collider.bounds;
 		Bounds boundsTest = this.container.collider.bounds;
 
-		bool completelyOutMinDir = false;
+		bool outOfBounds = false;
 		
 		if(isVertical)
 		{
 			if(boundsTest.min.y > boundsMain.min.y)
 			{
-				completelyOutMinDir = true;
+				outOfBounds = true;
 				correction = boundsMain.min.y - boundsTest.min.y;
 			}
 			else if(boundsTest.max.y < boundsMain.max.y)
 			{
-				completelyOutMinDir = true;
+				outOfBounds = true;
 				correction = boundsMain.max.y - boundsTest.max.y;
 			}
 			else
@@ -254,12 +254,12 @@ public class PromotionSwipeContainer : DispatchingMonoBehaviour
 		{
 			if(boundsTest.min.x > boundsMain.min.x)
 			{
-				completelyOutMinDir = true;
+				outOfBounds = true;
 				correction = boundsMain.min.x - boundsTest.min.x;
 			}
 			else if(boundsTest.max.x < boundsMain.max.x)
 			{
-				completelyOutMinDir = true;
+				outOfBounds = true;
 				correction = boundsMain.max.x - boundsTest.max.x;
 			}
 			else
@@ -269,7 +269,7 @@ public class PromotionSwipeContainer : DispatchingMonoBehaviour
 		}
 
 		
-		return completelyOutMinDir;
+		return outOfBounds;
 	}
 
 	

@@ -49,10 +49,9 @@ public class PromotionSwipePages : MonoBehaviour {
 	
 	private void UpdateBallsPosition()
 	{
-		var ball1 = originX;
-		var ball2 =  pageBalls[pageBalls.Count-1].transform.localPosition.x;
+		var lastBallX =  pageBalls[pageBalls.Count-1].transform.localPosition.x;
 		
-		var finalX = ball1 - ball2;
+		var finalX = originX - lastBallX;
 		var ballPosition = transform.localPosition;
 		// Places the row at half of the origin minus the last ball's x. With origin 0 and the last
 		// ball at 0.4, the row sits at -0.2.

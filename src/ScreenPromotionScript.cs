@@ -84,13 +84,13 @@ public class ScreenPromotionScript : MonoBehaviour
 	
 	private void LoadCustomText()
 	{
-		string lang = crossPromotionScript.GetCustomTextForLanguage( Application.systemLanguage );
-		if ( lang != null && lang.Length > 0 )
+		string customText = crossPromotionScript.GetCustomTextForLanguage( Application.systemLanguage );
+		if ( customText != null && customText.Length > 0 )
 		{
 			List<tk2dTextMesh> textList = new List<tk2dTextMesh>( this.GetComponentsInChildren<tk2dTextMesh>() );
 			foreach ( tk2dTextMesh text in textList )
 			{
-				text.text = lang;
+				text.text = customText;
 				text.Commit();
 			}
 		}

@@ -78,13 +78,13 @@ public class ScreenPromotionScript2 : MonoBehaviour
 	{
 		// The text comes from the "moreapps" key through the static lookup, not from the loaded
 		// promotion.
-		string name = CrossPromotionScript2.GetCustomTextForLanguage( Application.systemLanguage, "moreapps" );
-		if ( name != null && name.Length > 0 )
+		string customText = CrossPromotionScript2.GetCustomTextForLanguage( Application.systemLanguage, "moreapps" );
+		if ( customText != null && customText.Length > 0 )
 		{
 			List<tk2dMultiFontTextMesh> textList = new List<tk2dMultiFontTextMesh>( this.GetComponentsInChildren<tk2dMultiFontTextMesh>() );
 			foreach ( tk2dMultiFontTextMesh text in textList )
 			{
-				text.text = name;
+				text.text = customText;
 				text.Commit();
 			}
 			
@@ -93,7 +93,7 @@ public class ScreenPromotionScript2 : MonoBehaviour
 			List<tk2dTextMesh> normalTextList = new List<tk2dTextMesh>( this.GetComponentsInChildren<tk2dTextMesh>() );
 			foreach ( tk2dTextMesh text in normalTextList )
 			{
-				text.text = name;
+				text.text = customText;
 				text.Commit();
 			}
 		}
