@@ -151,7 +151,7 @@ public class CrossPagedSwipeContainer : DispatchingMonoBehaviour
 		}
 		bool hitFound = false;
 		List<Camera> cameras = UnityObjectHelper.FindObjectsByTypeAsList<Camera>();
-		cameras.Sort(new Comparison<Camera>(this.SortCamera));
+		cameras.Sort(this.SortCamera);
 		bool skipDisabled = true;
 		// With a fixed camera, only it is tested, even when it is disabled.
 		if (this.cameraToUse != null)
@@ -448,7 +448,7 @@ public class CrossPagedSwipeContainer : DispatchingMonoBehaviour
 		targetPage = Mathf.Min(pageCount - 1, targetPage);
 		// Page n places the content's min edge n frame sizes before the frame's min, e.g. page 2
 		// with size 10 is offset -20.
-		float targetOffset = (float)(-(float)targetPage) * pageSize;
+		float targetOffset = -targetPage * pageSize;
 		float shift = targetOffset - offset;
 		Vector3 movement = (!this.isVertical) ? new Vector3(shift, 0f, 0f) : new Vector3(0f, shift, 0f);
 		iTweenParams tweenParams = new iTweenParams();
