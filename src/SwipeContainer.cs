@@ -52,10 +52,10 @@ public class SwipeContainer : DispatchingMonoBehaviour
 		// Fits the collider to the orthographic view: x becomes aspect × 2 × size and y becomes 2
 		// × size. For example, size 5 at aspect 1.5 gives 15 by 10.
 		float ratio = Camera.mainCamera.aspect;
-		float screenWidth = 2f * Camera.mainCamera.orthographicSize;
-		float screenHeigth = ratio * screenWidth;
+		float screenHeight = 2f * Camera.mainCamera.orthographicSize;
+		float screenWidth = ratio * screenHeight;
 		
-		GetComponent<BoxCollider>().size = Vector3Helper.ModifyXY( GetComponent<BoxCollider>().size, screenHeigth, screenWidth );
+		GetComponent<BoxCollider>().size = Vector3Helper.ModifyXY( GetComponent<BoxCollider>().size, screenWidth, screenHeight );
 	}
 	
 	private void Update()
@@ -78,7 +78,6 @@ public class SwipeContainer : DispatchingMonoBehaviour
 				deltaMove*= endZoneSpeedPerc;
 			}
 			
-			Vector3 targetPos = lastWorldMouse +deltaMove;
 			if(isVertical)
 			{
 				container.transform.position += new Vector3(0f,deltaMove.y,0f);
