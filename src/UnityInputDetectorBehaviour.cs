@@ -72,7 +72,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
         
         bool hasMouseInput = false;
         // This stays Began when no branch below runs. It is only used when hasMouseInput is true.
-        TouchPhase timePhase = TouchPhase.Began;
+        TouchPhase mousePhase = TouchPhase.Began;
         
         if (Application.platform != RuntimePlatform.IPhonePlayer
            && Application.platform != RuntimePlatform.Android) 
@@ -83,13 +83,13 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
                 hasMouseInput = true;
                 mouseDown = true;
                 lastMousePosition = Input.mousePosition;
-                timePhase = TouchPhase.Began;
+                mousePhase = TouchPhase.Began;
             }
             else if(Input.GetMouseButtonUp(0))
             {
                 hasMouseInput = true;
                 mouseDown = false;
-                timePhase = TouchPhase.Ended;
+                mousePhase = TouchPhase.Ended;
             }
             else if(mouseDown)
             {				
@@ -100,11 +100,11 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
                 if (Input.mousePosition != lastMousePosition) 
                 {
                     lastMousePosition = Input.mousePosition;
-                    timePhase = TouchPhase.Moved;
+                    mousePhase = TouchPhase.Moved;
                 } 
                 else 
                 {
-                    timePhase = TouchPhase.Stationary;
+                    mousePhase = TouchPhase.Stationary;
                 }
             }
         }
@@ -118,7 +118,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
         if (hasMouseInput) 
         {
             // mouse can be treated as a touch too (for webplayer/standalone users)
-            processTouchAt(Input.mousePosition, timePhase, 0);
+            processTouchAt(Input.mousePosition, mousePhase, 0);
         }
     }
     
@@ -184,7 +184,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
     
     private static UnityInputDetectorBehaviour lastTouchedDetector = null;
     
-    void processTouchAt(Vector2 position, TouchPhase phase, int index)
+    void processTouchAt(Vector2 position, TouchPhase phase, int fingerId)
     {
         // Stationary and Canceled phases send no event at all, and a cancel does not reset
         // lastTouchedDetector.
@@ -219,7 +219,6 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
         }
         
         RaycastHit info;
-        info = new RaycastHit();
         
         // Camera must set to enable to be able to raycast
         // If all cameras are object then nothing could be raycasted
@@ -281,7 +280,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
                     // This sends to the detector's own object and to every listener added through
                     // addExternalListener.
                     List<GameObject> list = lookup[detector];
-                    thisTouch.fingerId = index;
+                    thisTouch.fingerId = fingerId;
                     thisTouch.position = position;
                     thisTouch.source = detector;
                     
@@ -314,7 +313,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
             for (int i = 0; i < instances.Count; i++)
             {
                 List<GameObject> list = lookup[instances[i]];
-                thisTouch.fingerId = index;
+                thisTouch.fingerId = fingerId;
                 thisTouch.position = position;
                 
                 int count = list.Count;
@@ -336,7 +335,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
         }
         else
         {
-            thisTouch.fingerId = index;
+            thisTouch.fingerId = fingerId;
             thisTouch.position = position;
             message = "OnTouchMoveAnywhere";
             
