@@ -14,7 +14,7 @@ public class DragRotate : MonoBehaviour
 
 	private bool dragging;
 
-	private Vector3 lastDragScreenPoint;
+	private Vector3 lastDragViewportPoint;
 
 	public bool rollOnIdle = true;
 
@@ -40,13 +40,13 @@ public class DragRotate : MonoBehaviour
 		if (dragging)
 		{
 			// Both points are in viewport space, so the direction vectors compare directly.
-			Vector3 motherCenterScreenPoint = Camera.mainCamera.WorldToViewportPoint(transform.position);
+			Vector3 centerViewportPoint = Camera.mainCamera.WorldToViewportPoint(transform.position);
 
-			Vector3 oldDirV = (lastDragScreenPoint - motherCenterScreenPoint);
+			Vector3 oldDirV = (lastDragViewportPoint - centerViewportPoint);
 
 			Vector3 newPos = Camera.mainCamera.ScreenToViewportPoint(Input.mousePosition);
-			lastDragScreenPoint = newPos;
-			Vector3 newDirV = (newPos - motherCenterScreenPoint);
+			lastDragViewportPoint = newPos;
+			Vector3 newDirV = (newPos - centerViewportPoint);
 
 			oldDirV.Normalize();
 			newDirV.Normalize();
@@ -76,7 +76,7 @@ public class DragRotate : MonoBehaviour
 	{
 		// Start from the object's actual angle so the rotation does not jump.
 		currentAngle = transform.rotation.eulerAngles.z;
-		lastDragScreenPoint = Camera.mainCamera.ScreenToViewportPoint(Input.mousePosition);
+		lastDragViewportPoint = Camera.mainCamera.ScreenToViewportPoint(Input.mousePosition);
 		dragging = true;
 	}
 
