@@ -43,14 +43,14 @@ public class ColliderHelper
 	}
 	
 	private static void CopyColliderTo(CapsuleCollider collider, GameObject target) {
-		CapsuleCollider cylinderCol = target.AddComponent<CapsuleCollider>();
-		cylinderCol.center = collider.center;
-		cylinderCol.direction = collider.direction;
-		cylinderCol.height = collider.height;
-		cylinderCol.radius = collider.radius;
-		cylinderCol.sharedMaterial = collider.sharedMaterial;
-		cylinderCol.enabled = collider.enabled;
-		cylinderCol.isTrigger = collider.isTrigger;
+		CapsuleCollider capsuleCol = target.AddComponent<CapsuleCollider>();
+		capsuleCol.center = collider.center;
+		capsuleCol.direction = collider.direction;
+		capsuleCol.height = collider.height;
+		capsuleCol.radius = collider.radius;
+		capsuleCol.sharedMaterial = collider.sharedMaterial;
+		capsuleCol.enabled = collider.enabled;
+		capsuleCol.isTrigger = collider.isTrigger;
 	}
 
 }
