@@ -19,41 +19,41 @@ public class SplitterUtil
 		
 		bool quoted = false;
 		string withQuote = string.Empty;
-		foreach(string destString in contentOfLine)
+		foreach(string rawPart in contentOfLine)
 		{
 			//<strip return here>
-			string resultDest = destString.Replace("\r",string.Empty);
+			string part = rawPart.Replace("\r",string.Empty);
 			
 			if(quoted)
 			{
-				if(resultDest.EndsWith("\""))
+				if(part.EndsWith("\""))
 				{
 					//finished
-					withQuote = withQuote+","+resultDest.Substring(0,resultDest.Length-1);
+					withQuote = withQuote+","+part.Substring(0,part.Length-1);
 					splittedStrings.Add(withQuote);
 					withQuote = string.Empty;
 					quoted = false;
 				}
 				else
 				{
-					withQuote = withQuote+","+resultDest;
+					withQuote = withQuote+","+part;
 				}
 			}
-			else if(resultDest.Length > 1 && resultDest.StartsWith("\"") && resultDest.EndsWith("\""))
+			else if(part.Length > 1 && part.StartsWith("\"") && part.EndsWith("\""))
 			{
 				// quoted, no comma inside
-				splittedStrings.Add(resultDest.Substring(1,resultDest.Length-2));
+				splittedStrings.Add(part.Substring(1,part.Length-2));
 			}
-			else if(resultDest.StartsWith("\"") && (!resultDest.EndsWith("\"") || resultDest.Length == 1))
+			else if(part.StartsWith("\"") && (!part.EndsWith("\"") || part.Length == 1))
 			{
 				//need to ungroup
 				quoted = true;
 				// A field that is only a quote starts a group with an empty first part.
-				withQuote+= resultDest.Substring(1);
+				withQuote+= part.Substring(1);
 			}
 			else
 			{
-				splittedStrings.Add(resultDest);
+				splittedStrings.Add(part);
 			}
 		}
 		
