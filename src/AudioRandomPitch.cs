@@ -29,7 +29,6 @@ public class AudioRandomPitch : MonoBehaviour
 	
 	private void Reset()
 	{
-		float pitch = UnityEngine.Random.Range(minPitch, maxPitch);
-		audio.pitch = pitch;
+		audio.pitch = UnityEngine.Random.Range(minPitch, maxPitch);
 	}
 }

@@ -54,7 +54,6 @@ public class Mathf2 {
             }
         }
 
-        Vector3 pointToAdd = new Vector3();
         for (int i = amount; i > 0; i--) {
             // Removing each pick keeps every returned point unique.
             int num = Mathf2.BetterRandomInt(0, pointsInRect.Count - 1);

@@ -90,17 +90,16 @@ public class VectrosityLineDrawer : MonoBehaviour {
 	public void DrawPoints(List<Vector3> points){
         // Nothing is drawn until the line object exists, which needs two points.
         if(points != null && points.Count > 1 && lineGraphic != null){
-            List<Vector3> tempPoints = new List<Vector3>(points);
             // Every point gets the same color, and the color array is rebuilt at the current point
             // count on each draw.
-            Color[] tempColors = new Color[tempPoints.Count];
+            Color[] tempColors = new Color[points.Count];
             
             for(int i=0;i<tempColors.Length;i++) 
             {
                 tempColors[i] = color;
             }
             lineGraphic.lineColors = tempColors;	
-            lineGraphic.Resize(tempPoints.ToArray());
+            lineGraphic.Resize(points.ToArray());
             Vector.SetTextureScale(lineGraphic, 1);
             Vector.DrawLine3D(lineGraphic);
         }
