@@ -175,14 +175,14 @@ public class PandaDriver : DispatchingMonoBehaviour
 	
 	void ToggleEyes( bool areNormal )
 	{
-		(eyesNormalSprite as tk2dSprite).renderer.enabled = areNormal;
-		(eyesWinkSprite as tk2dSprite).renderer.enabled = ! areNormal;		
+		eyesNormalSprite.renderer.enabled = areNormal;
+		eyesWinkSprite.renderer.enabled = ! areNormal;		
 	}
 	
 	void HideEyes()
 	{
-		(eyesNormalSprite as tk2dSprite).renderer.enabled = false;
-		(eyesWinkSprite as tk2dSprite).renderer.enabled = false;		
+		eyesNormalSprite.renderer.enabled = false;
+		eyesWinkSprite.renderer.enabled = false;		
 	}
 	
 	void ShowEyeLids()
