@@ -19,8 +19,6 @@ public class AirportAnimalBag : MonoBehaviour
 			holdPoint = transform.FindChild("HoldPoint");
 		}
 		
-		Vector3 holdPointPosition = holdPoint.localPosition;
-		
-		return holdPointPosition;
+		return holdPoint.localPosition;
 	}
 }

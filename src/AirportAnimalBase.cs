@@ -295,23 +295,17 @@ public class AirportAnimalBase : DispatchingMonoBehaviour
 
     public Vector3 GetBottomPoint()
     {
-        Transform bottomPointTransform = transform.Find("Animal/BottomPoint");
-
-        return bottomPointTransform.localPosition;
+        return transform.Find("Animal/BottomPoint").localPosition;
     }
 
     public Transform GetBottomPointTransform()
     {
-        Transform bottomPointTransform = transform.Find("Animal/BottomPoint");
-
-        return bottomPointTransform;
+        return transform.Find("Animal/BottomPoint");
     }
 
     public Transform GetHeadPoint()
     {
-        Transform headPointTransform = transform.Find("Animal/Head/headmarker");
-
-        return headPointTransform;
+        return transform.Find("Animal/Head/headmarker");
     }
 
     public Transform GetItemHandPoint()
@@ -336,16 +330,12 @@ public class AirportAnimalBase : DispatchingMonoBehaviour
 
     public Transform GetAnimalTransform()
     {
-        Transform animalTransform = transform.Find("Animal");
-
-        return animalTransform;
+        return transform.Find("Animal");
     }
     
     public Transform GetLuggagePoint()
     {
-        Transform luggagePointTransform = transform.Find("LuggagePoint");
-
-        return luggagePointTransform;
+        return transform.Find("LuggagePoint");
     }
 
     public void DisableCollider()

@@ -58,15 +58,12 @@ public class AirportAnimalFamily : MonoBehaviour
     public Vector3 GetBottomPoint()
     {
         // Requires a child named "BottomPoint"; without it this throws.
-        Transform bottomPointTransform = transform.Find("BottomPoint");
-        return bottomPointTransform.localPosition;
+        return transform.Find("BottomPoint").localPosition;
     }
 
     public List<AirportAnimal> GetAnimals()
     {
         // Searches the whole hierarchy below the family, including nested children.
-        List<AirportAnimal> foundAnimals = new List<AirportAnimal>(GetComponentsInChildren<AirportAnimal>());
-
-        return foundAnimals;
+        return new List<AirportAnimal>(GetComponentsInChildren<AirportAnimal>());
     }
 }

@@ -16,7 +16,6 @@ public class AnimalDragLimit : MonoBehaviour
     /// </summary>
     public float GetUplimitY()
     {
-        float uplimit = this.transform.position.y;
-        return uplimit;
+        return this.transform.position.y;
     }
 }

@@ -98,10 +98,7 @@ public class AnimalSpawner : MonoBehaviour
 
 	void ResizeAnimalGame(AnimalGame1 animal)
 	{
-		// Only the Set values are used; the scale is always 0.7 on every axis.
-		Vector3 newScale = Vector3.right;
-		newScale.Set( 0.7f,	0.7f ,  0.7f) ;
-		animal.transform.localScale = newScale ;
+		animal.transform.localScale = new Vector3( 0.7f,	0.7f ,  0.7f) ;
 	}
 	#endregion
 
@@ -127,11 +124,9 @@ public class AnimalSpawner : MonoBehaviour
 		{
 			foreach( AnimalType loadedAnimalType in loadedAnimalTypeList)
 			{
-				AnimalType animaltype = loadedAnimalType;
-
 				// Find returns null when the type is not in the list, for example after the same
 				// type was already used and removed; such a type is skipped.
-				AirportAnimal airportAnimal = animalPrefabList.Find(animal => animal.animalType == animaltype);
+				AirportAnimal airportAnimal = animalPrefabList.Find(animal => animal.animalType == loadedAnimalType);
 				if (airportAnimal == null)
 				{
 					continue;
@@ -154,8 +149,7 @@ public class AnimalSpawner : MonoBehaviour
 
 	AnimalGame1 CreateAnimalGameObject()
 	{
-		AnimalGame1 animalGame ;
-		animalGame = Instantiate(animalPrefab) as AnimalGame1;
+		AnimalGame1 animalGame = Instantiate(animalPrefab) as AnimalGame1;
 		animalGame.InitAnimal () ;
 		animalGameList.Add (animalGame);
 		return animalGame;

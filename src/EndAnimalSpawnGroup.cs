@@ -60,10 +60,8 @@ public class EndAnimalSpawnGroup : MonoBehaviour
 	
 	private EndAnimalSpawnPos TryFindPositionForTallAnimal()
 	{
-		EndAnimalSpawnPos spawnPos = null;
-
 		// Tall animals try the preferred positions first, then fall back to any free position.
-		spawnPos = spawnPositions.Find( delegate( EndAnimalSpawnPos spawnposition ) { return spawnposition.preferTallAnimal && ! spawnposition.IsOccupied(); } );
+		EndAnimalSpawnPos spawnPos = spawnPositions.Find( delegate( EndAnimalSpawnPos spawnposition ) { return spawnposition.preferTallAnimal && ! spawnposition.IsOccupied(); } );
 		if( ! spawnPos )
 		{
 			spawnPos = spawnPositions.Find( delegate( EndAnimalSpawnPos spawnPosition ) { return ! spawnPosition.IsOccupied(); } );

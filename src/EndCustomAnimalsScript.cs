@@ -142,8 +142,7 @@ public class EndCustomAnimalsScript : DispatchingMonoBehaviour {
 	EndAnimalSpawnGroup PickEndSpawnGroup(){
 		
 		// Matches exactly on animal count; with no group of that size this returns null.
-		EndAnimalSpawnGroup spawngroup = spawnGroups.Find(spawn => spawn.amountAnimalsRequired == used_airportAnimals.Count);
-		return spawngroup;
+		return spawnGroups.Find(spawn => spawn.amountAnimalsRequired == used_airportAnimals.Count);
 	}
 	
 	void PlaceAnimal(AirportAnimalEnd animal){
@@ -179,8 +178,6 @@ public class EndCustomAnimalsScript : DispatchingMonoBehaviour {
 	}
 	
 	AirportAnimalEnd FindTallAnimal(){
-		AirportAnimalEnd animal = null;
-		animal = used_airportAnimals.Find(candidate => candidate.isTallAnimal == true);
-		return animal;
+		return used_airportAnimals.Find(candidate => candidate.isTallAnimal == true);
 	}
 }
