@@ -186,7 +186,7 @@ public class AnimalArms : MonoBehaviour
         {
             iTween.Stop(leftArm.gameObject);
             TryToggleHandsOpen(false);
-            leftArm.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            leftArm.localRotation = Quaternion.Euler(Vector3.zero);
         }
 
     }

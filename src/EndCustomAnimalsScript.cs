@@ -96,7 +96,7 @@ public class EndCustomAnimalsScript : DispatchingMonoBehaviour {
 	}
 	
 	void ShowLights() {
-		iTween.ScaleTo(animalLights.gameObject, new Vector3(1, 1, 1), 2.0f);
+		iTween.ScaleTo(animalLights.gameObject, Vector3.one, 2.0f);
 		RotateLights();
 	}
 	
