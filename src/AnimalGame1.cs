@@ -322,8 +322,8 @@ public class AnimalGame1 : DispatchingMonoBehaviour {
 	{
 		if (seatType.Contains("Bg"))
 			{
-				string previousSeatType = seatType.Replace("Bg", "Fr");
-				if (GameObject.Find(previousSeatType).GetComponentInChildren<AnimalGame1>() != null)
+				string frontSeatType = seatType.Replace("Bg", "Fr");
+				if (GameObject.Find(frontSeatType).GetComponentInChildren<AnimalGame1>() != null)
 				{
 					return true;
 				}
@@ -341,10 +341,10 @@ public class AnimalGame1 : DispatchingMonoBehaviour {
 	private void ShowBalloonFromAnimalBack(string seatType) {
 		if (seatType.Contains("Fr"))
 			{
-				string previousSeatType = seatType.Replace("Fr", "Bg");
-				if (GameObject.Find(previousSeatType).GetComponentInChildren<AnimalGame1>() != null)
+				string backSeatType = seatType.Replace("Fr", "Bg");
+				if (GameObject.Find(backSeatType).GetComponentInChildren<AnimalGame1>() != null)
 				{
-					AnimalGame1 backAnimal = GameObject.Find(previousSeatType).GetComponentInChildren<AnimalGame1>();
+					AnimalGame1 backAnimal = GameObject.Find(backSeatType).GetComponentInChildren<AnimalGame1>();
 					backAnimal.ShowBubble();
 				}
 			}
@@ -354,11 +354,11 @@ public class AnimalGame1 : DispatchingMonoBehaviour {
 		Debug.Log("Comes here");
 		if (seatType.Contains("Fr"))
 			{
-				string previousSeatType = seatType.Replace("Fr", "Bg");
-				if (GameObject.Find(previousSeatType).GetComponentInChildren<AnimalGame1>() != null)
+				string backSeatType = seatType.Replace("Fr", "Bg");
+				if (GameObject.Find(backSeatType).GetComponentInChildren<AnimalGame1>() != null)
 				{
-					AnimalGame1 backAnimal = GameObject.Find(previousSeatType).GetComponentInChildren<AnimalGame1>();
-					Debug.Log("Hiding bubble of animal in back of the current seat. Which is: " + seatType + " and backseat is " + previousSeatType);
+					AnimalGame1 backAnimal = GameObject.Find(backSeatType).GetComponentInChildren<AnimalGame1>();
+					Debug.Log("Hiding bubble of animal in back of the current seat. Which is: " + seatType + " and backseat is " + backSeatType);
 					backAnimal.HideBubble();
 				}
 			}
