@@ -109,14 +109,14 @@ public class AnimalPositionManager : MonoBehaviour
 	// comparison delegate
 	int SortAnimalBaseOnY( AnimalGame1 animalA, AnimalGame1 animalB)
 	{
-		float distance1 = animalA.transform.localPosition.y;
-		float distance2 = animalB.transform.localPosition.y;
+		float animalAY = animalA.transform.localPosition.y;
+		float animalBY = animalB.transform.localPosition.y;
 		
-		if (distance1 > distance2)
+		if (animalAY > animalBY)
 		{
 			return 1;
 		}
-		else if (distance1 < distance2)
+		else if (animalAY < animalBY)
 		{
 			return -1;
 		}
